@@ -1,0 +1,6 @@
+public enum GraphicsLevelE
+{
+    Low,
+    Medium,
+    High
+}

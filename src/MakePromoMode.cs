@@ -1,0 +1,5 @@
+public static class MakePromoMode
+{
+	public static bool Active;
+	public static bool Video;
+}

@@ -1,0 +1,6 @@
+public enum MechanicState
+{
+	None,
+	Free,
+	InWork
+};

@@ -1,0 +1,6 @@
+public enum MenuMode
+{
+    None,
+    Shop,
+    Garage
+}

@@ -1,0 +1,6 @@
+public enum NeonTypeE
+{
+	None,
+	Simple,
+	Flickering
+}

@@ -1,0 +1,4 @@
+public static class PrototypeParams
+{
+    public static float[] Parameters;
+}

@@ -1,0 +1,5 @@
+public enum RAS_ClipMode
+{
+    Center,
+    Offset
+}

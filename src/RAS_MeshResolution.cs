@@ -1,0 +1,8 @@
+public enum RAS_MeshResolution
+{
+    VerySmall,
+    Small,
+    Medium,
+    Large,
+    VeryLarge
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class RaceBalanceData 
+{
+    public RaceType Type;
+
+    public RaceBalanceData()
+    {
+    }
+}

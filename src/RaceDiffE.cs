@@ -1,0 +1,6 @@
+public enum RaceDiffE
+{
+	Easy,
+	Medium,
+	Hard,
+}

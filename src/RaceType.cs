@@ -1,0 +1,5 @@
+public enum RaceType
+{
+    Boss,
+    Grind
+}

@@ -1,0 +1,10 @@
+public enum ReturnFrom
+{
+    None,
+    Paint,
+	Upgrade,
+    Girls,
+    GraphicSettings,
+	ControlSettings,
+	Shop
+}

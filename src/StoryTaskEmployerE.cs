@@ -1,0 +1,13 @@
+public enum StoryTaskEmployerE
+{
+    Dania,
+    Lia,
+    Vasiok,
+    Taya,
+    Ksuha,
+    Dikii,
+    Sabina,
+    Ruslana,
+    Blind,
+    Kris
+}

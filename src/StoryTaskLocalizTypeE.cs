@@ -1,0 +1,6 @@
+public enum StoryTaskLocalizTypeE
+{
+	Short,
+	Long,
+	Explanation
+}

@@ -1,0 +1,5 @@
+public enum StoryTaskRewardTypeE
+{
+    Money,
+    Gold
+}

@@ -1,0 +1,7 @@
+public enum TOD_AmbientType
+{
+    None,
+    Color,
+    Gradient,
+    Spherical
+}

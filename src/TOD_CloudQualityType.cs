@@ -1,0 +1,6 @@
+public enum TOD_CloudQualityType
+{
+    Low,
+    Medium,
+    High
+}

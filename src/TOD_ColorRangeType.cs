@@ -1,0 +1,6 @@
+public enum TOD_ColorRangeType
+{
+    Auto,
+    HDR,
+    LDR
+}

@@ -1,0 +1,6 @@
+public enum TOD_ColorSpaceType
+{
+    Auto,
+    Linear,
+    Gamma
+}

@@ -1,0 +1,6 @@
+public enum TOD_FogType
+{
+    None,
+    Color,
+    Directional
+}

@@ -1,0 +1,37 @@
+/*
+ * Fades this object's Light in by day and out otherwise, between zero and its inspector intensity.
+ */
+using UnityEngine;
+
+// This component enables or disables the light component on this object depending on the time of day.
+[RequireComponent(typeof(Light))]
+public class TOD_LightAtDay : MonoBehaviour
+{
+    // Fading duration.
+    public float fadeTime = 1.0f;
+
+    float lerpTime;
+    Light lightComponent;
+    /// <summary>
+    /// Peak intensity, read once in Start.
+    /// </summary>
+    float lightIntensity;
+
+    protected void Start()
+    {
+        lightComponent = GetComponent<Light>();
+        lightIntensity = lightComponent.intensity;
+        lightComponent.enabled = TOD_Sky.Instance.IsDay;
+    }
+
+    protected void Update()
+    {
+        int dayModIndex = TOD_Sky.Instance.IsDay ? 1 : -1;
+
+        // With fadeTime 1 and 0.02 s frames the fraction steps by 0.02, so a full fade takes 50
+        // frames.
+        lerpTime = Mathf.Clamp01(lerpTime + dayModIndex * Time.deltaTime / fadeTime);
+        lightComponent.intensity = Mathf.Lerp(0.0f, lightIntensity, lerpTime);
+        lightComponent.enabled = lightComponent.intensity > 0.0f;
+    }
+}

@@ -1,0 +1,6 @@
+public enum TOD_MeshQualityType
+{
+    Low,
+    Medium,
+    High
+}

@@ -1,0 +1,5 @@
+public enum TOD_MoonPositionType
+{
+    OppositeToSun,
+    Realistic
+}

@@ -1,0 +1,6 @@
+public enum TOD_StarQualityType
+{
+    Low,
+    Medium,
+    High
+}

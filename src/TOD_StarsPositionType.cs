@@ -1,0 +1,5 @@
+public enum TOD_StarsPositionType
+{
+    Static,
+    Rotating
+}

@@ -1,0 +1,8 @@
+public enum TStageE
+{
+	None,
+	LearningInStoryRace,
+	LearningInGarage1,
+	LearningInGrindRace,
+	LearningInGarage2
+}

@@ -1,0 +1,13 @@
+/*
+ * Forwards JSON text to JSONNode.Parse and returns the resulting root node.
+ */
+namespace UTNotifications
+{
+    public static class JSON
+	{
+		public static JSONNode Parse(string aJSON)
+		{
+			return JSONNode.Parse (aJSON);
+		}
+	}
+}

@@ -1,0 +1,11 @@
+namespace UnityQuickSheet
+{
+    #region Token Type
+
+    public enum TokenType
+    {
+        Comma, Quote, Value
+    }
+
+    #endregion
+}

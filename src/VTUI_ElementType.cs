@@ -1,0 +1,5 @@
+public enum VTUI_ElementType
+{
+	Switcher,
+	ColorPicker
+}

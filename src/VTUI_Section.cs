@@ -1,0 +1,9 @@
+public enum VTUI_Section
+{
+	Paint,
+	Bodykit,
+	Disks,
+	Spoilers,
+	Neon,
+	Suspension
+}

@@ -1,0 +1,10 @@
+public enum VisTunSectionE
+{
+	None,
+	BodyKits,
+	Spoilers,
+	Neon,
+	Disks,
+	Suspension,
+	Paint
+}
