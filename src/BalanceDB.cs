@@ -128,7 +128,7 @@ public static class BalanceDB
         for (int i = 0; i < 3; i++)
         {
             var data = MechanicsController.Instance.GetMechanicsData();
-            if (data[i].State != EMechanicState.Locked)
+            if (data[i].State != MechanicState.None)
                 ++available_hire;
         }
         if (available_hire == 1)
@@ -399,7 +399,7 @@ public static class BalanceDB
     /// </summary>
     public static float GetLocationMultiplier(ELocation _loc)
     {
-        if (_loc == ELocation.Highway)
+        if (_loc == ELocation.Beach)
             return 1f;
         else if (_loc == ELocation.Desert)
             return 1.5f;

@@ -573,7 +573,7 @@ public class GameController : MonoBehaviour
 
                 if(NotificationsController.Instance!=null) NotificationsController.Instance.UpdateAllNotifications();
                 SaveData();
-                NewUIControl.OpenConfirmationWindow("GameExitTitle", "GameExitText", delegateName: "CW_WindowDefaultButtons");
+                NewUIControl.OpenConfirmationWindow("GameExitTitle", "GameExitText", _buttons: "CW_WindowDefaultButtons");
             }
         }
 

@@ -119,7 +119,7 @@ public class GarageScreen : RT_UIBaseScreen
 			
 			if(!_is_repairing)
 			{									
-				if(_damage_type == DamageTypeE.NoDamage)
+				if(_damage_type == DamageTypeE.None)
 				{
 					RepairButtonLabel.transform.parent.gameObject.SetActive(false);
 				}

@@ -33,7 +33,7 @@ public static class HelpUI
         return colors[(int)_type];
     }
 
-    public static void FillTaskPlate(RectTransform _tf, DayTaskData _task)
+    public static void FillTaskPlate(this RectTransform _tf, DayTaskData _task)
     {
         string topText = string.Empty;
         string midText = string.Empty;
@@ -106,7 +106,7 @@ public static class HelpUI
         return _new_tf;
     }
 
-    public static Text ChildTxt(Transform _tf, string _name) { return _tf.Find(_name).gameObject.GetComponent<Text>(); }
+    public static Text ChildTxt(this Transform _tf, string _name) { return _tf.Find(_name).gameObject.GetComponent<Text>(); }
     public static RectTransform ChildRTF(Transform _tf, string _name)  {return _tf.Find(_name).gameObject.GetComponent<RectTransform>();}
 
     public static void SetY(RectTransform _tf, float _y)

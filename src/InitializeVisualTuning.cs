@@ -146,7 +146,7 @@ public class InitializeVisualTuning : MonoBehaviour {
             //задние фары остаются только тем, кому игрок видит с любого угла и их дестроим тем,
             //у кого они невидны или хай графика выключена и оставляем минимальную контрольную яркость
             for(int _i = 0; _i < 2; _i++) {
-                if(SettingsController.Data.GraphicsLevel == GraphicsLevels.Fantastic || _ai && !MakePromoMode.Active) {
+                if(SettingsController.Data.GraphicsLevel == GraphicsLevelE.High || _ai && !MakePromoMode.Active) {
                     Destroy(RearFlares[_i]);
                     if(_i == 1) RearFlares = null;
                 }
@@ -614,7 +614,7 @@ public class InitializeVisualTuning : MonoBehaviour {
                 NeonRenders[_i] = NeonParent.GetChild(_i).gameObject.GetComponent<MeshRenderer>();
             }
         }
-        if(_type == NeonTypeE.Disable) {
+        if(_type == NeonTypeE.None) {
             VisibleNeon(false);
             SetNeonFlicker(-1);
         }

@@ -88,7 +88,7 @@ public class InputController : MonoBehaviour
         {
             // Only the arrow-button scheme has steering buttons to look up; the other schemes
             // steer from the drag touch or acceleration in Update.
-            case ControlModeE.ButtonsTouch:
+            case ControlModeE.Default:
                 TouchLeftArrow = _t.Find("LeftEventWrapper").gameObject.GetComponent<UIButton>();
                 TouchRightArrow = _t.Find("RightEventWrapper").gameObject.GetComponent<UIButton>();
                 break;
@@ -170,7 +170,7 @@ public class InputController : MonoBehaviour
 
         switch (Mode)
         {
-            case ControlModeE.ButtonsTouch:
+            case ControlModeE.Default:
 
                 if (TouchLeftArrow.inputValue != 0 || TouchRightArrow.inputValue != 0)
                 {

@@ -541,7 +541,7 @@ public class LoadCarsMMController : MonoBehaviour
             return;
         }
 
-        if (GetCurrentCarDamagesTypes() != DamageTypeE.NotDamaged)
+        if (GetCurrentCarDamagesTypes() != DamageTypeE.None)
         {
             GameControl.NewUIControl.OpenInformationWindow(Localiz.Native("Апгрейдить подбитый автомобиль нет смысла - сначала отремонтируйте его!"));
             return;

@@ -838,7 +838,7 @@ public class RT_RaceController : MonoBehaviour
 		PauseMenuActive = true;
 		if (TutorC.IsActive())
 		{
-			if (TutorC.GetCurrentStep() < TStepE.S2_ChooseStep0)
+			if (TutorC.GetCurrentStep() < TStepE.S2_ChooseGrindRace)
 			{
 				return;
 			}

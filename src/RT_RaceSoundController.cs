@@ -155,7 +155,7 @@ public class RT_RaceSoundController : MonoBehaviour
 			InitializeFinalWindowAudioSource();
 
 		AudioSource _source;
-		if (_clip == E_FWSound.GrayText)
+		if (_clip == E_FWSound.RaceEnd)
 			_source = FinalWindowSource;
 		else
 			_source = FinalWindowSecondSource;

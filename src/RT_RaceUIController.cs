@@ -409,7 +409,7 @@ public class RT_RaceUIController : MonoBehaviour
 
         RectTransform _title_rect_tf = FinalWindowLabels[0].rectTransform;
 
-        _anim_combinations.Add(new RT_UIAnimComb(_success ? E_FWSound.Result_Sucess : E_FWSound.Result_Failure, (p) => {
+        _anim_combinations.Add(new RT_UIAnimComb(_success ? E_FWSound.TitleSuccess : E_FWSound.TitleFail, (p) => {
             _title_rect_tf.localScale = Vector3.one * (1f + Easings.Interpolate(p, Easings.Functions.BackEaseInOut) * 0.7f);
         }, 0.5f, 0.2f));
         _anim_combinations.Add(new RT_UIAnimComb(E_FWSound.None, (p) => {

@@ -740,7 +740,7 @@ public class TrafficController : MonoBehaviour {
                         _obstacles.Add(new Obstacle(CarC.GetLineID(), 5, CarC.GetZPos(), CarC.GetCurrentSpeedMS()));
                     }
 
-                    if (GC.Mode == RT_RaceGameMode.Snow) {
+                    if (GC.Mode == RaceType.Boss) {
                         List<CarController> _boss_ai = GC.GetBossesAsObstacles();
                         if (_boss_ai != null) {
                             for (int n = 0; n < _boss_ai.Count; n++) {

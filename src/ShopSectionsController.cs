@@ -1,0 +1,7 @@
+public static class ShopSectionsController
+{
+    public enum InMenuButtons
+    {
+        Garage
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+// сенсорная кнопка управления: пока нажата, inputValue = 1
+public class UIButton : MonoBehaviour
+{
+	public float inputValue;
+
+	public void OnPointerDown()
+	{
+		inputValue = 1f;
+	}
+
+	public void OnPointerUp()
+	{
+		inputValue = 0f;
+	}
+}

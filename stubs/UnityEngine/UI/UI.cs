@@ -1,0 +1,35 @@
+// Stand-in for the Unity engine's UI widgets, which hold what they show (nothing is drawn).
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class Graphic : UIBehaviour
+	{
+		public Color color = Color.white;
+		public RectTransform rectTransform { get { return transform as RectTransform; } }
+	}
+
+	public class MaskableGraphic : Graphic { }
+
+	public class Image : MaskableGraphic
+	{
+		public Sprite sprite;
+		public float fillAmount = 1f;
+	}
+
+	public class Text : MaskableGraphic
+	{
+		public string text = "";
+		public int fontSize = 14;
+	}
+
+	public class Selectable : UIBehaviour { }
+	public class Button : Selectable { }
+	public class Toggle : Selectable { public bool isOn; }
+
+	public class Slider : Selectable
+	{
+		float v;
+		public float value { get { return v; } set { v = Mathf.Clamp01(value); } }
+	}
+}
