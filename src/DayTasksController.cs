@@ -1,6 +1,6 @@
 /*
  * The TASKS_COUNT day tasks and the time (UTC ticks) of their renewal. In the garage, once the time
- * has come, the completed tasks are replaced with new ones of other types and a new day starts;
+ * has come, the completed tasks give way to new ones of types the kept ones lack, and a new day starts;
  * the list and the time are written back into the profile, and the registered window refilled.
  */
 using UnityEngine;

@@ -8,6 +8,6 @@ namespace UnityStandardAssets.ImageEffects
 
 	public class MotionBlur : ImageEffectBase
 	{
-		public float blurAmount = 0.8f;
+		public float blurAmount;
 	}
 }

@@ -159,7 +159,10 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
 		}
 
-		internal static void LogException(Exception e) { Debug.Log("Exception: " + e); }
+		internal static void LogException(Exception e)
+		{
+			Debug.Log("Exception: " + string.Join("\n", e.ToString().Split('\n').Where(l => !l.Contains(" System.Reflection.") && !l.Contains(" InvokeStub_"))));
+		}
 
 		public static GameObject NewPlaceholder(string name, Transform parent, bool asset)
 		{
@@ -203,7 +206,7 @@ namespace UnityEngine
 		// The fields the engine serializes: public or [SerializeField], not [NonSerialized], of a serializable type, base classes included.
 		public static IEnumerable<FieldInfo> SerializedFields(Type t)
 		{
-			return Fields(t).Where(f => !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f.FieldType));
+			return Fields(t).Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Serializable(f.FieldType));
 		}
 
 		public static bool Serializable(Type t)
@@ -211,7 +214,7 @@ namespace UnityEngine
 			if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
 			if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
 			return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t == typeof(AnimationCurve)
-				|| t.IsClass && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && (t.Attributes & TypeAttributes.Serializable) != 0 && t.Namespace?.StartsWith("System") != true;
+				|| t.IsClass && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false) && t.Namespace?.StartsWith("System") != true;
 		}
 
 		// Instantiate's field copy: references into the copied tree go to the copies; arrays, lists and serializable classes are copied.

@@ -20,7 +20,10 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
 		// Like the engine: the object goes at the end of the frame (or t seconds later).
-		public static void Destroy(Object obj, float t = 0f) { if ((object)obj != null) EngineHost.destroyQueue.Add((obj, Time.time + t)); }
+		public static void Destroy(Object obj, float t = 0f)
+		{
+			if ((object)obj != null && (obj as GameObject ?? (obj as Component)?.gameObject)?.asset != true) EngineHost.destroyQueue.Add((obj, Time.time + t));
+		}
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) { EngineHost.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
