@@ -78,7 +78,6 @@ public class DataController : MonoBehaviour
             _r = new Record()
             {
                 GlobalRacePosition = 1000,
-                CurrentGirlID = -1,
                 BuyedCars = new List<CarLoadInfo>(),
                 ForcedOpenedLocations = new List<int>(new int[5]),
                 Settings = new SettingsData() { MusicVolume = 1f, SoundVolume = 1f },

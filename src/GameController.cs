@@ -100,6 +100,7 @@ public class GameController : MonoBehaviour
 
 
         NewUIControl.Init(this);
+        UIControl.Init(this);
 
         if(!reset_screen_res)
         {

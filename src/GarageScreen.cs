@@ -258,7 +258,7 @@ public class GarageScreen : RT_UIBaseScreen
 	public void ChangBodyKitHandler(int _dir)
 	{
 		Debug.Log("ChangBodyKitHandler " + _dir);
-		UIC.OpenInformationWindow(Localiz.Native("Тюнинг будет доступен чуть позже"));
+		UIC.OpenInformationWindow(Localiz.Native("Тюнинг будет доступен чуть позже"), true);
 	}
 	
 	//--------------------------------------------------------
@@ -272,7 +272,7 @@ public class GarageScreen : RT_UIBaseScreen
 	public void BuySellBodyKitHandler()
 	{
 		Debug.Log("BuySellBodyKitHandler");
-		UIC.OpenInformationWindow(Localiz.Native("Тюнинг будет доступен чуть позже"));
+		UIC.OpenInformationWindow(Localiz.Native("Тюнинг будет доступен чуть позже"), true);
 	}
 	//--------------------------------------------------------
 	public void StartRaceHandler()
@@ -309,7 +309,7 @@ public class GarageScreen : RT_UIBaseScreen
 		{						
 			if (TimersController.Instance.IsUTCTimeSet() == false)
 			{
-				UIC.OpenInformationWindow(Localiz.Native("Отсутствует соединение с сервером времени. Проверьте интернет-соединение."));
+				UIC.OpenInformationWindow(Localiz.Native("Отсутствует соединение с сервером времени. Проверьте интернет-соединение."), true);
 				return;
 			}
 			else
@@ -324,7 +324,7 @@ public class GarageScreen : RT_UIBaseScreen
 					
 					if (_day_t == -2)
 					{
-						UIC.OpenInformationWindow(Localiz.Native("Производится коррекция времени... Попробуйте повторить действие позднее."));
+						UIC.OpenInformationWindow(Localiz.Native("Производится коррекция времени... Попробуйте повторить действие позднее."), true);
 						return;
 					}
 					
@@ -342,7 +342,7 @@ public class GarageScreen : RT_UIBaseScreen
 				if(_day_count >= 7)
 				{
 					int _last_hour = Mathf.CeilToInt((float)(new System.DateTime((long)_day_end) - System.DateTime.Now).TotalHours);
-					UIC.OpenInformationWindow(string.Format(Localiz.Native("Превышен суточный лимит ускорения ремонта (6 раз). Попробуйте через {0}ч."), _last_hour));
+					UIC.OpenInformationWindow(string.Format(Localiz.Native("Превышен суточный лимит ускорения ремонта (6 раз). Попробуйте через {0}ч."), _last_hour), true);
 					return;
 				}
 				
@@ -353,26 +353,26 @@ public class GarageScreen : RT_UIBaseScreen
 						if(_success)
 						{	
 							bool _ready = MechanicsController.Instance.ReduceRepairCarTime(UIC.CC.GetCurrentCarDBName());
-							if(_ready) 	 UIC.OpenInformationWindow(Localiz.Native("Ремонт авто завершён!"));
-							else 		 UIC.OpenInformationWindow(Localiz.Native("Оставшееся время ремонта сокращено в 2 раза!"));
+							if(_ready) 	 UIC.OpenInformationWindow(Localiz.Native("Ремонт авто завершён!"), true);
+							else 		 UIC.OpenInformationWindow(Localiz.Native("Оставшееся время ремонта сокращено в 2 раза!"), true);
 							
 							GC.Data.AdAndPushData.ReduceRT_DayCount++;
 							GC.SaveData();
 						}
 						else
 						{
-							UIC.OpenInformationWindow(Localiz.Native("Произошла ошибка! Может быть ты не досмотрел ролик?"));
+							UIC.OpenInformationWindow(Localiz.Native("Произошла ошибка! Может быть ты не досмотрел ролик?"), true);
 						}
 					});
 				}
 				else
 				{
-					UIC.OpenInformationWindow(Localiz.Native("Нет доступных видео для показа. Попробуйте позже."));
+					UIC.OpenInformationWindow(Localiz.Native("Нет доступных видео для показа. Попробуйте позже."), true);
 				} 
 			}
 		}, delegate
 		{
-			UIC.OpenInformationWindow(Localiz.Native("Для подгрузки рекламы требуется интернет-соединение. Если оно активно - пожалуйста, подождите немного или перезапустите игру."));
+			UIC.OpenInformationWindow(Localiz.Native("Для подгрузки рекламы требуется интернет-соединение. Если оно активно - пожалуйста, подождите немного или перезапустите игру."), true);
 		});
 	}
 	//--------------------------------------------------------
@@ -385,7 +385,7 @@ public class GarageScreen : RT_UIBaseScreen
 					
 			if (TimersController.Instance.IsUTCTimeSet() == false)
 			{
-				UIC.OpenInformationWindow(Localiz.Native("Отсутствует соединение с сервером времени. Проверьте интернет-соединение."));
+				UIC.OpenInformationWindow(Localiz.Native("Отсутствует соединение с сервером времени. Проверьте интернет-соединение."), true);
 				return;
 			}
 			else
@@ -400,7 +400,7 @@ public class GarageScreen : RT_UIBaseScreen
 					
 					if (_day_t == -2)
 					{
-						UIC.OpenInformationWindow(Localiz.Native("Производится коррекция времени... Попробуйте повторить действие позднее."));
+						UIC.OpenInformationWindow(Localiz.Native("Производится коррекция времени... Попробуйте повторить действие позднее."), true);
 						return;
 					}
 					
@@ -448,25 +448,25 @@ public class GarageScreen : RT_UIBaseScreen
 							if(_day_count==2)
 								_line += Localiz.Native(" Суточный лимит золота за награду исчерпан, дальше будут деньги.");
 							
-							UIC.OpenInformationWindow(_line);
+							UIC.OpenInformationWindow(_line, true);
 							
 							GC.Data.AdAndPushData.GetReward_DayCount++;
 							GC.SaveData();
 						}
 						else
 						{
-							UIC.OpenInformationWindow(Localiz.Native("Произошла ошибка! Может быть ты не досмотрел ролик?"));
+							UIC.OpenInformationWindow(Localiz.Native("Произошла ошибка! Может быть ты не досмотрел ролик?"), true);
 						}
 					});
 				}
 				else
 				{
-					UIC.OpenInformationWindow(Localiz.Native("Нет доступных видео для показа. Попробуйте позже."));
+					UIC.OpenInformationWindow(Localiz.Native("Нет доступных видео для показа. Попробуйте позже."), true);
 				} 
 			}
 		}, delegate
 		{
-			UIC.OpenInformationWindow(Localiz.Native("Для подгрузки рекламы требуется интернет-соединение. Если оно активно - пожалуйста, подождите немного или перезапустите игру."));
+			UIC.OpenInformationWindow(Localiz.Native("Для подгрузки рекламы требуется интернет-соединение. Если оно активно - пожалуйста, подождите немного или перезапустите игру."), true);
 		});
 	}
 			

@@ -405,7 +405,7 @@ public class LoadCarsMMController : MonoBehaviour
 		}
 		else
 		{
-            GameControl.NewUIControl.OpenInformationWindow(Localiz.Native("Вы не можете продать единственную машину в гараже!"));
+            GameControl.NewUIControl.OpenInformationWindow(Localiz.Native("Вы не можете продать единственную машину в гараже!"), true);
 		}
 	}
 
@@ -479,7 +479,7 @@ public class LoadCarsMMController : MonoBehaviour
                 GameControl.ChangeMoney(-DBData.BalanceData.Pricemoney);
             }
 
-            GameControl.NewUIControl.OpenInformationWindow(Localiz.Native("Автомобиль успешно приобретён."));
+            GameControl.NewUIControl.OpenInformationWindow(Localiz.Native("Автомобиль успешно приобретён."), true);
         }
 
         if (without_money && DBData.Name == "Kopeyka")
@@ -537,13 +537,13 @@ public class LoadCarsMMController : MonoBehaviour
         // проверка на починку
         if (GetCurrentCarRepairingState())
         {
-            GameControl.NewUIControl.OpenInformationWindow(Localiz.Native("Автомобиль нельзя апгрейдить во время ремонта - дождитесь окончания ремонта!"));
+            GameControl.NewUIControl.OpenInformationWindow(Localiz.Native("Автомобиль нельзя апгрейдить во время ремонта - дождитесь окончания ремонта!"), true);
             return;
         }
 
         if (GetCurrentCarDamagesTypes() != DamageTypeE.None)
         {
-            GameControl.NewUIControl.OpenInformationWindow(Localiz.Native("Апгрейдить подбитый автомобиль нет смысла - сначала отремонтируйте его!"));
+            GameControl.NewUIControl.OpenInformationWindow(Localiz.Native("Апгрейдить подбитый автомобиль нет смысла - сначала отремонтируйте его!"), true);
             return;
         }
 

@@ -47,7 +47,7 @@ public static class SceneBuilder
 			foreach (var (c, set) in sets) set(c);
 			foreach (GameObject g in built.ToList())
 				foreach (Component c in g.components.ToList())
-					if (c.GetType().Assembly == game) Fill(c, g, "", 0);
+					if (c.GetType().Assembly == game) Fill(c, c.GetType().GetField("RootGO")?.GetValue(c) as GameObject ?? g, "", 0);
 			return first;
 		}
 		finally { built = outer; }
@@ -69,6 +69,7 @@ public static class SceneBuilder
 		foreach (FieldInfo f in EngineHost.SerializedFields(o.GetType()))
 		{
 			Type t = f.FieldType;
+			if (typeof(Object).IsAssignableFrom(t) && f.IsDefined(typeof(HideInInspector), false)) continue;
 			string n = prefix + f.Name;
 			object v = f.GetValue(o);
 			if (t.IsArray || t.IsGenericType)
@@ -90,12 +91,14 @@ public static class SceneBuilder
 			return v;
 		}
 		if (t == typeof(string)) return "";
-		if (t == typeof(GameObject)) return EngineHost.NewPlaceholder(n, g.transform, g.asset);
+		// A child that the table names after the field stands for it; else a blank placeholder.
+		GameObject named = built.FirstOrDefault(b => b.transform.parent == g.transform && b.name == n);
+		if (t == typeof(GameObject)) return named ?? EngineHost.NewPlaceholder(n, g.transform, g.asset);
 		if (typeof(Object).IsAssignableFrom(t))
 		{
 			if (t.Assembly == game) return element || !typeof(Component).IsAssignableFrom(t) ? null : built.SelectMany(b => b.components).FirstOrDefault(t.IsInstanceOfType);
 			if (typeof(Component).IsAssignableFrom(t))
-				return typeof(Transform).IsAssignableFrom(t) || EngineHost.Blankable(t) != null ? EngineHost.NewPlaceholder(n, g.transform, g.asset).GetComponent(t) : null;
+				return typeof(Transform).IsAssignableFrom(t) || EngineHost.Blankable(t) != null ? (named ?? EngineHost.NewPlaceholder(n, g.transform, g.asset)).GetComponent(t) : null;
 			Type k = EngineHost.Concrete(t);
 			if (k == null || t == typeof(Object)) return null;
 			var a = (Object)EngineHost.New(k);

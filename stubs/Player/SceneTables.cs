@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-public static class SceneTables
+public static partial class SceneTables
 {
 	public static readonly string[] Names = new[] { "garage", "loading" }.Concat(Enum.GetNames(typeof(ELocation)).Select(n => n.ToLower())).ToArray();
 
@@ -11,11 +11,89 @@ public static class SceneTables
 	{
 		switch (index)
 		{
-			case 0: return new[] { new Obj("GameController").With<GameController>() };
-			case 1: return new Obj[0];
-			default: return new[] { new Obj("RaceLoader").With<RT_LoadingRaceController>() };
+			case 0: return Garage();
+			case 1: return new[] { new Obj("LoadingScene").With<LoadingSceneController>() };
+			default: return RaceScene();
 		}
 	}
 
-	public static readonly Dictionary<string, Func<Obj>> Prefabs = new Dictionary<string, Func<Obj>>();
+	public static readonly Dictionary<string, Func<Obj>> Prefabs = WithCars(RacePrefabs());
+
+	// A player car (URPlayerCars/<name>, one for each car of the balance table): the parts the code finds by name without a null check;
+	// the loading screen's camera with the child the code takes by index.
+	static Dictionary<string, Func<Obj>> WithCars(Dictionary<string, Func<Obj>> prefabs)
+	{
+		foreach (BalanceCarsData c in ((BalanceCars)UnityEngine.Resources.Load("Balance/BalanceCars", typeof(BalanceCars))).dataArray)
+		{
+			string name = c.Name;
+			prefabs["URPlayerCars/" + name] = () => new Obj(name,
+				new Obj("Body", new Obj("kit_standart", new Obj("rear_lights")), new Obj("driver"), new Obj("exhausts"), new Obj("spoiler_position")),
+				new Obj("wheels_kit_standart", new[] { "FL", "FR", "RL", "RR" }.Select(w => new Obj("wheel" + w, new Obj("Tire" + w))).ToArray()),
+				new Obj("NeonParent", new Obj("neon_plane_front"), new Obj("neon_plane_left"), new Obj("neon_plane_right"), new Obj("neon_plane_rear")),
+				new Obj("Collider", new Obj("Trigger").With<UnityEngine.MeshCollider>().With(Size(1.8f, 1.4f, 4.2f))));
+		}
+		prefabs["LoadingScreenCamera"] = () => new Obj("LoadingScreenCamera", new Obj("Waiting"));
+		return prefabs;
+	}
+
+	// A screen of the new UI: a component on the RT_UIController object whose content sits under its own closed root.
+	static Obj Screen<T>(Obj ui, EUIScreen id, EUIScreen parent, Action<T> set = null, params Obj[] content) where T : RT_UIBaseScreen
+	{
+		string root = typeof(T).Name;
+		ui.Children.Add(new Obj(root, content).Off());
+		return ui.With<T>(s => { s.ScreenID = id; s.ParentScreen = parent; s.RootGO = SceneBuilder.Go("RT_UIController/" + root); set?.Invoke(s); });
+	}
+
+	// Windows that the code opens and closes; they start closed.
+	static Obj[] Closed(params string[] names) { return names.Select(n => new Obj(n).Off()).ToArray(); }
+
+	// The tutorial's panels and its outlines (TOutlineObject, found by name by TutorUIC.ShowOutline); all start hidden.
+	static Obj Tutorial(params string[] outlines)
+	{
+		return new Obj("Tutorial", Closed("SimplePanelGO", "BigPanelGO").Concat(outlines.Select(n => new Obj(n).With<TOutlineObject>().Off())).ToArray())
+			.With<TutorUIC>(t => t.OutlinesGOs = outlines.Select(n => t.transform.Find(n).GetComponent<TOutlineObject>()).ToArray());
+	}
+
+	static Obj[] Garage()
+	{
+		var ui = new Obj("RT_UIController", Closed("FullLoadingWindow", "InformationWindowGO", "NotificationWindowGO", "ConfirmationWindowGO",
+			"MoneyGoldWindowGO", "UniqueOfferNotificationGO", "LoadingInternetWindowGO", "BigNeedInternetWindowGO", "IsntEnoughWindowTF", "VKWindowGO", "RateWindowGO", "TaskWindowGO"))
+			.With<RT_UIController>().With<RT_CameraController>().With<TopPanelMechanicUI>()
+			.With<ChooseMechanicWindowUI>().With<DayTasksUIController>().With<StoryTaskUIController>();
+		Screen<MainMenuScreen>(ui, EUIScreen.MainMenu, EUIScreen.None);
+		Screen<ChooseRaceTypeScreen>(ui, EUIScreen.ChooseRaceType, EUIScreen.MainMenu);
+		Screen<StoryRaceScreen>(ui, EUIScreen.StoryRace, EUIScreen.ChooseRaceType);
+		Screen<MoneyRaceScreen>(ui, EUIScreen.MoneyRace, EUIScreen.ChooseRaceType, s => s.TracksPlates = new UnityEngine.Transform[5]);
+		// The upgrade and repair labels sit on buttons that the screen hides by the label's parent.
+		Screen<GarageScreen>(ui, EUIScreen.Garage, EUIScreen.MainMenu, s =>
+		{
+			s.ChangeCarArrows = new UnityEngine.GameObject[2]; s.ChangeBodykitArrows = new UnityEngine.GameObject[2];
+			s.ParametersValues = new UnityEngine.UI.Text[3]; s.NegativeEffectsLabels = new UnityEngine.UI.Text[3];
+			s.UpgradeButtonLabels = new[] { 0, 1, 2 }.Select(i => SceneBuilder.Get<UnityEngine.UI.Text>("RT_UIController/GarageScreen/UpgradeButton" + i + "/Text")).ToArray();
+			s.RepairButtonLabel = SceneBuilder.Get<UnityEngine.UI.Text>("RT_UIController/GarageScreen/RepairButton/Text");
+		}, new[] { "UpgradeButton0", "UpgradeButton1", "UpgradeButton2", "RepairButton" }.Select(b => new Obj(b, new Obj("Text").With<UnityEngine.UI.Text>())).ToArray());
+		Screen<ShopMenuScreen>(ui, EUIScreen.Shop, EUIScreen.MainMenu);
+		Screen<ShopSectionScreen>(ui, EUIScreen.ShopSection, EUIScreen.Shop);
+		Screen<SettingsScreen>(ui, EUIScreen.Settings, EUIScreen.MainMenu, s => s.ControlModeSprites = new UnityEngine.Sprite[3]);
+		Screen<VisTunScreen>(ui, EUIScreen.VisualTuning, EUIScreen.Garage);
+		Screen<EnterVisTunScreen>(ui, EUIScreen.EnterVisTunScreen, EUIScreen.Garage);
+		return new[]
+		{
+			new Obj("ExternalController").With<ExternalController>().With<AdController>(),
+			new Obj("TimersController").With<TimersController>().With<CodeStage.AntiCheat.Detectors.TimeCheatingDetector>(),
+			new Obj("GameController", Closed("UniqueOfferWindowGO")).With<GameController>().With<DataController>().With<CarDatabase>().With<GirlsDatabase>()
+				.With<StoryDatabase>().With<RaceDatabase>().With<LoadCarsMMController>().With<UIEventConroller>()
+				.With<RT_OffersController>().With<Purchaser>().With<NotificationsController>(),
+			new Obj("Sound").With<RT_MusicController>().With<GarageSoundController>(),
+			ui,
+			new Obj("UIController", Closed("VKWindowGO", "RateWindowGO", "SmallLoadingWindow", "FullLoadingWindow", "InformationWindow",
+				"ConfirmationWindow", "BigNeedInternetWindowGO", "PP_WindowGO").Concat(Enumerable.Range(0, 6).Select(i => new Obj("GirlsSprites_" + i, new Obj("LockedPanel")))).ToArray())
+				.With<UIController>().With<UISystemLabels>().With<UIUpgradePanelController>().With<UIPaintPanelController>()
+				.With<UIGirlsPanelController>(c => c.GirlsSprites = new UnityEngine.UI.Image[6]),
+			Tutorial("TOutlineStartRace", "TOutlineGrindRace", "TOutlineRepair", "TOutlineSkipRepair", "TOutlineUpgrade", "TOutlineChooseMoney",
+				"TOutlineChooseStoryTask", "TOutlineAcceptStoryTask"),
+			new Obj("Main Camera").With<UnityEngine.Camera>(),
+			new Obj("ShadowProjector").With<UnityEngine.Projector>(),
+		};
+	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's audio: clips and sources that keep their settings and play state; nothing is heard.
 namespace UnityEngine
 {
-	public class AudioClip : Object { public float length; }
+	public class AudioClip : Object { public float length = 60f; } // a blank clip stands for a minute-long track
 
 	public class AudioSource : Behaviour
 	{

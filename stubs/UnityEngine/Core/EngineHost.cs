@@ -91,6 +91,7 @@ namespace UnityEngine
 				b.started = true;
 				if (Send(b, "Start") is IEnumerator r) b.StartCoroutine(r);
 			}
+			Triggers.Step();
 			int n = behaviours.Count;
 			for (int i = 0; i < n; i++) if (behaviours[i].started && behaviours[i].running) Send(behaviours[i], "Update");
 			StepCoroutines(false);

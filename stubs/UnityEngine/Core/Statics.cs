@@ -21,7 +21,7 @@ namespace UnityEngine
 		public static void Quit() { EngineHost.QuitRequested = true; Debug.Log("Application.Quit"); }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.Russian; } }
-		public static string persistentDataPath { get { return EngineHost.SaveDir; } }
+		public static string persistentDataPath { get { return System.IO.Directory.CreateDirectory(EngineHost.SaveDir).FullName; } }
 	}
 
 	public static class Input

@@ -1,0 +1,70 @@
+// Issue 3: the garage scene starts — first start, a veteran's main menu, exit, the overtaken reminder.
+using System;
+using System.IO;
+using Xunit;
+
+public class BootTests
+{
+	static string Shown(GamePlayer p, string path) { return p.Texts().Find(t => t.StartsWith(path + ": "))?.Substring(path.Length + 2); }
+
+	[Fact]
+	public void FirstStartCreatesProfileAndRequestsTutorialBossRace()
+	{
+		GamePlayer p = Play.Fresh(out string folder);
+		Assert.DoesNotContain(p.Log, l => l.StartsWith("Exception"));
+		Assert.True(File.Exists(Path.Combine(folder, "profile.xml")));
+		Assert.Equal(1, UnityEngine.Application.loadedLevel);
+		Assert.Equal(RaceType.Boss, MiddleSceneData.BeforeRaceData.BalanceData.Type);
+		Assert.Equal("Kopeyka", MiddleSceneData.BeforeRaceData.CarDBInfo.Name);
+		Assert.True(ExternalController.Instance.Initialized && StoryTaskController.Initialized && DayTasksController.Initialized);
+		Assert.Contains("Analytics: PS_FirstLaunch", p.Log);
+		Assert.Contains(p.Log, l => l.StartsWith("!!! UTCRealtime was set"));
+	}
+
+	[Fact]
+	public void VeteranSeesMoneyAndGoldAndSavedChangesComeBack()
+	{
+		GamePlayer p = Play.Veteran(out string folder, d => { d.CurrentMoney = 12.5f; d.CurrentGold = 3; });
+		p.Frames(160);
+		Assert.DoesNotContain(p.Log, l => l.StartsWith("Exception"));
+		Assert.Contains(p.Log, l => l.StartsWith("Appodeal: initialize"));
+		Assert.Contains(p.Log, l => l.StartsWith("Notification Notification48Hours"));
+		Assert.Equal("12.5K ₽", Shown(p, "RT_UIController/UserMoneyValueLabel"));
+		Assert.Equal("3 000 G", Shown(p, "RT_UIController/UserGoldValueLabel"));
+		p.Call("GameController.ChangeMoney", "7.5");
+		p.Key("S");
+		p.Stop();
+		p = new GamePlayer();
+		p.Start(folder);
+		Assert.Equal("20K ₽", Shown(p, "RT_UIController/UserMoneyValueLabel"));
+		Assert.Equal("3 000 G", Shown(p, "RT_UIController/UserGoldValueLabel"));
+	}
+
+	[Fact]
+	public void EscapeOnMainMenuAsksToExitAndYesSavesAndQuits()
+	{
+		GamePlayer p = Play.Veteran(out string folder);
+		p.Call("GameController.ChangeGold", "2");
+		p.Key("Escape");
+		Assert.Equal("Выйти из игры?", Shown(p, "RT_UIController/ConfirmationWindowGO/Window/Text"));
+		Assert.False(p.Quit);
+		p.Call("UIEventConroller.YesButtonHandler");
+		Assert.True(p.Quit);
+		p = new GamePlayer();
+		p.Start(folder);
+		Assert.Equal("2 000 G", Shown(p, "RT_UIController/UserGoldValueLabel"));
+	}
+
+	[Fact]
+	public void LongAbsenceMovesPositionBackByTenOnce()
+	{
+		GamePlayer p = Play.Veteran(out string folder, d => { d.GlobalRacePosition = 900; d.AdAndPushData.ForcedChangePositionDT_Ticks = DateTime.Now.Ticks - 1; });
+		Assert.Equal(910, (int)p.Find<DataController>().GlobalRacePosition);
+		Assert.Contains(Localiz.GetBossName(900), Shown(p, "RT_UIController/NotificationWindowGO/Window/Text"));
+		p.Stop();
+		p = new GamePlayer();
+		p.Start(folder);
+		Assert.Equal(910, (int)p.Find<DataController>().GlobalRacePosition);
+		Assert.Null(Shown(p, "RT_UIController/NotificationWindowGO/Window/Text"));
+	}
+}

@@ -1,0 +1,201 @@
+// Garage jobs 7-13: unique offers, settings, tasks, reward ad, locations, rate and VK windows, girls.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class GarageTests2
+{
+	static string Shown(GamePlayer p, string pathEnd)
+	{
+		return p.Texts().Where(t => t.Split(": ")[0].EndsWith(pathEnd)).Select(t => t.Substring(t.IndexOf(": ") + 2)).FirstOrDefault();
+	}
+
+	// As a finished boss race leaves the garage: its data in MiddleSceneData, then the garage loads.
+	static void AfterBossRace(GamePlayer p, bool beaten)
+	{
+		MiddleSceneData.BeforeRaceData = new BeforeRaceInfo { BalanceData = new RaceBalanceData { Type = RaceType.Boss } };
+		MiddleSceneData.AfterRaceData = new AfterRaceInfo { BossHasBeenBeated = beaten };
+		Application.LoadLevel(0);
+		p.Frames(2);
+	}
+
+	static GamePlayer Restart(GamePlayer p, string folder)
+	{
+		p.Find<DataController>().Save();
+		p.Stop();
+		p = new GamePlayer();
+		p.Start(folder);
+		return p;
+	}
+
+	static void NoErrors(GamePlayer p)
+	{
+		string e = string.Join("\n", p.Log.Where(l => l.StartsWith("Exception")));
+		Assert.True(e == "", e);
+	}
+
+	[Fact]
+	public void UniqueOfferAfterRaceCountsDownExpiresAndBuysUnpaid()
+	{
+		GamePlayer p = Play.Veteran(out string folder, d => d.GlobalRacePosition = 910);
+		AfterBossRace(p, true);
+		DataController d = p.Find<DataController>();
+		Assert.True(d.Shop.StarterPackWasOffered);
+		Assert.Equal(900, (int)d.GlobalRacePosition);
+		Assert.Equal((int)UniqueOfferType.AfterFirst100Overtakes, d.Shop.CurrentUniqueOfferID);
+		string timer = Shown(p, "/OfferTimer");
+		Assert.StartsWith("Осталось", timer);
+		p.Frames(31);
+		Assert.NotEqual(timer, Shown(p, "/OfferTimer"));
+
+		p.Call("RT_OffersController.AcceptUniqueOfferWindow");
+		Assert.NotNull(Shown(p, "InformationWindowGO/Window/Text"));
+		Assert.Equal(0f, (float)d.CurrentGold);
+
+		d.Shop.CurrentUniquerOfferDate -= BalanceDB.GetOfferDurationInSeconds();
+		p = Restart(p, folder);
+		Assert.Equal(-1, p.Find<DataController>().Shop.CurrentUniqueOfferID);
+		Assert.False(p.Find<RT_OffersController>().isOfferAvailable());
+		NoErrors(p);
+	}
+
+	[Fact]
+	public void SettingsChangeAndSave()
+	{
+		GamePlayer p = Play.Veteran(out string folder);
+		p.Call("MainMenuScreen.OpenSettingsHandler");
+		SettingsScreen s = p.Find<SettingsScreen>();
+		p.Call("SettingsScreen.ChangeGraphicsLevel", "2");
+		p.Call("SettingsScreen.ChangeControlMode", "1");
+		s.SoundSlider.value = 0.25f;
+		p.Call("SettingsScreen.ChangeSoundVolumeHandler");
+		s.MusicSlider.value = 0.5f;
+		p.Call("SettingsScreen.ChangeMusicVolumeHandler");
+		s.MotionBlurToogle.isOn = true;
+		p.Call("SettingsScreen.ChangeMBToogleHandler");
+		s.RealtimeReflectionToogle.isOn = true;
+		p.Call("SettingsScreen.ChangeRRToogleHandler");
+		p.Call("RT_UIController.ReturnBackButtonHandler");
+		NoErrors(p);
+		p.Stop();
+
+		p = new GamePlayer();
+		p.Start(folder);
+		SettingsData st = SettingsController.Data;
+		Assert.Equal(GraphicsLevelE.High, st.GraphicsLevel);
+		Assert.Equal(ControlModeE.Analog, st.ControlMode);
+		Assert.Equal(0.25f, st.SoundVolume);
+		Assert.Equal(0.5f, st.MusicVolume);
+		Assert.True(st.MBState && st.RRState);
+	}
+	[Fact]
+	public void StoryAndDayTasksListCompletePayAndRegenerate()
+	{
+		GamePlayer p = Play.Veteran(out string folder, d =>
+		{
+			d.CurrentMoney = 100;
+			d.DayTasks[0] = new DayTaskData { Type = DayTaskTypeE.RepairCar, NecessaryValue = 1, RewardValue = 5 };
+		});
+		DataController d = p.Find<DataController>();
+		p.Call("MainMenuScreen.OpenGarageHandler");
+		Assert.Equal(3, p.Texts().Count(t => t.Contains("StoryTaskListTF/Task") && t.Contains("/Reward: ")));
+		p.Call("GarageScreen.UpgradeHandler", "1");
+		p.Call("RT_UIController.MoneyGoldWindowPublicHandler", "0");
+		Assert.Equal("ЗАБЕРИ НАГРАДУ!", Shown(p, "StoryTaskListTF/Task1/Reward"));
+		float money = d.CurrentMoney;
+		p.Call("StoryTaskUIController.OpenTaskWindowHandler", "1");
+		p.Call("StoryTaskUIController.TakeRewardHandler");
+		Assert.Equal(money + 2f, (float)d.CurrentMoney, 3);
+		Assert.NotEqual(StoryTaskTypeE.TuneAnyCarBraking, StoryTaskController.Instance.GetActiveTasks()[1].Type);
+
+		p.Call("LoadCarsMMController.FinishCarRepair", d.CurrentCar);
+		Assert.True(d.DayTasks[0].Completed);
+		Assert.Equal(0.005f, (float)d.CurrentGold, 4);
+		Assert.StartsWith("НАГРАДА", Shown(p, "Task0/TopText"));
+		NoErrors(p);
+
+		d.DayTaskRegenerateTimer = 1;
+		p = Restart(p, folder);
+		p.Call("DayTasksUIController.Open");
+		d = p.Find<DataController>();
+		Assert.DoesNotContain(d.DayTasks, t => t.Completed);
+		Assert.True(d.DayTaskRegenerateTimer > DateTime.UtcNow.Ticks);
+		NoErrors(p);
+	}
+
+	[Fact]
+	public void RewardAdGivesGoldThreeTimesADayThenMoney()
+	{
+		GamePlayer p = Play.Veteran(out _);
+		DataController d = p.Find<DataController>();
+		float gold = d.CurrentGold, money = d.CurrentMoney;
+		p.Call("MainMenuScreen.OpenGarageHandler");
+		for (int i = 0; i < 4; i++)
+		{
+			p.Call("GarageScreen.GetRewardAdHandler");
+			p.Frames(2);
+		}
+		Assert.Equal(gold + 0.003f, (float)d.CurrentGold, 5);
+		Assert.Equal(money + 0.3f, (float)d.CurrentMoney, 5);
+		Assert.StartsWith("Награда", Shown(p, "InformationWindowGO/Window/Text"));
+		NoErrors(p);
+	}
+
+	[Fact]
+	public void BuyMoneyRaceLocationForGold()
+	{
+		GamePlayer p = Play.Veteran(out _, d => d.CurrentGold = 1);
+		DataController d = p.Find<DataController>();
+		p.Call("RT_UIController.OpenScreen", "MoneyRace");
+		Assert.NotNull(Shown(p, "TracksPlates_1/Cost"));
+		p.Call("MoneyRaceScreen.StartRaceHandler", "1");
+		Assert.NotNull(Shown(p, "ConfirmationWindowGO/Window/Text"));
+		p.Call("UIEventConroller.YesButtonHandler");
+		Assert.Equal(1, d.ForcedOpenedLocations[1]);
+		Assert.Equal(0.8f, (float)d.CurrentGold, 4);
+		Assert.Null(Shown(p, "TracksPlates_1/Cost"));
+		Assert.False(p.Go("RT_UIController/MoneyRaceScreen/TracksPlates_1/LockIcon").activeSelf);
+		NoErrors(p);
+	}
+
+	[Fact]
+	public void RateThenVKWindowAfterRacesAndJoiningPaysOnce()
+	{
+		GamePlayer p = Play.Veteran(out _, d => { d.Shop.RacesToRateWindow = 1; d.Shop.RacesToVKWindow = 2; });
+		AfterBossRace(p, false);
+		DataController d = p.Find<DataController>();
+		Assert.True(p.Go("RT_UIController/RateWindowGO").activeSelf);
+		Assert.False(p.Go("RT_UIController/VKWindowGO").activeSelf);
+		p.Call("RT_UIController.RateHandler", "3");
+		Assert.True(d.Shop.PlayerHasRatedGame);
+
+		AfterBossRace(p, false);
+		d = p.Find<DataController>();
+		Assert.True(p.Go("RT_UIController/VKWindowGO").activeSelf);
+		float gold = d.CurrentGold;
+		p.Call("RT_UIController.RedirectVKWindow");
+		p.Call("RT_UIController.RedirectVKWindow");
+		Assert.Equal(gold + BalanceDB.GetRewardForVKJoining(), (float)d.CurrentGold, 4);
+		Assert.True(d.Shop.PlayerHasJoinedVK);
+		NoErrors(p);
+	}
+
+	[Fact]
+	public void GirlsPanelChooseGirlBonusSaved()
+	{
+		GamePlayer p = Play.Veteran(out string folder);
+		GameController gc = p.Find<GameController>();
+		gc.CurrentUserLevel = 2;
+		p.Call("UIEventConroller.OpenGirlsPanelHandler");
+		p.Call("UIGirlsPanelController.SelectGirl", "2");
+		p.Call("UIGirlsPanelController.SelectGirl", "0");
+		Assert.Equal("КСЮХА", Shown(p, "/NameLabel"));
+		p.Call("UIGirlsPanelController.AcceptCurrentGirlHandler");
+		Assert.Equal(GirlBonusType.PrizeCostPercent, gc.GetCurrentGirlBonus());
+		Assert.Equal(0.1f, gc.GetCurrentGirlBonusValue(), 4);
+		NoErrors(p);
+		p = Restart(p, folder);
+		Assert.Equal(2, p.Find<DataController>().CurrentGirlID);
+	}
+}

@@ -1,0 +1,50 @@
+// Starts the game through the console player's own scene tables, each test in a save folder of its own.
+using System;
+using System.IO;
+using System.Runtime.Serialization;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class Play
+{
+	public static string NewFolder()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	// A first start on an empty save folder.
+	public static GamePlayer Fresh(out string folder)
+	{
+		folder = NewFolder();
+		var p = new GamePlayer();
+		p.Start(folder);
+		return p;
+	}
+
+	// A start with a saved profile whose tutorial is completed: the main menu opens. The first start goes on to the tutorial's race,
+	// so its saved profile is marked through the tutorial in the file; the changes are made on the veteran's start and saved.
+	public static GamePlayer Veteran(out string folder, Action<DataController> profile = null)
+	{
+		Fresh(out folder).Stop();
+		string file = Path.Combine(folder, "profile.xml");
+		var xs = new DataContractSerializer(typeof(DataController.Record));
+		DataController.Record r;
+		using (FileStream f = File.OpenRead(file)) r = (DataController.Record)xs.ReadObject(f);
+		r.Tutorial.TutorialHasBeenCompleted = true;
+		r.Tutorial.TutorialIsActive = false;
+		using (FileStream f = File.Create(file)) xs.WriteObject(f, r);
+		var p = new GamePlayer();
+		p.Start(folder);
+		if (profile == null) return p;
+		DataController d = p.Find<DataController>();
+		profile(d);
+		d.Save();
+		p.Stop();
+		p = new GamePlayer();
+		p.Start(folder);
+		return p;
+	}
+}
