@@ -31,7 +31,7 @@ public static partial class SceneTables
 			["RaceSceneBlock"] = () => new Obj("RaceSceneBlock",
 				new Obj("RaceUI", Closed("FullLoadingWindowGO", "InformationWindowGO", "PP_WindowGO", "IsntEnoughWindowTF", "BossBeatedWindow",
 					"PauseMenu", "EnterExitTaskWindow", "NextObjectNotify"))
-					{ Children = { new Obj("FinalWindow", new Obj("Objects", new Obj("Tasks", new Obj("1"), new Obj("2"), new Obj("3")))).Off(), new Obj("ContinueRaceWindowGO").Off().With<RT_ContinueRaceAnimTimer>(), new Obj("Nitro", new Obj("NitroFillLine"), new Obj("NitroButton").Tagged("NitroButton")) } }
+					{ Children = { new Obj("FinalWindow", new Obj("Objects", new Obj("Tasks", new Obj("1"), new Obj("2"), new Obj("3")))).Off(), new Obj("ContinueRaceWindowGO", new Obj("Buttons", new Obj("GoldButton"), new Obj("VideoAdButton"))).Off().With<RT_ContinueRaceAnimTimer>(), new Obj("Nitro", new Obj("NitroFillLine"), new Obj("NitroButton").Tagged("NitroButton")) } }
 					.With<RT_RaceUIController>(u => u.NitroFillLine = SceneBuilder.Go("RaceSceneBlock/RaceUI/Nitro/NitroFillLine").GetComponent<Image>()),
 				new Obj("Road").With<RoadController>().With<PrototypeController>(p => { p.ParamsSliders = new Slider[5]; p.ParamsValues = new Text[5]; }),
 				new Obj("Traffic").With<TrafficController>(),

@@ -27,7 +27,7 @@ public static partial class SceneTables
 		{
 			string name = c.Name;
 			prefabs["URPlayerCars/" + name] = () => new Obj(name,
-				new Obj("Body", new Obj("kit_standart", new Obj("rear_lights")), new Obj("driver"), new Obj("exhausts"), new Obj("spoiler_position")),
+				new Obj("Body", new Obj("kit_standart", new Obj("rear_lights")), new Obj("kit01", new Obj("kit01_body")), new Obj("driver"), new Obj("exhausts"), new Obj("spoiler_position")),
 				new Obj("wheels_kit_standart", new[] { "FL", "FR", "RL", "RR" }.Select(w => new Obj("wheel" + w, new Obj("Tire" + w))).ToArray()),
 				new Obj("NeonParent", new Obj("neon_plane_front"), new Obj("neon_plane_left"), new Obj("neon_plane_right"), new Obj("neon_plane_rear")),
 				new Obj("Collider", new Obj("Trigger").With<UnityEngine.MeshCollider>().With(Size(1.8f, 1.4f, 4.2f))));
@@ -57,43 +57,49 @@ public static partial class SceneTables
 	static Obj[] Garage()
 	{
 		var ui = new Obj("RT_UIController", Closed("FullLoadingWindow", "InformationWindowGO", "NotificationWindowGO", "ConfirmationWindowGO",
-			"MoneyGoldWindowGO", "UniqueOfferNotificationGO", "LoadingInternetWindowGO", "BigNeedInternetWindowGO", "IsntEnoughWindowTF", "VKWindowGO", "RateWindowGO", "TaskWindowGO"))
-			.With<RT_UIController>().With<RT_CameraController>().With<TopPanelMechanicUI>()
-			.With<ChooseMechanicWindowUI>().With<DayTasksUIController>().With<StoryTaskUIController>();
+			"MoneyGoldWindowGO", "UniqueOfferNotificationGO", "LoadingInternetWindowGO", "BigNeedInternetWindowGO", "IsntEnoughWindowTF", "VKWindowGO", "RateWindowGO", "TaskWindowGO", "ChooseMechanicWindow"))
+			.With<RT_UIController>().With<RT_CameraController>().With<TopPanelMechanicUI>(m => m.MechanicsPlates = new UnityEngine.RectTransform[3])
+			.With<ChooseMechanicWindowUI>(m => m.WindowGO = SceneBuilder.Go("RT_UIController/ChooseMechanicWindow")).With<DayTasksUIController>().With<StoryTaskUIController>();
 		Screen<MainMenuScreen>(ui, EUIScreen.MainMenu, EUIScreen.None);
 		Screen<ChooseRaceTypeScreen>(ui, EUIScreen.ChooseRaceType, EUIScreen.MainMenu);
 		Screen<StoryRaceScreen>(ui, EUIScreen.StoryRace, EUIScreen.ChooseRaceType);
 		Screen<MoneyRaceScreen>(ui, EUIScreen.MoneyRace, EUIScreen.ChooseRaceType, s => s.TracksPlates = new UnityEngine.Transform[5]);
-		// The upgrade and repair labels sit on buttons that the screen hides by the label's parent.
+		// The upgrade and repair labels sit on buttons, which the screen hides by the label's parent or by their repair block.
+		Func<string, UnityEngine.UI.Text> label = b => SceneBuilder.Get<UnityEngine.UI.Text>("RT_UIController/GarageScreen/" + b + "/Text");
+		Func<string, Obj> button = b => new Obj(b, new Obj("Text").With<UnityEngine.UI.Text>());
 		Screen<GarageScreen>(ui, EUIScreen.Garage, EUIScreen.MainMenu, s =>
 		{
 			s.ChangeCarArrows = new UnityEngine.GameObject[2]; s.ChangeBodykitArrows = new UnityEngine.GameObject[2];
 			s.ParametersValues = new UnityEngine.UI.Text[3]; s.NegativeEffectsLabels = new UnityEngine.UI.Text[3];
-			s.UpgradeButtonLabels = new[] { 0, 1, 2 }.Select(i => SceneBuilder.Get<UnityEngine.UI.Text>("RT_UIController/GarageScreen/UpgradeButton" + i + "/Text")).ToArray();
-			s.RepairButtonLabel = SceneBuilder.Get<UnityEngine.UI.Text>("RT_UIController/GarageScreen/RepairButton/Text");
-		}, new[] { "UpgradeButton0", "UpgradeButton1", "UpgradeButton2", "RepairButton" }.Select(b => new Obj(b, new Obj("Text").With<UnityEngine.UI.Text>())).ToArray());
+			s.UpgradeButtonLabels = new[] { label("UpgradeButton0"), label("UpgradeButton1"), label("UpgradeButton2") };
+			s.RepairButtonLabel = label("RepairNotInWorkBlockGO/RepairButton");
+			s.SkipRepairButtonLabel = label("RepairInWorkBlockGO/SkipButton");
+			s.ReduceRepairTimeButtonLabel = label("RepairInWorkBlockGO/ReduceButton");
+		}, button("UpgradeButton0"), button("UpgradeButton1"), button("UpgradeButton2"), new Obj("RepairNotInWorkBlockGO", button("RepairButton")),
+			new Obj("RepairInWorkBlockGO", button("SkipButton"), button("ReduceButton")));
 		Screen<ShopMenuScreen>(ui, EUIScreen.Shop, EUIScreen.MainMenu);
-		Screen<ShopSectionScreen>(ui, EUIScreen.ShopSection, EUIScreen.Shop);
+		Screen<ShopSectionScreen>(ui, EUIScreen.ShopSection, EUIScreen.Shop, s => s.PlatesRoots = new UnityEngine.RectTransform[6], new Obj("PlatesRoots_0", new Obj("Plate")));
 		Screen<SettingsScreen>(ui, EUIScreen.Settings, EUIScreen.MainMenu, s => s.ControlModeSprites = new UnityEngine.Sprite[3]);
 		Screen<VisTunScreen>(ui, EUIScreen.VisualTuning, EUIScreen.Garage);
 		Screen<EnterVisTunScreen>(ui, EUIScreen.EnterVisTunScreen, EUIScreen.Garage);
 		return new[]
 		{
-			new Obj("ExternalController").With<ExternalController>().With<AdController>(),
+			new Obj("ExternalController").With<ExternalController>().With<AdController>().With<Purchaser>(),
 			new Obj("TimersController").With<TimersController>().With<CodeStage.AntiCheat.Detectors.TimeCheatingDetector>(),
 			new Obj("GameController", Closed("UniqueOfferWindowGO")).With<GameController>().With<DataController>().With<CarDatabase>().With<GirlsDatabase>()
 				.With<StoryDatabase>().With<RaceDatabase>().With<LoadCarsMMController>().With<UIEventConroller>()
-				.With<RT_OffersController>().With<Purchaser>().With<NotificationsController>(),
-			new Obj("Sound").With<RT_MusicController>().With<GarageSoundController>(),
+				.With<RT_OffersController>().With<NotificationsController>(),
+			new Obj("Sound").With<RT_MusicController>().With<GarageSoundController>(s => s.UpdradeClips = new UnityEngine.AudioClip[3]),
 			ui,
 			new Obj("UIController", Closed("VKWindowGO", "RateWindowGO", "SmallLoadingWindow", "FullLoadingWindow", "InformationWindow",
-				"ConfirmationWindow", "BigNeedInternetWindowGO", "PP_WindowGO").Concat(Enumerable.Range(0, 6).Select(i => new Obj("GirlsSprites_" + i, new Obj("LockedPanel")))).ToArray())
-				.With<UIController>().With<UISystemLabels>().With<UIUpgradePanelController>().With<UIPaintPanelController>()
+				"ConfirmationWindow", "BigNeedInternetWindowGO", "PP_WindowGO").Concat(Enumerable.Range(0, 6).Select(i => new Obj("GirlsSprites_" + i, new Obj("LockedPanel"))))
+				.Append(new Obj("PriceHolder", new Obj("Price").With<UnityEngine.UI.Text>())).ToArray())
+				.With<UIController>(c => c.Price = SceneBuilder.Get<UnityEngine.UI.Text>("UIController/PriceHolder/Price")).With<UISystemLabels>().With<UIUpgradePanelController>().With<UIPaintPanelController>()
 				.With<UIGirlsPanelController>(c => c.GirlsSprites = new UnityEngine.UI.Image[6]),
 			Tutorial("TOutlineStartRace", "TOutlineGrindRace", "TOutlineRepair", "TOutlineSkipRepair", "TOutlineUpgrade", "TOutlineChooseMoney",
 				"TOutlineChooseStoryTask", "TOutlineAcceptStoryTask"),
 			new Obj("Main Camera").With<UnityEngine.Camera>(),
 			new Obj("ShadowProjector").With<UnityEngine.Projector>(),
-		};
+		}.Concat(new[] { "VTC_SS_1", "VTC_SS_2", "VTC_SS_3", "VTC_D_1", "VTC_D_2", "VTC_SP_1", "VTC_SP_2" }.Select(n => new Obj(n))).ToArray();
 	}
 }

@@ -1,19 +1,282 @@
+// The garage scene's jobs as a player reaches them: screens, showroom, upgrades, repair, visual tuning and the shop.
 using System;
 using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
-using Xunit.Abstractions;
 
 public class GarageTests
 {
-	readonly ITestOutputHelper o;
-	public GarageTests(ITestOutputHelper o) { this.o = o; }
+	static GamePlayer Garage(Action<DataController> profile)
+	{
+		GamePlayer p = Play.Veteran(out _, profile);
+		p.Call("MainMenuScreen.OpenGarageHandler");
+		return p;
+	}
+
+	// The text an object under RT_UIController shows, or null when it shows none.
+	static string Shown(GamePlayer p, string path)
+	{
+		string head = "RT_UIController/" + path + ": ";
+		return p.Texts().FirstOrDefault(t => t.StartsWith(head))?.Substring(head.Length);
+	}
+
+	static void Semerka(DataController d, float money, float gold)
+	{
+		d.BuyedCars[0].Name = d.CurrentCar = "Semerka";
+		d.CurrentMoney = money;
+		d.CurrentGold = gold;
+	}
+
+	static void NoExceptions(GamePlayer p) { Assert.DoesNotContain(p.Log, l => l.StartsWith("Exception")); }
+
+	static CarLoadInfo Car(GamePlayer p, string name) { return p.Find<DataController>().BuyedCars.Find(c => c.Name == name); }
 
 	[Fact]
-	public void Scratch()
+	public void ScreensOpenFromTheirButtonsAndReturnToTheirParents()
 	{
 		GamePlayer p = Play.Veteran(out _);
-		p.Frames(5);
-		o.WriteLine(p.TakeLog());
-		foreach (var t in p.Texts()) o.WriteLine(t);
+		var ui = p.Find<RT_UIController>();
+		Action<string, EUIScreen> go = (call, screen) =>
+		{
+			if (call == "Escape") p.Key(call); else p.Call(call);
+			Assert.Equal(screen, ui.GetCurrentScreenType());
+			string root = "RT_UIController/" + screen + (screen == EUIScreen.Shop ? "MenuScreen/" : "Screen/");
+			if (screen != EUIScreen.Settings) Assert.Contains(p.Texts(), t => t.StartsWith(root));
+		};
+		go("MainMenuScreen.OpenRaceChooseMenuHandler", EUIScreen.ChooseRaceType);
+		go("ChooseRaceTypeScreen.ChooseStoryRaceHandler", EUIScreen.StoryRace);
+		go("RT_UIController.ReturnBackButtonHandler", EUIScreen.ChooseRaceType);
+		Assert.DoesNotContain(p.Texts(), t => t.StartsWith("RT_UIController/StoryRaceScreen/"));
+		go("ChooseRaceTypeScreen.ChooseMoneyRaceHandler", EUIScreen.MoneyRace);
+		go("Escape", EUIScreen.ChooseRaceType);
+		go("Escape", EUIScreen.MainMenu);
+		go("MainMenuScreen.OpenGarageHandler", EUIScreen.Garage);
+		go("RT_UIController.TopPanelRaceHandler", EUIScreen.ChooseRaceType);
+		go("RT_UIController.TopPanelGarageHandler", EUIScreen.Garage);
+		go("Escape", EUIScreen.MainMenu);
+		go("MainMenuScreen.OpenShopHandler", EUIScreen.Shop);
+		go("Escape", EUIScreen.MainMenu);
+		go("MainMenuScreen.OpenSettingsHandler", EUIScreen.Settings);
+		go("RT_UIController.ReturnBackButtonHandler", EUIScreen.MainMenu);
+		p.Key("Escape");
+		Assert.Equal("Выйти из игры?", Shown(p, "ConfirmationWindowGO/Window/Text"));
+		NoExceptions(p);
+	}
+
+	[Fact]
+	public void ShowroomTradesInBuysForMoneyOrGoldAndSells()
+	{
+		GamePlayer p = Garage(d => { d.CurrentMoney = 60f; d.CurrentGold = 10f; });
+		DataController d = p.Find<DataController>();
+		p.Call("GarageScreen.ChangeCarHandler", "1");
+		Assert.Equal("СЕМЁРКА", Shown(p, "GarageScreen/CarNameLabel"));
+		Assert.Equal("8 000 ₽ ИЛИ 55 G", Shown(p, "GarageScreen/SellButtonLabel"));
+
+		p.Call("GarageScreen.TradeInHandler");
+		Assert.NotNull(Shown(p, "ConfirmationWindowGO/Window/Text"));
+		p.Call("UIEventConroller.YesButtonHandler");
+		Assert.Equal(new[] { "Semerka" }, d.BuyedCars.Select(c => c.Name));
+		Assert.Equal(52f, (float)d.CurrentMoney, 3);
+
+		p.Call("GarageScreen.ChangeCarHandler", "1");
+		p.Call("GarageScreen.BuySellCarHandler");
+		Assert.Equal("20K ₽", Shown(p, "MoneyGoldWindowGO/Window/MoneyButton/Text"));
+		p.Call("RT_UIController.MoneyGoldWindowPublicHandler", "0");
+		Assert.Equal(32f, (float)d.CurrentMoney, 3);
+		Assert.StartsWith("ПРОДАТЬ", Shown(p, "GarageScreen/SellButtonLabel"));
+
+		p.Call("GarageScreen.ChangeCarHandler", "1");
+		p.Call("GarageScreen.BuySellCarHandler");
+		p.Call("RT_UIController.MoneyGoldWindowPublicHandler", "0");
+		Assert.Equal("У тебя недостаточно средств для выполнения этого действия.", Shown(p, "IsntEnoughWindowTF/Window/Text"));
+		Assert.Equal(2, d.BuyedCars.Count);
+		p.Call("RT_UIController.IsntEnoughMoneyWindowHandler", "1");
+		p.Call("GarageScreen.BuySellCarHandler");
+		p.Call("RT_UIController.MoneyGoldWindowPublicHandler", "1");
+		Assert.Equal(9.73f, (float)d.CurrentGold, 3);
+
+		for (int i = 0; i < 12; i++) p.Call("GarageScreen.ChangeCarHandler", "1");
+		p.Call("GarageScreen.BuySellCarHandler");
+		Assert.Contains("7 500 G", Shown(p, "ConfirmationWindowGO/Window/Text"));
+		p.Call("UIEventConroller.YesButtonHandler");
+		Assert.Equal(2.23f, (float)d.CurrentGold, 3);
+		Assert.Equal("Автомобиль успешно приобретён.", Shown(p, "InformationWindowGO/Window/Text"));
+
+		p.Call("GarageScreen.BuySellCarHandler");
+		p.Call("UIEventConroller.YesButtonHandler");
+		Assert.Equal(new[] { "Semerka", "Desyatka", "Vesta" }, d.BuyedCars.Select(c => c.Name));
+		Assert.Equal(32f + 7.5f * 150f * 0.3f, (float)d.CurrentMoney, 2);
+		Assert.Equal("Vesta", d.CurrentCar);
+		NoExceptions(p);
+	}
+
+	[Fact]
+	public void UpgradesChargeMoneyOrGoldStopAtTheLimitAndCompleteTheTask()
+	{
+		GamePlayer p = Garage(d =>
+		{
+			Semerka(d, 30f, 1f);
+			d.BuyedCars[0].UpgradesLevels[1] = 5;
+			d.BuyedCars.Insert(0, new CarLoadInfo("Kopeyka", 0.5f, 0, 0, new int[6], d.BuyedCars[0].VisTunData.Copy()));
+		});
+		DataController d = p.Find<DataController>();
+		p.Call("GarageScreen.UpgradeHandler", "1");
+		Assert.Equal("1 360 ₽", Shown(p, "MoneyGoldWindowGO/Window/MoneyButton/Text"));
+		p.Call("RT_UIController.MoneyGoldWindowPublicHandler", "0");
+		Assert.Equal(28.64f, (float)d.CurrentMoney, 3);
+		Assert.Equal(6, Car(p, "Semerka").UpgradesLevels[1]);
+		Assert.Equal("105", Shown(p, "GarageScreen/ParametersValues_1"));
+		Assert.Null(Shown(p, "GarageScreen/UpgradeButton1/Text"));
+		Assert.Equal("Апгрейд успешно установлен!", Shown(p, "InformationWindowGO/Window/Text"));
+		Assert.True(StoryTaskController.Instance.GetActiveTasks().Single(t => t.Type == StoryTaskTypeE.TuneAnyCarBraking).Completed);
+
+		p.Call("GarageScreen.UpgradeHandler", "0");
+		p.Call("RT_UIController.MoneyGoldWindowPublicHandler", "1");
+		Assert.Equal(1f - 0.011f, (float)d.CurrentGold, 3);
+		Assert.Equal("123", Shown(p, "GarageScreen/ParametersValues_0"));
+
+		p.Call("GarageScreen.ChangeCarHandler", "-1");
+		Assert.Equal("КОПЕЙКА", Shown(p, "GarageScreen/CarNameLabel"));
+		p.Call("GarageScreen.UpgradeHandler", "0");
+		Assert.Equal("Апгрейдить подбитый автомобиль нет смысла - сначала отремонтируйте его!", Shown(p, "InformationWindowGO/Window/Text"));
+		Assert.Null(Shown(p, "MoneyGoldWindowGO/Window/Text"));
+		Assert.Equal(new[] { 0, 0, 0 }, Car(p, "Kopeyka").UpgradesLevels.Take(3));
+		NoExceptions(p);
+	}
+
+	static int RepairSeconds(GamePlayer p)
+	{
+		string s = Shown(p, "GarageScreen/StatePercentLabel");
+		Assert.StartsWith("ИДЁТ РЕМОНТ: ", s);
+		TimeSpan t = TimeSpan.ParseExact(s.Substring(13, 5), @"mm\:ss", null);
+		return (int)t.TotalSeconds;
+	}
+
+	[Fact]
+	public void RepairRunsDownIsHalvedByAnAdSkippedForGoldAndHiresAMechanic()
+	{
+		GamePlayer p = Garage(d =>
+		{
+			d.CurrentGold = 3f;
+			d.DayTasks.ForEach(t => t.Completed = true);
+			d.BuyedCars[0].HealthState = 0.8f;
+			d.BuyedCars.Add(new CarLoadInfo("Semerka", 0.8f, 0, 0, new int[6], d.BuyedCars[0].VisTunData.Copy()));
+		});
+		DataController d = p.Find<DataController>();
+		Assert.Equal("Механик 2\nНЕ НАНЯТ", Shown(p, "MechanicsPlates_1/Info").Replace("\\n", "\n"));
+		Assert.Equal("РЕМОНТ", Shown(p, "GarageScreen/RepairNotInWorkBlockGO/RepairButton/Text"));
+		p.Call("GarageScreen.RepairHandler");
+		p.Frames(31);
+		int start = RepairSeconds(p);
+		Assert.InRange(start, 490, 500);
+		Assert.StartsWith("Механик 1\\n<color=#EE8500FF>08:", Shown(p, "MechanicsPlates_0/Info"));
+		Assert.Null(Shown(p, "GarageScreen/RepairNotInWorkBlockGO/RepairButton/Text"));
+		p.Call("GarageScreen.UpgradeHandler", "0");
+		Assert.StartsWith("Автомобиль нельзя апгрейдить во время ремонта", Shown(p, "InformationWindowGO/Window/Text"));
+
+		p.Frames(300);
+		int later = RepairSeconds(p);
+		Assert.InRange(later, start - 11, start - 9);
+		p.Call("GarageScreen.ReduceRepairTimeHandler");
+		Assert.Equal("Оставшееся время ремонта сокращено в 2 раза!", Shown(p, "InformationWindowGO/Window/Text"));
+		p.Frames(31);
+		Assert.InRange(RepairSeconds(p), later / 2 - 3, later / 2 + 1);
+
+		p.Call("GarageScreen.ChangeCarHandler", "1");
+		p.Call("GarageScreen.RepairHandler");
+		Assert.Equal("ВЫБЕРИ МЕХАНИКА", Shown(p, "ChooseMechanicWindow/Title"));
+		Assert.Equal("НАНЯТЬ\\n210 G", Shown(p, "ChooseMechanicWindow/Mechanic1/Button/Text"));
+		p.Call("ChooseMechanicWindowUI.MechanicHandler", "1");
+		Assert.Equal("Вы действительно хотите нанять механика за 210 G?", Shown(p, "ConfirmationWindowGO/Window/Text"));
+		p.Call("UIEventConroller.YesButtonHandler");
+		Assert.Equal(3f - 0.21f, (float)d.CurrentGold, 3);
+		p.Call("ChooseMechanicWindowUI.MechanicHandler", "1");
+		Assert.Null(Shown(p, "ChooseMechanicWindow/Title"));
+		p.Frames(31);
+		Assert.StartsWith("Механик 2\\n<color", Shown(p, "MechanicsPlates_1/Info"));
+
+		p.Call("GarageScreen.SkipRepairHandler");
+		Assert.StartsWith("Вы действительно хотите пропустить ремонт машины за ", Shown(p, "ConfirmationWindowGO/Window/Text"));
+		p.Call("UIEventConroller.YesButtonHandler");
+		Assert.Equal(1f, Car(p, "Semerka").HealthState);
+		Assert.Equal(2.789f, (float)d.CurrentGold, 3);
+		Assert.Equal("100%", Shown(p, "GarageScreen/StatePercentLabel"));
+
+		p.Call("GarageScreen.ChangeCarHandler", "-1");
+		for (int i = 0; i < 100 && Car(p, "Kopeyka").HealthState < 1f; i++) p.Frames(300);
+		Assert.Equal(1f, Car(p, "Kopeyka").HealthState);
+		Assert.Equal("100%", Shown(p, "GarageScreen/StatePercentLabel"));
+		Assert.Equal("Механик 1\\nСВОБОДЕН", Shown(p, "MechanicsPlates_0/Info"));
+		NoExceptions(p);
+	}
+
+	static void Arrow(GamePlayer p, int element)
+	{
+		p.FindAll<EventTrigger>().Where(t => t.gameObject.activeInHierarchy && t.name == "NextButton").ElementAt(element).Invoke(EventTriggerType.PointerClick);
+	}
+
+	[Fact]
+	public void VisualTuningPreviewsEachSectionBuysForGoldAndRestoresWhenLeft()
+	{
+		GamePlayer p = Garage(d => Semerka(d, 0f, 1f));
+		DataController d = p.Find<DataController>();
+		var cc = p.Find<LoadCarsMMController>();
+		p.Call("GarageScreen.OpenVisTunPanelHandler");
+		Assert.Equal(EUIScreen.EnterVisTunScreen, p.Find<RT_UIController>().GetCurrentScreenType());
+		string buy = "VisTunScreen/ContainerTF(Clone)/BottomButtons/BuyButton/Text";
+		Action<int, Action, Func<CarVisTunData, bool>, string> section = (type, change, changed, price) =>
+		{
+			p.Call("GarageScreen.OpenVisTunPanelHandler");
+			p.Call("EnterVisTunScreen.ChooseVisTunTypeHandler", type.ToString());
+			p.Frames(1);
+			change();
+			Assert.True(changed(cc.GetVisTunData()));
+			Assert.Equal("ОПЛАТИТЬ\\n" + price, Shown(p, buy));
+			p.Call("RT_UIController.ReturnBackButtonHandler");
+			Assert.False(changed(cc.GetVisTunData()));
+		};
+		section(0, () => Arrow(p, 0), v => v.BodyKitID == 0, "8 G");
+		section(1, () => Arrow(p, 1), v => v.SpoilerID == 4, "5 G");
+		section(2, () => Arrow(p, 0), v => v.NeonType == NeonTypeE.Simple, "5 G");
+		section(3, () => Arrow(p, 0), v => v.WheelData.DiskID == 22, "5 G");
+		section(4, () => Arrow(p, 0), v => v.SuspDistance > 0.55f, "3 G");
+		section(5, () => p.FindAll<ColorPicker>().First(c => c.gameObject.activeInHierarchy).pickedColor = Color.blue, v => v.BodyColor.Equals(Color.blue), "1 G");
+
+		p.Call("EnterVisTunScreen.ChooseVisTunTypeHandler", "2");
+		Arrow(p, 0);
+		p.Call("VisTunScreen.BuyTunHandler");
+		Assert.Equal("Вы действительно хотите приобрести эту конфигурацию за 5 G?", Shown(p, "ConfirmationWindowGO/Window/Text"));
+		p.Call("UIEventConroller.YesButtonHandler");
+		Assert.Equal(0.995f, (float)d.CurrentGold, 3);
+		Assert.Equal(NeonTypeE.Simple, Car(p, "Semerka").VisTunData.NeonType);
+		Assert.Equal(EUIScreen.Garage, p.Find<RT_UIController>().GetCurrentScreenType());
+		Assert.Equal("Конфигурация успешно сохранена!", Shown(p, "InformationWindowGO/Window/Text"));
+		NoExceptions(p);
+	}
+
+	[Fact]
+	public void ShopSectionsListTheirItemsAndAnUnpaidPurchaseCreditsNothing()
+	{
+		GamePlayer p = Play.Veteran(out _);
+		DataController d = p.Find<DataController>();
+		Func<string[]> names = () => p.Texts().Where(t => t.Contains("/Name: ")).Select(t => t.Substring(t.IndexOf("/Name: ") + 7)).ToArray();
+		p.Call("MainMenuScreen.OpenShopHandler");
+		p.Call("ShopMenuScreen.ChooseShopGoldHandler");
+		Assert.Equal(new[] { "200 G", "600 G", "1 000 G", "2 000 G", "4 000 G", "10K G" }, names());
+		p.Key("Escape");
+		p.Call("ShopMenuScreen.ChooseShopMoneyHandler");
+		Assert.Equal("<size=42>1 500 000 ₽</size>", names()[5]);
+		p.Key("Escape");
+		p.Call("ShopMenuScreen.ChooseShopSetsHandler");
+		Assert.Equal("150 G +\\n<size=42>20 000 ₽</size>", names()[0]);
+		Assert.Equal(6, names().Length);
+
+		p.Call("ShopSectionScreen.ItemHandler", "2");
+		Assert.Equal("Покупка не удалась.", Shown(p, "InformationWindowGO/Window/Text"));
+		Assert.Equal(0f, (float)d.CurrentGold);
+		Assert.Equal(0f, (float)d.CurrentMoney);
+		Assert.False(d.Shop.PlayerHasBoughtSmth);
+		NoExceptions(p);
 	}
 }

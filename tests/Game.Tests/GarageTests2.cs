@@ -50,13 +50,29 @@ public class GarageTests2
 		Assert.NotEqual(timer, Shown(p, "/OfferTimer"));
 
 		p.Call("RT_OffersController.AcceptUniqueOfferWindow");
-		Assert.NotNull(Shown(p, "InformationWindowGO/Window/Text"));
+		Assert.Equal(Localiz.Dict["PurchaseFailDescription"], Shown(p, "InformationWindowGO/Window/Text"));
 		Assert.Equal(0f, (float)d.CurrentGold);
+		Assert.False(d.Shop.UniqueOffersHistory[1]);
+		NoErrors(p);
 
 		d.Shop.CurrentUniquerOfferDate -= BalanceDB.GetOfferDurationInSeconds();
 		p = Restart(p, folder);
 		Assert.Equal(-1, p.Find<DataController>().Shop.CurrentUniqueOfferID);
 		Assert.False(p.Find<RT_OffersController>().isOfferAvailable());
+		NoErrors(p);
+	}
+
+	// A boss beaten at place 800 opens the second location: its notice first, the offer once the notice is closed.
+	[Fact]
+	public void LocationOfferFollowsTheUnlockNotice()
+	{
+		GamePlayer p = Play.Veteran(out _, d => { d.GlobalRacePosition = 810; d.Shop.StarterPackWasOffered = true; });
+		AfterBossRace(p, true);
+		DataController d = p.Find<DataController>();
+		Assert.Contains(Localiz.Structs["Locations"][1], Shown(p, "NotificationWindowGO/Window/Text"));
+		Assert.Equal(-1, d.Shop.CurrentUniqueOfferID);
+		p.Call("RT_UIController.CloseNotificationWindow");
+		Assert.Equal((int)UniqueOfferType.SecondLocationIsAvailable, d.Shop.CurrentUniqueOfferID);
 		NoErrors(p);
 	}
 
@@ -89,6 +105,7 @@ public class GarageTests2
 		Assert.Equal(0.5f, st.MusicVolume);
 		Assert.True(st.MBState && st.RRState);
 	}
+
 	[Fact]
 	public void StoryAndDayTasksListCompletePayAndRegenerate()
 	{
@@ -186,7 +203,7 @@ public class GarageTests2
 	{
 		GamePlayer p = Play.Veteran(out string folder);
 		GameController gc = p.Find<GameController>();
-		gc.CurrentUserLevel = 2;
+		gc.CurrentUserLevel = 2; // nothing in the game raises it from 0, and every girl needs level 1 or more
 		p.Call("UIEventConroller.OpenGirlsPanelHandler");
 		p.Call("UIGirlsPanelController.SelectGirl", "2");
 		p.Call("UIGirlsPanelController.SelectGirl", "0");

@@ -5,15 +5,19 @@ using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
 
-public class RaceTests
+public class RaceTests : IDisposable
 {
+	static GamePlayer last;
+	static string name;
+	public void Dispose() { File.WriteAllText("/tmp/scratch/" + name + ".txt", string.Join("\n", last.Log) + "\n----\n" + string.Join("\n", last.Texts())); }
 	readonly ITestOutputHelper o;
 	public RaceTests(ITestOutputHelper o) { this.o = o; }
 
 	// From the main menu of a veteran profile to a boss race or a money race at a location, as the race buttons start them.
-	static GamePlayer Race(bool boss, Action<DataController> profile = null, int location = 0)
+	static GamePlayer Race(bool boss, Action<DataController> profile = null, int location = 0, [System.Runtime.CompilerServices.CallerMemberName] string caller = "")
 	{
-		GamePlayer p = Play.Veteran(out string folder, profile);
+		name = caller;
+		GamePlayer p = last = Play.Veteran(out string folder, profile);
 		p.Call("MainMenuScreen.OpenRaceChooseMenuHandler");
 		if (boss)
 		{
@@ -25,7 +29,7 @@ public class RaceTests
 			p.Call("ChooseRaceTypeScreen.ChooseMoneyRaceHandler");
 			p.Call("MoneyRaceScreen.StartRaceHandler", location.ToString());
 		}
-		p.Frames(3);
+		for (int i = 0; i < 10 && p.Find<RT_RaceController>()?.CarC == null; i++) p.Frames(1);
 		return p;
 	}
 
@@ -36,32 +40,196 @@ public class RaceTests
 		return n;
 	}
 
-	// The player's driving: full throttle, steering into a lane free of traffic and rivals ahead.
-	static int lane = 2;
+	// The player's driving: full throttle on a line between two lanes, passing their traffic close, moving to another such line when a car ahead comes onto it.
 	static void Drive(GamePlayer p, int frames, Func<bool> until = null)
 	{
+		float line = 0f;
 		p.Hold("W");
-		for (int i = 0; i < frames && (until == null || !until()); i++)
+		for (int i = 0; i < frames && Time.timeScale > 0f && (until == null || !until()); i++)
 		{
-			CarController car = p.Find<RT_RaceController>().CarC;
-			Vector3 c = car.CarTF.position;
-			var obstacles = p.FindAll<Collider>().Where(k => k.gameObject.activeInHierarchy && (k.gameObject.tag == "TrafficTrigger" || k.gameObject.tag == "Opponent"))
-				.Select(k => k.transform.position).Where(v => v.z - c.z > -7f && v.z - c.z < 35f).ToList();
-			Func<int, bool> free = l => !obstacles.Any(v => Math.Abs(v.x - RoadController.RoadLineXs[l]) < 1.5f);
-			if (!free(lane)) lane = Enumerable.Range(0, 4).Where(free).OrderBy(l => Math.Abs(l - lane)).DefaultIfEmpty(lane).First();
-			float d = RoadController.RoadLineXs[lane] - c.x;
-			if (d > 0.3f) { p.Release("A"); p.Hold("D"); } else if (d < -0.3f) { p.Release("D"); p.Hold("A"); } else { p.Release("A"); p.Release("D"); }
+			Vector3 c = p.Find<RT_RaceController>().CarC.CarTF.position;
+			if (i % 3 == 0)
+			{
+				var ahead = p.FindAll<Collider>().Where(k => k.gameObject.activeInHierarchy && (k.gameObject.tag == "TrafficTrigger" || k.gameObject.tag == "Opponent"))
+					.Select(k => k.transform.position).Where(v => v.z - c.z > -6f && v.z - c.z < 40f).ToList();
+				Func<float, bool> free = x => !ahead.Any(v => Math.Abs(v.x - x) < 1.8f);
+				if (!free(line)) line = new[] { 0f, -3.7f, 3.7f }.Where(free).OrderBy(x => Math.Abs(x - c.x)).DefaultIfEmpty(line).First();
+				bool close = ahead.Any(v => Math.Abs(v.x - c.x) < 1.8f && v.z - c.z < 15f);
+				p.Release(close ? "W" : "S"); p.Hold(close ? "S" : "W");
+			}
+			p.Release("A"); p.Release("D");
+			if (c.x < line - 0.3f) p.Hold("D"); else if (c.x > line + 0.3f) p.Hold("A");
 			p.Frames(1);
 		}
 		p.Release("A"); p.Release("D");
 	}
 
+	// Holding W in one lane until the car runs into traffic.
+	static void DriveIntoCrash(GamePlayer p)
+	{
+		p.Hold("W");
+		for (int i = 0; i < 3000 && Time.timeScale > 0f; i++) p.Frames(1);
+	}
+
+	static bool Shows(GamePlayer p, string text) { return p.Texts().Any(t => t.Contains(text)); }
+
 	[Fact]
-	public void Scratch()
+	public void GarageToRaceBuildsTheLocationAndRuns()
 	{
 		GamePlayer p = Race(true);
-		o.WriteLine("story " + StepStory(p));
-		for (int i = 0; i < 10; i++) { Drive(p, 500, () => Time.timeScale == 0f); var rc = p.Find<RT_RaceController>(); o.WriteLine(i + " z=" + rc.CarC.GetZPos() + " v=" + rc.CarC.GetCurrentSpeedKMH() + " ts=" + Time.timeScale + " " + string.Join(" | ", p.Texts().Where(t => t.Contains("Rank") || t.Contains("CRW") || t.Contains("Continue")))); if (Time.timeScale == 0f) break; }
-		File.WriteAllText("/tmp/scratch/log.txt", p.TakeLog() + "\n----\n" + string.Join("\n", p.Texts()) + "\n" + UnityEngine.Application.loadedLevelName);
+		Assert.Equal("beach", Application.loadedLevelName);
+		RT_RaceController rc = p.Find<RT_RaceController>();
+		Assert.Equal(RaceType.Boss, rc.Mode);
+		StepStory(p);
+		p.Hold("W");
+		p.Frames(60);
+		Assert.True(p.FindAll<Collider>().Count(k => k.gameObject.tag == "TrafficTrigger") >= 15);
+		Assert.True(rc.CarC.GetZPos() > 40f);
+		Assert.Contains(p.Texts(), t => t.Contains("Rank: Место: <b>1000</b>"));
+
+		p = Race(false, d => d.ForcedOpenedLocations[2] = 1, 2);
+		Assert.Equal("suburb", Application.loadedLevelName);
+		rc = p.Find<RT_RaceController>();
+		Assert.Equal(RaceType.Grind, rc.Mode);
+		Assert.Equal(ELocation.Suburb, rc.Location);
+		p.Hold("W");
+		p.Frames(60);
+		Assert.True(rc.CarC.GetZPos() > 40f);
+		Assert.Contains(p.Texts(), t => t.Contains("ScoreTitle: Счёт:"));
+	}
+
+	[Fact]
+	public void StoryDialogBeforeTheBossRaceStepsToItsEnd()
+	{
+		GamePlayer p = Race(true);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.Contains("StoryPattern/BackLine/Phrase: Братан, Лию похитили!", p.Texts());
+		p.Call("UIStoryContinueButtonWrapper.Click");
+		Assert.Contains("StoryPattern/BackLine/Phrase: Похитители ездят в Гонке Мира.", p.Texts());
+		Assert.Equal(3, StepStory(p));
+		Assert.False(p.Go("StoryPattern").activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void CrashOpensTheContinueWindowAndEndsTheRaceOnCancel()
+	{
+		GamePlayer p = Race(false, d => d.CurrentGold = 0.012f);
+		float health = MiddleSceneData.BeforeRaceData.CarHealth;
+		DriveIntoCrash(p);
+		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO/CrashTitle: АВАРИЯ!", p.Texts());
+		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowTimer: 9", p.Texts());
+		p.Call("RT_ContinueRaceAnimTimer.ChangeTimer", "8");
+		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowTimer: 8", p.Texts());
+		p.Call("RT_RaceUIController.CRW_ChoseAdVideoVariant");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO").activeSelf);
+
+		DriveIntoCrash(p);
+		Assert.False(p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO/Buttons/VideoAdButton").activeSelf);
+		p.Call("RT_RaceUIController.CRW_ChoseGoldVariant");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(0.01f, MiddleSceneData.AfterRaceData.GoldCosts, 4);
+
+		DriveIntoCrash(p);
+		p.Call("RT_RaceUIController.CRW_ChoseGoldVariant");
+		Assert.True(p.Go("RaceSceneBlock(Clone)/RaceUI/IsntEnoughWindowTF").activeSelf);
+		p.Call("RT_RaceUIController.IsntEnoughMoneyWindowHandler", "0");
+		p.Frames(1);
+		Assert.Contains(p.Texts(), t => t.Contains("Произошла ошибка! Попробуйте ещё раз."));
+		Assert.True(p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO").activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+
+		p.Call("RT_RaceUIController.CRW_CancelOffer");
+		p.Frames(60);
+		Assert.True(p.Go("RaceSceneBlock(Clone)/RaceUI/FinalWindow").activeSelf);
+		Assert.True(p.Find<RT_RaceController>().Crashed);
+		float reward = MiddleSceneData.AfterRaceData.GoldReward;
+		p.Call("RT_RaceController.ExitToGarageHandler");
+		p.Frames(4);
+		Assert.Equal(0, Application.loadedLevel);
+		Assert.Equal(0.002f + reward, (float)p.Find<DataController>().CurrentGold, 4);
+		Assert.InRange(p.Find<CarDatabase>().BuyedCars[0].HealthState, health - 0.08f, health - 0.07f);
+	}
+
+	[Fact]
+	public void PauseContinueRestartAndLeave()
+	{
+		GamePlayer p = Race(false);
+		p.Hold("W");
+		p.Frames(30);
+		p.Key("Escape");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(p.Go("RaceSceneBlock(Clone)/RaceUI/PauseMenu").activeSelf);
+		float z = p.Find<RT_RaceController>().CarC.GetZPos();
+		p.Frames(10);
+		Assert.Equal(z, p.Find<RT_RaceController>().CarC.GetZPos());
+		p.Key("Escape");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(p.Go("RaceSceneBlock(Clone)/RaceUI/PauseMenu").activeSelf);
+
+		p.Call("RT_RaceController.PauseHandler");
+		p.Call("RT_RaceController.RestartHandler");
+		p.Frames(5);
+		Assert.Equal("beach", Application.loadedLevelName);
+		Assert.True(MiddleSceneData.BeforeRaceData.RaceIsReloaded);
+		Assert.Equal(1, MiddleSceneData.BeforeRaceData.ReloadedCount);
+		Assert.True(p.Find<RT_RaceController>().CarC.GetZPos() < z);
+
+		p.Call("RT_RaceController.PauseHandler");
+		p.Call("RT_RaceController.ExitToGarageHandler");
+		p.Frames(4);
+		Assert.Equal(0, Application.loadedLevel);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void NitroFillsOnOvertakesAndBoosts()
+	{
+		GamePlayer p = Race(true);
+		StepStory(p);
+		RT_RaceController rc = p.Find<RT_RaceController>();
+		UnityEngine.UI.Image line = rc.RC.UIC.NitroFillLine;
+		Drive(p, 3000, () => line.fillAmount > 0.2f);
+		Assert.True(line.fillAmount >= 0.25f);
+		float v = rc.CarC.GetCurrentSpeedKMHWithNitroBoost();
+		p.Call("RT_RaceController.EnableNitroHandler");
+		Drive(p, 10);
+		Assert.True(rc.CarC.GetCurrentSpeedKMHWithNitroBoost() > v + 10f);
+		Assert.True(line.fillAmount < 0.25f);
+		Drive(p, 300, () => line.fillAmount <= 0f);
+		Drive(p, 10);
+		Assert.True(rc.CarC.GetCurrentSpeedKMHWithNitroBoost() <= rc.CarC.GetMaxSpeedKMH());
+	}
+
+	[Fact]
+	public void BossRaceOvertakesTenRivalsAndPaysInTheGarage()
+	{
+		GamePlayer p = Race(true, d => d.CurrentGold = 1f);
+		StepStory(p);
+		for (int i = 0; i < 4 && !p.Go("StoryPattern").activeSelf; i++)
+		{
+			Drive(p, 12000, () => p.Go("StoryPattern").activeSelf);
+			if (p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO").activeSelf)
+				p.Call(p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO/Buttons/VideoAdButton").activeSelf ? "RT_RaceUIController.CRW_ChoseAdVideoVariant" : "RT_RaceUIController.CRW_ChoseGoldVariant");
+			p.Frames(2);
+		}
+		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/BossRaceInformationPanel/Rank: Место: <b>991</b>", p.Texts());
+		Assert.Contains("StoryPattern/BackLine/Phrase: Неплохо для начала!", p.Texts());
+		Assert.Equal(2, StepStory(p));
+		p.Frames(200);
+		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/FinalWindow/Objects/Result: ПОЗДРАВЛЯЕМ!", p.Texts());
+		Assert.True(p.Go("RaceSceneBlock(Clone)/RaceUI/FinalWindow/Objects/GarageButton").activeSelf);
+		AfterRaceInfo ard = MiddleSceneData.AfterRaceData;
+		Assert.True(ard.BossHasBeenBeated);
+		Assert.Equal(BalanceDB.GetBossBeatMoneyReward(1000), ard.MoneyReward, 3);
+		DataController d = p.Find<DataController>();
+		float money = d.CurrentMoney, gold = d.CurrentGold;
+		p.Call("RT_RaceController.ExitToGarageHandler");
+		p.Frames(4);
+		d = p.Find<DataController>();
+		Assert.Equal(990, (int)d.GlobalRacePosition);
+		Assert.Equal(money + ard.MoneyReward, (float)d.CurrentMoney, 3);
+		Assert.Equal(gold + ard.GoldReward - ard.GoldCosts, (float)d.CurrentGold, 3);
 	}
 }
