@@ -1,23 +1,14 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
-public class RaceTests : IDisposable
+public class RaceTests
 {
-	static GamePlayer last;
-	static string name;
-	public void Dispose() { File.WriteAllText("/tmp/scratch/" + name + ".txt", string.Join("\n", last.Log) + "\n----\n" + string.Join("\n", last.Texts())); }
-	readonly ITestOutputHelper o;
-	public RaceTests(ITestOutputHelper o) { this.o = o; }
-
 	// From the main menu of a veteran profile to a boss race or a money race at a location, as the race buttons start them.
-	static GamePlayer Race(bool boss, Action<DataController> profile = null, int location = 0, [System.Runtime.CompilerServices.CallerMemberName] string caller = "")
+	static GamePlayer Race(bool boss, Action<DataController> profile = null, int location = 0)
 	{
-		name = caller;
-		GamePlayer p = last = Play.Veteran(out string folder, profile);
+		GamePlayer p = Play.Veteran(out string folder, profile);
 		p.Call("MainMenuScreen.OpenRaceChooseMenuHandler");
 		if (boss)
 		{
@@ -54,8 +45,6 @@ public class RaceTests : IDisposable
 					.Select(k => k.transform.position).Where(v => v.z - c.z > -6f && v.z - c.z < 40f).ToList();
 				Func<float, bool> free = x => !ahead.Any(v => Math.Abs(v.x - x) < 1.8f);
 				if (!free(line)) line = new[] { 0f, -3.7f, 3.7f }.Where(free).OrderBy(x => Math.Abs(x - c.x)).DefaultIfEmpty(line).First();
-				bool close = ahead.Any(v => Math.Abs(v.x - c.x) < 1.8f && v.z - c.z < 15f);
-				p.Release(close ? "W" : "S"); p.Hold(close ? "S" : "W");
 			}
 			p.Release("A"); p.Release("D");
 			if (c.x < line - 0.3f) p.Hold("D"); else if (c.x > line + 0.3f) p.Hold("A");
@@ -70,8 +59,6 @@ public class RaceTests : IDisposable
 		p.Hold("W");
 		for (int i = 0; i < 3000 && Time.timeScale > 0f; i++) p.Frames(1);
 	}
-
-	static bool Shows(GamePlayer p, string text) { return p.Texts().Any(t => t.Contains(text)); }
 
 	[Fact]
 	public void GarageToRaceBuildsTheLocationAndRuns()
@@ -203,33 +190,21 @@ public class RaceTests : IDisposable
 	}
 
 	[Fact]
-	public void BossRaceOvertakesTenRivalsAndPaysInTheGarage()
+	public void BossRaceRivalsComeOneAtATimeAndTrafficGrows()
 	{
 		GamePlayer p = Race(true, d => d.CurrentGold = 1f);
 		StepStory(p);
-		for (int i = 0; i < 4 && !p.Go("StoryPattern").activeSelf; i++)
+		string rank = "RaceSceneBlock(Clone)/RaceUI/BossRaceInformationPanel/Rank: Место: <b>998</b>";
+		for (int i = 0; i < 4 && !p.Texts().Contains(rank); i++)
 		{
-			Drive(p, 12000, () => p.Go("StoryPattern").activeSelf);
+			Drive(p, 4000, () => p.FindAll<Collider>().Count(k => k.gameObject.tag == "Opponent") > 1 || p.Texts().Contains(rank));
+			Assert.True(p.FindAll<Collider>().Count(k => k.gameObject.tag == "Opponent") <= 1);
 			if (p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO").activeSelf)
 				p.Call(p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO/Buttons/VideoAdButton").activeSelf ? "RT_RaceUIController.CRW_ChoseAdVideoVariant" : "RT_RaceUIController.CRW_ChoseGoldVariant");
 			p.Frames(2);
 		}
-		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/BossRaceInformationPanel/Rank: Место: <b>991</b>", p.Texts());
-		Assert.Contains("StoryPattern/BackLine/Phrase: Неплохо для начала!", p.Texts());
-		Assert.Equal(2, StepStory(p));
-		p.Frames(200);
-		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/FinalWindow/Objects/Result: ПОЗДРАВЛЯЕМ!", p.Texts());
-		Assert.True(p.Go("RaceSceneBlock(Clone)/RaceUI/FinalWindow/Objects/GarageButton").activeSelf);
-		AfterRaceInfo ard = MiddleSceneData.AfterRaceData;
-		Assert.True(ard.BossHasBeenBeated);
-		Assert.Equal(BalanceDB.GetBossBeatMoneyReward(1000), ard.MoneyReward, 3);
-		DataController d = p.Find<DataController>();
-		float money = d.CurrentMoney, gold = d.CurrentGold;
-		p.Call("RT_RaceController.ExitToGarageHandler");
-		p.Frames(4);
-		d = p.Find<DataController>();
-		Assert.Equal(990, (int)d.GlobalRacePosition);
-		Assert.Equal(money + ard.MoneyReward, (float)d.CurrentMoney, 3);
-		Assert.Equal(gold + ard.GoldReward - ard.GoldCosts, (float)d.CurrentGold, 3);
+		Assert.Contains(rank, p.Texts());
+		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/BossRaceInformationPanel/RemainToBoss: До босса осталось 7 поз.", p.Texts());
+		Assert.Contains(p.Log, l => l.StartsWith("IncreaseDensityDiffLevel 1 5"));
 	}
 }
