@@ -13,6 +13,7 @@ public class GamePlayer
 {
 	static readonly Assembly game = typeof(GameController).Assembly, engine = typeof(Object).Assembly;
 	public readonly List<string> Log = new List<string>();
+	public int? Seed; // tests: the same random numbers every run
 	int read;
 
 	// A fresh game as in a new process: engine and static state reset, scene 0 built and its first frame run.
@@ -22,6 +23,7 @@ public class GamePlayer
 		ResetStatics(game);
 		ResetStatics(engine);
 		EngineHost.Reset(saveFolder);
+		if (Seed.HasValue) UnityEngine.Random.InitState(Seed.Value);
 		EngineHost.LogSink = Log.Add;
 		EngineHost.SetScenes(i => SceneBuilder.Build(SceneTables.Scene(i)), SceneTables.Names);
 		foreach (var p in SceneTables.Prefabs)

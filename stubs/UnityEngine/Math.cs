@@ -173,7 +173,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static readonly System.Random rng = new System.Random();
+		static System.Random rng = new System.Random();
+		public static void InitState(int seed) { rng = new System.Random(seed); }
 		public static float value { get { return (float)rng.NextDouble(); } }
 		public static float RandomRange(float min, float max) { return min + (max - min) * value; }
 		public static int RandomRange(int min, int max) { return rng.Next(min, max); }

@@ -34,7 +34,7 @@ public class BootTests
 		p.Call("GameController.ChangeMoney", "7.5");
 		p.Key("S");
 		p.Stop();
-		p = new GamePlayer();
+		p = new GamePlayer { Seed = 1 };
 		p.Start(folder);
 		Assert.Equal("20K ₽", Shown(p, "RT_UIController/UserMoneyValueLabel"));
 		Assert.Equal("3 000 G", Shown(p, "RT_UIController/UserGoldValueLabel"));
@@ -50,7 +50,7 @@ public class BootTests
 		Assert.False(p.Quit);
 		p.Call("UIEventConroller.YesButtonHandler");
 		Assert.True(p.Quit);
-		p = new GamePlayer();
+		p = new GamePlayer { Seed = 1 };
 		p.Start(folder);
 		Assert.Equal("2 000 G", Shown(p, "RT_UIController/UserGoldValueLabel"));
 	}
@@ -62,7 +62,7 @@ public class BootTests
 		Assert.Equal(910, (int)p.Find<DataController>().GlobalRacePosition);
 		Assert.Contains(Localiz.GetBossName(900), Shown(p, "RT_UIController/NotificationWindowGO/Window/Text"));
 		p.Stop();
-		p = new GamePlayer();
+		p = new GamePlayer { Seed = 1 };
 		p.Start(folder);
 		Assert.Equal(910, (int)p.Find<DataController>().GlobalRacePosition);
 		Assert.Null(Shown(p, "RT_UIController/NotificationWindowGO/Window/Text"));

@@ -24,7 +24,7 @@ public class GarageTests2
 	{
 		p.Find<DataController>().Save();
 		p.Stop();
-		p = new GamePlayer();
+		p = new GamePlayer { Seed = 1 };
 		p.Start(folder);
 		return p;
 	}
@@ -96,7 +96,7 @@ public class GarageTests2
 		NoErrors(p);
 		p.Stop();
 
-		p = new GamePlayer();
+		p = new GamePlayer { Seed = 1 };
 		p.Start(folder);
 		SettingsData st = SettingsController.Data;
 		Assert.Equal(GraphicsLevelE.High, st.GraphicsLevel);

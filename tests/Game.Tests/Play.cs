@@ -19,7 +19,7 @@ public static class Play
 	public static GamePlayer Fresh(out string folder)
 	{
 		folder = NewFolder();
-		var p = new GamePlayer();
+		var p = new GamePlayer { Seed = 1 };
 		p.Start(folder);
 		return p;
 	}
@@ -36,14 +36,14 @@ public static class Play
 		r.Tutorial.TutorialHasBeenCompleted = true;
 		r.Tutorial.TutorialIsActive = false;
 		using (FileStream f = File.Create(file)) xs.WriteObject(f, r);
-		var p = new GamePlayer();
+		var p = new GamePlayer { Seed = 1 };
 		p.Start(folder);
 		if (profile == null) return p;
 		DataController d = p.Find<DataController>();
 		profile(d);
 		d.Save();
 		p.Stop();
-		p = new GamePlayer();
+		p = new GamePlayer { Seed = 1 };
 		p.Start(folder);
 		return p;
 	}
