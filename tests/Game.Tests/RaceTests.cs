@@ -189,22 +189,61 @@ public class RaceTests
 		Assert.True(rc.CarC.GetCurrentSpeedKMHWithNitroBoost() <= rc.CarC.GetMaxSpeedKMH());
 	}
 
-	[Fact]
-	public void BossRaceRivalsComeOneAtATimeAndTrafficGrows()
+	// Full throttle in the lane whose nearest car ahead is farthest off, changing only across lanes clear nearby; steering on the position 4 frames on.
+	static void DriveLanes(GamePlayer p, int frames, Func<bool> until)
 	{
-		GamePlayer p = Race(true, d => d.CurrentGold = 1f);
-		StepStory(p);
-		string rank = "RaceSceneBlock(Clone)/RaceUI/BossRaceInformationPanel/Rank: Место: <b>998</b>";
-		for (int i = 0; i < 4 && !p.Texts().Contains(rank); i++)
+		float line = RoadController.RoadLineXs[2], last = line;
+		p.Hold("W");
+		for (int i = 0; i < frames && Time.timeScale > 0f && !until(); i++)
 		{
-			Drive(p, 4000, () => p.FindAll<Collider>().Count(k => k.gameObject.tag == "Opponent") > 1 || p.Texts().Contains(rank));
-			Assert.True(p.FindAll<Collider>().Count(k => k.gameObject.tag == "Opponent") <= 1);
+			Vector3 c = p.Find<RT_RaceController>().CarC.CarTF.position;
+			var ahead = p.FindAll<Collider>().Where(k => k.gameObject.activeInHierarchy && (k.gameObject.tag == "TrafficTrigger" || k.gameObject.tag == "Opponent"))
+				.Select(k => k.transform.position).Where(v => v.z - c.z > -8f).ToList();
+			Func<float, float, float, float> gap = (a, b, d) => ahead.Where(v => v.x > Math.Min(a, b) - 2.6f && v.x < Math.Max(a, b) + 2.6f && v.z - c.z < d).Select(v => v.z - c.z).DefaultIfEmpty(160f).Min();
+			line = RoadController.RoadLineXs.OrderByDescending(x => x == line ? gap(x, x, 160f) + 5f : gap(x, c.x, 25f) < 25f ? -99f : gap(x, x, 160f) - Math.Abs(x - c.x)).First();
+			float px = c.x + (c.x - last) * 4f;
+			last = c.x;
+			p.Release("A"); p.Release("D");
+			if (px < line - 0.3f) p.Hold("D"); else if (px > line + 0.3f) p.Hold("A");
+			p.Frames(1);
+		}
+		p.Release("A"); p.Release("D");
+	}
+
+	[Fact]
+	public void BossRaceRivalsOneAtATimeToTheBossThenPaidInTheGarage()
+	{
+		GamePlayer p = Race(true, d => { d.CurrentCar = d.BuyedCars[0].Name = "Ironclaw"; d.BuyedCars[0].UpgradesLevels = new[] { 9, 9, 9, 0, 0, 0 }; d.CurrentGold = 1f; d.CurrentMoney = 0f; });
+		StepStory(p);
+		int most = 0;
+		var ranks = new System.Collections.Generic.HashSet<string>();
+		Func<bool> until = () =>
+		{
+			most = Math.Max(most, p.FindAll<Collider>().Count(k => k.gameObject.tag == "Opponent"));
+			ranks.Add(p.Go("RaceSceneBlock(Clone)/RaceUI/BossRaceInformationPanel/Rank").GetComponent<UnityEngine.UI.Text>().text);
+			return p.Go("StoryPattern").activeSelf;
+		};
+		for (int i = 0; i < 4 && !until(); i++)
+		{
+			DriveLanes(p, 3000, until);
 			if (p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO").activeSelf)
 				p.Call(p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO/Buttons/VideoAdButton").activeSelf ? "RT_RaceUIController.CRW_ChoseAdVideoVariant" : "RT_RaceUIController.CRW_ChoseGoldVariant");
-			p.Frames(2);
 		}
-		Assert.Contains(rank, p.Texts());
-		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/BossRaceInformationPanel/RemainToBoss: До босса осталось 7 поз.", p.Texts());
-		Assert.Contains(p.Log, l => l.StartsWith("IncreaseDensityDiffLevel 1 5"));
+		Assert.Equal(1, most);
+		Assert.Equal(Enumerable.Range(991, 10).Reverse().Select(n => "Место: <b>" + n + "</b>"), ranks);
+		Assert.Contains(p.Log, l => l.StartsWith("IncreaseDensityDiffLevel 6 "));
+		Assert.Contains("StoryPattern/BackLine/Phrase: Неплохо для начала!", p.Texts());
+		Assert.Equal(2, StepStory(p));
+		p.Frames(240);
+		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/FinalWindow/Objects/Result: ПОЗДРАВЛЯЕМ!", p.Texts());
+		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/FinalWindow/Objects/Advice: Твоя награда: 10 G и 1 500 ₽", p.Texts());
+		Assert.True(p.Go("RaceSceneBlock(Clone)/RaceUI/FinalWindow/Objects/GarageButton").activeSelf);
+		p.Call("RT_RaceController.ExitToGarageHandler");
+		p.Frames(4);
+		DataController data = p.Find<DataController>();
+		Assert.Equal(0, Application.loadedLevel);
+		Assert.Equal(990, (int)data.GlobalRacePosition);
+		Assert.Equal(BalanceDB.GetBossBeatMoneyReward(1000), (float)data.CurrentMoney, 4);
+		Assert.Equal(1f + BalanceDB.GetBossBeatGoldReward(), (float)data.CurrentGold, 4);
 	}
 }
