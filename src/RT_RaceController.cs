@@ -452,7 +452,7 @@ public class RT_RaceController : MonoBehaviour
 				float money_reward = _money_reward * Easings.CircularEaseOut(_p);
 				int score_ = Mathf.RoundToInt(_score * Easings.CircularEaseOut(_p));
 				string text = string.Format(Localiz.Native("Твоя награда: {0}очк. = {1}"), score_, Localiz.Money(money_reward, false));
-				if (Location != ELocation.Suburb)
+				if (Location != ELocation.Beach)
 				{
 					money_reward *= BalanceDB.GetLocationMultiplier(Location);
 					text = string.Concat(new object[]
