@@ -2,7 +2,7 @@
 using System;
 
 var player = new GamePlayer();
-player.Start(args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SAVE_DIR") ?? "save");
+player.Start(args.Length > 0 ? args[0] : null);
 string start = player.TakeLog();
 if (start.Length > 0) Console.WriteLine(start);
 string line;

@@ -27,12 +27,9 @@ public static class SceneBuilder
 	static readonly Assembly game = typeof(GameController).Assembly;
 	static List<GameObject> built = new List<GameObject>();
 
-	// For inspector lambdas: a built object by path ("Root/Child"), or the first built component of a type (inactive ones too).
+	// For inspector lambdas: a built object by path ("Root/Child"), or a component of one.
 	public static GameObject Go(string path) { return built.FirstOrDefault(g => g.Path() == path); }
-	public static T Get<T>(string path = null) where T : Component
-	{
-		return (path == null ? built : built.Where(g => g.Path() == path)).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-	}
+	public static T Get<T>(string path) where T : Component { return Go(path)?.GetComponents<T>().FirstOrDefault(); }
 
 	// Returns the first root (a prefab's object).
 	public static GameObject Build(IEnumerable<Obj> roots)

@@ -30,13 +30,12 @@ namespace UnityEngine
 
 	public static class JsonUtility
 	{
-		// Like the engine: the public and [SerializeField] fields of the object.
+		// Like the engine: the fields it serializes.
 		public static string ToJson(object obj)
 		{
 			List<string> parts = new List<string>();
-			foreach (FieldInfo f in obj.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-				if (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
-					parts.Add("\"" + f.Name + "\":" + JsonSerializer.Serialize(f.GetValue(obj)));
+			foreach (FieldInfo f in EngineHost.SerializedFields(obj.GetType()))
+				parts.Add("\"" + f.Name + "\":" + JsonSerializer.Serialize(f.GetValue(obj)));
 			return "{" + string.Join(",", parts) + "}";
 		}
 	}

@@ -11,7 +11,7 @@ public class BootTests
 	public void FirstStartCreatesProfileAndRequestsTutorialBossRace()
 	{
 		GamePlayer p = Play.Fresh(out string folder);
-		Assert.DoesNotContain(p.Log, l => l.StartsWith("Exception"));
+		Play.NoErrors(p);
 		Assert.True(File.Exists(Path.Combine(folder, "profile.xml")));
 		Assert.Equal(1, UnityEngine.Application.loadedLevel);
 		Assert.Equal(RaceType.Boss, MiddleSceneData.BeforeRaceData.BalanceData.Type);
@@ -26,7 +26,7 @@ public class BootTests
 	{
 		GamePlayer p = Play.Veteran(out string folder, d => { d.CurrentMoney = 12.5f; d.CurrentGold = 3; });
 		p.Frames(160);
-		Assert.DoesNotContain(p.Log, l => l.StartsWith("Exception"));
+		Play.NoErrors(p);
 		Assert.Contains(p.Log, l => l.StartsWith("Appodeal: initialize"));
 		Assert.Contains(p.Log, l => l.StartsWith("Notification Notification48Hours"));
 		Assert.Equal("12.5K ₽", Shown(p, "RT_UIController/UserMoneyValueLabel"));
@@ -34,8 +34,7 @@ public class BootTests
 		p.Call("GameController.ChangeMoney", "7.5");
 		p.Key("S");
 		p.Stop();
-		p = new GamePlayer { Seed = 1 };
-		p.Start(folder);
+		p = Play.Again(folder);
 		Assert.Equal("20K ₽", Shown(p, "RT_UIController/UserMoneyValueLabel"));
 		Assert.Equal("3 000 G", Shown(p, "RT_UIController/UserGoldValueLabel"));
 	}
@@ -50,8 +49,7 @@ public class BootTests
 		Assert.False(p.Quit);
 		p.Call("UIEventConroller.YesButtonHandler");
 		Assert.True(p.Quit);
-		p = new GamePlayer { Seed = 1 };
-		p.Start(folder);
+		p = Play.Again(folder);
 		Assert.Equal("2 000 G", Shown(p, "RT_UIController/UserGoldValueLabel"));
 	}
 
@@ -62,8 +60,7 @@ public class BootTests
 		Assert.Equal(910, (int)p.Find<DataController>().GlobalRacePosition);
 		Assert.Contains(Localiz.GetBossName(900), Shown(p, "RT_UIController/NotificationWindowGO/Window/Text"));
 		p.Stop();
-		p = new GamePlayer { Seed = 1 };
-		p.Start(folder);
+		p = Play.Again(folder);
 		Assert.Equal(910, (int)p.Find<DataController>().GlobalRacePosition);
 		Assert.Null(Shown(p, "RT_UIController/NotificationWindowGO/Window/Text"));
 	}

@@ -28,8 +28,6 @@ public class GarageTests
 		d.CurrentGold = gold;
 	}
 
-	static void NoExceptions(GamePlayer p) { Assert.DoesNotContain(p.Log, l => l.StartsWith("Exception")); }
-
 	static CarLoadInfo Car(GamePlayer p, string name) { return p.Find<DataController>().BuyedCars.Find(c => c.Name == name); }
 
 	[Fact]
@@ -61,7 +59,7 @@ public class GarageTests
 		go("RT_UIController.ReturnBackButtonHandler", EUIScreen.MainMenu);
 		p.Key("Escape");
 		Assert.Equal("Выйти из игры?", Shown(p, "ConfirmationWindowGO/Window/Text"));
-		NoExceptions(p);
+		Play.NoErrors(p);
 	}
 
 	[Fact]
@@ -108,7 +106,7 @@ public class GarageTests
 		Assert.Equal(new[] { "Semerka", "Desyatka", "Vesta" }, d.BuyedCars.Select(c => c.Name));
 		Assert.Equal(32f + 7.5f * 150f * 0.3f, (float)d.CurrentMoney, 2);
 		Assert.Equal("Vesta", d.CurrentCar);
-		NoExceptions(p);
+		Play.NoErrors(p);
 	}
 
 	[Fact]
@@ -142,7 +140,7 @@ public class GarageTests
 		Assert.Equal("Апгрейдить подбитый автомобиль нет смысла - сначала отремонтируйте его!", Shown(p, "InformationWindowGO/Window/Text"));
 		Assert.Null(Shown(p, "MoneyGoldWindowGO/Window/Text"));
 		Assert.Equal(new[] { 0, 0, 0 }, Car(p, "Kopeyka").UpgradesLevels.Take(3));
-		NoExceptions(p);
+		Play.NoErrors(p);
 	}
 
 	static int RepairSeconds(GamePlayer p)
@@ -208,7 +206,7 @@ public class GarageTests
 		Assert.Equal(1f, Car(p, "Kopeyka").HealthState);
 		Assert.Equal("100%", Shown(p, "GarageScreen/StatePercentLabel"));
 		Assert.Equal("Механик 1\\nСВОБОДЕН", Shown(p, "MechanicsPlates_0/Info"));
-		NoExceptions(p);
+		Play.NoErrors(p);
 	}
 
 	static void Arrow(GamePlayer p, int element)
@@ -252,7 +250,7 @@ public class GarageTests
 		Assert.Equal(NeonTypeE.Simple, Car(p, "Semerka").VisTunData.NeonType);
 		Assert.Equal(EUIScreen.Garage, p.Find<RT_UIController>().GetCurrentScreenType());
 		Assert.Equal("Конфигурация успешно сохранена!", Shown(p, "InformationWindowGO/Window/Text"));
-		NoExceptions(p);
+		Play.NoErrors(p);
 	}
 
 	[Fact]
@@ -277,6 +275,6 @@ public class GarageTests
 		Assert.Equal(0f, (float)d.CurrentGold);
 		Assert.Equal(0f, (float)d.CurrentMoney);
 		Assert.False(d.Shop.PlayerHasBoughtSmth);
-		NoExceptions(p);
+		Play.NoErrors(p);
 	}
 }

@@ -20,21 +20,6 @@ public class GarageTests2
 		p.Frames(2);
 	}
 
-	static GamePlayer Restart(GamePlayer p, string folder)
-	{
-		p.Find<DataController>().Save();
-		p.Stop();
-		p = new GamePlayer { Seed = 1 };
-		p.Start(folder);
-		return p;
-	}
-
-	static void NoErrors(GamePlayer p)
-	{
-		string e = string.Join("\n", p.Log.Where(l => l.StartsWith("Exception")));
-		Assert.True(e == "", e);
-	}
-
 	[Fact]
 	public void UniqueOfferAfterRaceCountsDownExpiresAndBuysUnpaid()
 	{
@@ -53,13 +38,13 @@ public class GarageTests2
 		Assert.Equal(Localiz.Dict["PurchaseFailDescription"], Shown(p, "InformationWindowGO/Window/Text"));
 		Assert.Equal(0f, (float)d.CurrentGold);
 		Assert.False(d.Shop.UniqueOffersHistory[1]);
-		NoErrors(p);
+		Play.NoErrors(p);
 
 		d.Shop.CurrentUniquerOfferDate -= BalanceDB.GetOfferDurationInSeconds();
-		p = Restart(p, folder);
+		p = Play.Restart(p, folder);
 		Assert.Equal(-1, p.Find<DataController>().Shop.CurrentUniqueOfferID);
 		Assert.False(p.Find<RT_OffersController>().isOfferAvailable());
-		NoErrors(p);
+		Play.NoErrors(p);
 	}
 
 	// A boss beaten at place 800 opens the second location: its notice first, the offer once the notice is closed.
@@ -73,7 +58,7 @@ public class GarageTests2
 		Assert.Equal(-1, d.Shop.CurrentUniqueOfferID);
 		p.Call("RT_UIController.CloseNotificationWindow");
 		Assert.Equal((int)UniqueOfferType.SecondLocationIsAvailable, d.Shop.CurrentUniqueOfferID);
-		NoErrors(p);
+		Play.NoErrors(p);
 	}
 
 	[Fact]
@@ -93,11 +78,10 @@ public class GarageTests2
 		s.RealtimeReflectionToogle.isOn = true;
 		p.Call("SettingsScreen.ChangeRRToogleHandler");
 		p.Call("RT_UIController.ReturnBackButtonHandler");
-		NoErrors(p);
+		Play.NoErrors(p);
 		p.Stop();
 
-		p = new GamePlayer { Seed = 1 };
-		p.Start(folder);
+		p = Play.Again(folder);
 		SettingsData st = SettingsController.Data;
 		Assert.Equal(GraphicsLevelE.High, st.GraphicsLevel);
 		Assert.Equal(ControlModeE.Analog, st.ControlMode);
@@ -130,15 +114,15 @@ public class GarageTests2
 		Assert.True(d.DayTasks[0].Completed);
 		Assert.Equal(0.005f, (float)d.CurrentGold, 4);
 		Assert.StartsWith("НАГРАДА", Shown(p, "Task0/TopText"));
-		NoErrors(p);
+		Play.NoErrors(p);
 
 		d.DayTaskRegenerateTimer = 1;
-		p = Restart(p, folder);
+		p = Play.Restart(p, folder);
 		p.Call("DayTasksUIController.Open");
 		d = p.Find<DataController>();
 		Assert.DoesNotContain(d.DayTasks, t => t.Completed);
 		Assert.True(d.DayTaskRegenerateTimer > DateTime.UtcNow.Ticks);
-		NoErrors(p);
+		Play.NoErrors(p);
 	}
 
 	[Fact]
@@ -156,7 +140,7 @@ public class GarageTests2
 		Assert.Equal(gold + 0.003f, (float)d.CurrentGold, 5);
 		Assert.Equal(money + 0.3f, (float)d.CurrentMoney, 5);
 		Assert.StartsWith("Награда", Shown(p, "InformationWindowGO/Window/Text"));
-		NoErrors(p);
+		Play.NoErrors(p);
 	}
 
 	[Fact]
@@ -173,7 +157,7 @@ public class GarageTests2
 		Assert.Equal(0.8f, (float)d.CurrentGold, 4);
 		Assert.Null(Shown(p, "TracksPlates_1/Cost"));
 		Assert.False(p.Go("RT_UIController/MoneyRaceScreen/TracksPlates_1/LockIcon").activeSelf);
-		NoErrors(p);
+		Play.NoErrors(p);
 	}
 
 	[Fact]
@@ -195,7 +179,7 @@ public class GarageTests2
 		p.Call("RT_UIController.RedirectVKWindow");
 		Assert.Equal(gold + BalanceDB.GetRewardForVKJoining(), (float)d.CurrentGold, 4);
 		Assert.True(d.Shop.PlayerHasJoinedVK);
-		NoErrors(p);
+		Play.NoErrors(p);
 	}
 
 	[Fact]
@@ -211,8 +195,8 @@ public class GarageTests2
 		p.Call("UIGirlsPanelController.AcceptCurrentGirlHandler");
 		Assert.Equal(GirlBonusType.PrizeCostPercent, gc.GetCurrentGirlBonus());
 		Assert.Equal(0.1f, gc.GetCurrentGirlBonusValue(), 4);
-		NoErrors(p);
-		p = Restart(p, folder);
+		Play.NoErrors(p);
+		p = Play.Restart(p, folder);
 		Assert.Equal(2, p.Find<DataController>().CurrentGirlID);
 	}
 }

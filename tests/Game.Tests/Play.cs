@@ -19,10 +19,26 @@ public static class Play
 	public static GamePlayer Fresh(out string folder)
 	{
 		folder = NewFolder();
+		return Again(folder);
+	}
+
+	// The game started again on its save folder, as a new process.
+	public static GamePlayer Again(string folder)
+	{
 		var p = new GamePlayer { Seed = 1 };
 		p.Start(folder);
 		return p;
 	}
+
+	// The profile saved, the game stopped and started again.
+	public static GamePlayer Restart(GamePlayer p, string folder)
+	{
+		p.Find<DataController>().Save();
+		p.Stop();
+		return Again(folder);
+	}
+
+	public static void NoErrors(GamePlayer p) { Assert.DoesNotContain(p.Log, l => l.StartsWith("Exception")); }
 
 	// A start with a saved profile whose tutorial is completed: the main menu opens. The first start goes on to the tutorial's race,
 	// so its saved profile is marked through the tutorial in the file; the changes are made on the veteran's start and saved.
@@ -36,15 +52,9 @@ public static class Play
 		r.Tutorial.TutorialHasBeenCompleted = true;
 		r.Tutorial.TutorialIsActive = false;
 		using (FileStream f = File.Create(file)) xs.WriteObject(f, r);
-		var p = new GamePlayer { Seed = 1 };
-		p.Start(folder);
+		GamePlayer p = Again(folder);
 		if (profile == null) return p;
-		DataController d = p.Find<DataController>();
-		profile(d);
-		d.Save();
-		p.Stop();
-		p = new GamePlayer { Seed = 1 };
-		p.Start(folder);
-		return p;
+		profile(p.Find<DataController>());
+		return Restart(p, folder);
 	}
 }

@@ -10,18 +10,9 @@ public class RulesTests
 	static CarDBInfo Car(GamePlayer p, string name) { return p.Find<CarDatabase>().CarsData.Find(c => c.Name == name); }
 
 	static string Info(GamePlayer p) { return p.Texts().Where(t => t.StartsWith("RT_UIController/InformationWindowGO/Window/Text: ")).Select(t => t.Substring(49)).FirstOrDefault(); }
-	static void NoErrors(GamePlayer p) { Assert.DoesNotContain(p.Log, l => l.StartsWith("Exception")); }
 	static void Focus(GamePlayer p) // the engine's message when the app comes back: the server time must be fetched again
 	{
 		typeof(TimersController).GetMethod("OnApplicationFocus", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(p.Find<TimersController>(), new object[] { true });
-	}
-	static GamePlayer Restart(GamePlayer p, string folder)
-	{
-		p.Find<DataController>().Save();
-		p.Stop();
-		p = new GamePlayer { Seed = 1 };
-		p.Start(folder);
-		return p;
 	}
 	[Fact]
 	public void BalanceFormulasAndFormatting()
@@ -108,7 +99,7 @@ public class RulesTests
 		Assert.Equal(MechanicState.InWork, m.State);
 		p.Frames(40);
 		Assert.True(m.State == MechanicState.Free && d.BuyedCars[0].HealthState == 1f);
-		NoErrors(p);
+		Play.NoErrors(p);
 	}
 
 	[Fact]
@@ -131,17 +122,17 @@ public class RulesTests
 		p.Call("RT_OffersController.AcceptUniqueOfferWindow");
 		CarVisTunData car = d.BuyedCars.Find(c => c.Name == "Desyatka").VisTunData;
 		Assert.Equal(new object[] { "Desyatka", 2, 7, 60f, true }, new object[] { d.CurrentCar, car.BodyKitID, car.WheelData.DiskID, (float)d.CurrentMoney, d.Shop.UniqueOffersHistory[0] });
-		NoErrors(p);
+		Play.NoErrors(p);
 
 		// the offer date is kept in seconds as a float (64-second steps now): about four minutes are left on the restart
 		p.Call("RT_OffersController.ActivateUniqueOffer", "SecondLocationIsAvailable");
 		d.Shop.CurrentUniquerOfferDate -= 10560;
-		p = Restart(p, folder);
+		p = Play.Restart(p, folder);
 		d = p.Find<DataController>();
 		Assert.True(p.Find<RT_OffersController>().isOfferAvailable());
 		p.Frames(30 * 320);
 		Assert.False(p.Find<RT_OffersController>().isOfferAvailable() || d.Shop.CurrentUniqueOfferID != -1);
-		NoErrors(p);
+		Play.NoErrors(p);
 	}
 
 	[Fact]
@@ -163,9 +154,9 @@ public class RulesTests
 		Assert.Equal(new[] { 0.01f, 0f }, new[] { (float)d.CurrentGold, (float)d.CurrentMoney });
 		Assert.Equal(new[] { 1, 2, 4 }, st.GetActiveTasks().Select(t => t.ID));
 		Assert.True(st.IsAnyActiveRaceTasksExists() && !st.IsActiveTaskWithTypeExists(StoryTaskTypeE.OvertakeBoss));
-		NoErrors(p);
+		Play.NoErrors(p);
 
-		p = Restart(p, folder);
+		p = Play.Restart(p, folder);
 		st = StoryTaskController.Instance;
 		Assert.Equal(Localiz.GetStoryTasksList().Count(), p.Find<DataController>().StoryTasks.Count);
 		Assert.Equal(new[] { 1, 2, 4 }, st.GetActiveTasks().Select(t => t.ID));
@@ -182,7 +173,7 @@ public class RulesTests
 		Assert.DoesNotContain(d.DayTasks[2].Type, kept);
 		Assert.Equal(5, d.DayTasks[2].RewardValue);
 		Assert.InRange(new DateTime(d.DayTaskRegenerateTimer) - DateTime.UtcNow, TimeSpan.FromSeconds(86390), TimeSpan.FromSeconds(86410));
-		NoErrors(p);
+		Play.NoErrors(p);
 	}
 
 	[Fact]
@@ -208,14 +199,14 @@ public class RulesTests
 		StoryTaskController.Instance.TakeReward(StoryTaskController.Instance.GetActiveTasks()[1], p.Find<GameController>());
 		StoryTaskController.Instance.GetActiveTasks()[0].Completed = true;
 		d.DayTasks[0].CurrentValue = 1;
-		NoErrors(p);
+		Play.NoErrors(p);
 		string file = Path.Combine(folder, "profile.xml");
 		d.Save();
 		// the health of the car in repair moves on with the time: it is compared apart
 		Func<string> read = () => System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(file), "HealthState>[^<]*<", "");
 		string saved = read();
 
-		p = Restart(p, folder);
+		p = Play.Restart(p, folder);
 		d = p.Find<DataController>();
 		d.Save();
 		Assert.Equal(saved, read());
@@ -225,7 +216,7 @@ public class RulesTests
 		Assert.Equal(new[] { MechanicState.InWork, MechanicState.Free, MechanicState.None }, MechanicsController.Instance.GetMechanicsData().Select(m => m.State));
 		Assert.Equal(d.BuyedCars[0].Name, MechanicsController.Instance.GetMechanicsData()[0].RepairingCar);
 		Assert.True(d.Shop.CurrentUniqueOfferID == (int)UniqueOfferType.ThirdLocationIsAvailable && p.Find<RT_OffersController>().isOfferAvailable());
-		NoErrors(p);
+		Play.NoErrors(p);
 	}
 
 	[Fact]
@@ -241,9 +232,7 @@ public class RulesTests
 			Assert.True(r.Tutorial.TutorialIsActive);
 			r.Tutorial.CurrentTutorialStage = stage;
 			using (FileStream f = File.Create(file)) xs.WriteObject(f, r);
-			var g = new GamePlayer { Seed = 1 };
-			g.Start(folder);
-			return g;
+			return Play.Again(folder);
 		};
 		GamePlayer p = resume(TStageE.LearningInGarage1);
 		Assert.True(UnityEngine.Application.loadedLevel == 0 && TutorC.IsATStep(TStepE.S2_AboutUpgrade0) && TutorC.IsATStage(TStageE.LearningInGarage1));
@@ -253,7 +242,7 @@ public class RulesTests
 		Assert.Equal(p.Find<LoadCarsMMController>().CalculatePricesForUpgrade()[0], (float)p.Find<DataController>().CurrentMoney);
 		p = resume(TStageE.LearningInGrindRace);
 		Assert.Equal(new object[] { 1, RaceType.Grind, "Sentinel" }, new object[] { UnityEngine.Application.loadedLevel, MiddleSceneData.BeforeRaceData.BalanceData.Type, MiddleSceneData.BeforeRaceData.CarDBInfo.Name });
-		NoErrors(p);
+		Play.NoErrors(p);
 	}
 
 	[Fact]
@@ -280,6 +269,6 @@ public class RulesTests
 		DataController d = p.Find<DataController>();
 		Assert.Equal(0.005f, (float)d.CurrentGold, 5);
 		Assert.True(d.DayTasks[0].Completed && !d.DayTasks[0].CompletedDuringThisRace && d.DayTasks[0].CurrentValue == 1);
-		NoErrors(p);
+		Play.NoErrors(p);
 	}
 }

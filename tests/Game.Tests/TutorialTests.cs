@@ -67,8 +67,7 @@ public class TutorialTests
 		Assert.Equal(1, d.BuyedCars.Find(c => c.Name == d.CurrentCar).UpgradesLevels[0]);
 		p.Stop();
 
-		p = new GamePlayer { Seed = 1 };
-		p.Start(folder);
+		p = Play.Again(folder);
 		p.Frames(30);
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.False(TutorC.IsActive());

@@ -14,8 +14,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { F.SetFloat(key, value); }
 		public static string GetString(string key, string defaultValue = "") { return F.GetString(key, defaultValue); }
 		public static void SetString(string key, string value) { F.SetString(key, value); }
-		public static bool HasKey(string key) { return F.HasKey(key); }
-		public static void DeleteKey(string key) { F.DeleteKey(key); }
 		public static void Save() { F.Save(); }
 	}
 
@@ -45,7 +43,6 @@ namespace UnityEngine
 		public void SetInt(string key, int value) { DeleteKey(key); Ints[key] = value; }
 		public void SetFloat(string key, float value) { DeleteKey(key); Floats[key] = value; }
 		public void SetString(string key, string value) { DeleteKey(key); Strings[key] = value; }
-		public bool HasKey(string key) { return Ints.ContainsKey(key) || Floats.ContainsKey(key) || Strings.ContainsKey(key); }
 		public void DeleteKey(string key) { Ints.Remove(key); Floats.Remove(key); Strings.Remove(key); }
 
 		public void Save()

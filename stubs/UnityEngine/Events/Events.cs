@@ -5,9 +5,7 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction<T0>(T0 arg0);
 
-	public abstract class UnityEventBase { }
-
-	public class UnityEvent<T0> : UnityEventBase
+	public class UnityEvent<T0>
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
