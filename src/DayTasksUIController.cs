@@ -39,6 +39,11 @@ public class DayTasksUIController : MonoBehaviour
 		if (UpdateTimer <= 0f) FillTasks();
 	}
 
+	public void CloseHandler()
+	{
+		WindowGO.SetActive(false);
+	}
+
 	public void HideSideButton()
 	{
 		SideButtonGO.SetActive(false);

@@ -114,6 +114,8 @@ public class GarageTests2
 		Assert.True(d.DayTasks[0].Completed);
 		Assert.Equal(0.005f, (float)d.CurrentGold, 4);
 		Assert.StartsWith("НАГРАДА", Shown(p, "Task0/TopText"));
+		p.Call("DayTasksUIController.CloseHandler");
+		Assert.Null(Shown(p, "Task0/TopText"));
 		Play.NoErrors(p);
 
 		d.DayTaskRegenerateTimer = 1;
