@@ -147,16 +147,17 @@ namespace UnityEngine
 		}
 
 		// Calls a message (private or public, declared on the type or a base); an exception is logged and the loop goes on.
-		internal static object Send(object target, string message)
+		internal static object Send(object target, string message, params object[] args)
 		{
 			Type t = target.GetType();
 			if (!messages.TryGetValue((t, message), out MethodInfo m))
 			{
+				Type[] types = args.Select(a => a.GetType()).ToArray();
 				for (Type k = t; m == null && k != null; k = k.BaseType)
-					m = k.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+					m = k.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, types, null);
 				messages[(t, message)] = m;
 			}
-			try { return m?.Invoke(target, null); }
+			try { return m?.Invoke(target, args); }
 			catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
 		}
 

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -25,10 +24,7 @@ namespace UnityEngine
 		static void Send((Collider body, Collider trigger) p, string message)
 		{
 			foreach (MonoBehaviour m in p.body.transform.root.gameObject.components.OfType<MonoBehaviour>().ToList())
-			{
-				try { m.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(m, new object[] { p.trigger }); }
-				catch (TargetInvocationException e) { EngineHost.LogException(e.InnerException); }
-			}
+				EngineHost.Send(m, message, p.trigger);
 		}
 
 		// World boxes, axis-aligned: a box collider's centre and size, or the mesh of a mesh collider's object.
