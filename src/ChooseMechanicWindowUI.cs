@@ -61,7 +61,8 @@ public class ChooseMechanicWindowUI : MonoBehaviour
 					break;
 				case MechanicState.InWork:
 					int _timer = _mech.GetTimer();
-					_info += _mech.RepairingCar.ToUpper() + "\n" + (_timer < 0 ? "..." : Localiz.Time(_timer));
+					CarDBInfo _car = GC.CarsDB.CarsData.Find((_c) => { return _c.Name == _mech.RepairingCar; });
+					_info += (string.IsNullOrEmpty(_car.RussianName) ? _car.Name : _car.RussianName).ToUpper() + "\n" + (_timer < 0 ? "..." : Localiz.Time(_timer));
 					_button = Localiz.Native("ПРОПУСТИТЬ") + (_timer < 0 ? string.Empty : "\n" + Localiz.Gold(BalanceDB.ConvertTimeToGold(_timer)));
 					break;
 			}

@@ -95,16 +95,34 @@ public class DataController : MonoBehaviour
             };
         }
 
-        if (StoryTaskController.Initialized) _r.StoryTasks = ControlledStoryTasks; else ControlledStoryTasks = _r.StoryTasks;
-        if (DayTasksController.Initialized) _r.DayTasks = ControlledDayTasks; else ControlledDayTasks = _r.DayTasks;
+        if (StoryTaskController.Initialized)
+            _r.StoryTasks = ControlledStoryTasks;
+        else
+            ControlledStoryTasks = _r.StoryTasks;
+        if (DayTasksController.Initialized)
+            _r.DayTasks = ControlledDayTasks;
+        else
+            ControlledDayTasks = _r.DayTasks;
 
-        CurrentMoney = _r.CurrentMoney; TotalMoney = _r.TotalMoney; CurrentGold = _r.CurrentGold;
-        GlobalRacePosition = _r.GlobalRacePosition; GrindRaceRecord = _r.GrindRaceRecord;
-        RacesCount = _r.RacesCount; CurrentCar = _r.CurrentCar; BuyedCars = _r.BuyedCars;
-        ForcedOpenedLocations = _r.ForcedOpenedLocations; CurrentGirlID = _r.CurrentGirlID;
-        NewGirlAvailable = _r.NewGirlAvailable; StartWindowClosed = _r.StartWindowClosed;
-        Settings = _r.Settings; Shop = _r.Shop; Tutorial = _r.Tutorial; AdAndPushData = _r.AdAndPushData;
-        StoryTasks = _r.StoryTasks; DayTasks = _r.DayTasks; DayTaskRegenerateTimer = _r.DayTaskRegenerateTimer;
+        CurrentMoney = _r.CurrentMoney;
+        TotalMoney = _r.TotalMoney;
+        CurrentGold = _r.CurrentGold;
+        GlobalRacePosition = _r.GlobalRacePosition;
+        GrindRaceRecord = _r.GrindRaceRecord;
+        RacesCount = _r.RacesCount;
+        CurrentCar = _r.CurrentCar;
+        BuyedCars = _r.BuyedCars;
+        ForcedOpenedLocations = _r.ForcedOpenedLocations;
+        CurrentGirlID = _r.CurrentGirlID;
+        NewGirlAvailable = _r.NewGirlAvailable;
+        StartWindowClosed = _r.StartWindowClosed;
+        Settings = _r.Settings;
+        Shop = _r.Shop;
+        Tutorial = _r.Tutorial;
+        AdAndPushData = _r.AdAndPushData;
+        StoryTasks = _r.StoryTasks;
+        DayTasks = _r.DayTasks;
+        DayTaskRegenerateTimer = _r.DayTaskRegenerateTimer;
         MechanicsData = _r.MechanicsData;
     }
 

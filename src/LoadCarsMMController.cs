@@ -735,11 +735,11 @@ public class LoadCarsMMController : MonoBehaviour
         if (!_tradein)
         {
             SwitchCar(0, false);
-            GameControl.SaveData();
             
             // ставим на место проданной машины последнюю купленную
             int last_buyed_car_index = GameControl.Data.BuyedCars.Count - 1;
             GameControl.Data.CurrentCar = GameControl.Data.BuyedCars[last_buyed_car_index].Name;
+            GameControl.SaveData();
             
             AnalyticsController.Instance.SendEvent("success_sell_" + old_car);
         }

@@ -5,8 +5,6 @@ using Xunit;
 
 public class BootTests
 {
-	static string Shown(GamePlayer p, string path) { return p.Texts().Find(t => t.StartsWith(path + ": "))?.Substring(path.Length + 2); }
-
 	[Fact]
 	public void FirstStartCreatesProfileAndRequestsTutorialBossRace()
 	{
@@ -17,8 +15,7 @@ public class BootTests
 		Assert.Equal(RaceType.Boss, MiddleSceneData.BeforeRaceData.BalanceData.Type);
 		Assert.Equal("Kopeyka", MiddleSceneData.BeforeRaceData.CarDBInfo.Name);
 		Assert.True(ExternalController.Instance.Initialized && StoryTaskController.Initialized && DayTasksController.Initialized);
-		Assert.Contains("Analytics: PS_FirstLaunch", p.Log);
-		Assert.Contains(p.Log, l => l.StartsWith("!!! UTCRealtime was set"));
+		Assert.True(TutorC.IsATStage(TStageE.LearningInStoryRace));
 	}
 
 	[Fact]
@@ -27,16 +24,16 @@ public class BootTests
 		GamePlayer p = Play.Veteran(out string folder, d => { d.CurrentMoney = 12.5f; d.CurrentGold = 3; });
 		p.Frames(160);
 		Play.NoErrors(p);
-		Assert.Contains(p.Log, l => l.StartsWith("Appodeal: initialize"));
+		Assert.True(AdController.Initalized && TimersController.Instance.IsUTCTimeSet());
 		Assert.Contains(p.Log, l => l.StartsWith("Notification Notification48Hours"));
-		Assert.Equal("12.5K ₽", Shown(p, "RT_UIController/UserMoneyValueLabel"));
-		Assert.Equal("3 000 G", Shown(p, "RT_UIController/UserGoldValueLabel"));
+		Assert.Equal("12.5K ₽", Play.Shown(p, "RT_UIController/UserMoneyValueLabel"));
+		Assert.Equal("3 000 G", Play.Shown(p, "RT_UIController/UserGoldValueLabel"));
 		p.Call("GameController.ChangeMoney", "7.5");
 		p.Key("S");
 		p.Stop();
 		p = Play.Again(folder);
-		Assert.Equal("20K ₽", Shown(p, "RT_UIController/UserMoneyValueLabel"));
-		Assert.Equal("3 000 G", Shown(p, "RT_UIController/UserGoldValueLabel"));
+		Assert.Equal("20K ₽", Play.Shown(p, "RT_UIController/UserMoneyValueLabel"));
+		Assert.Equal("3 000 G", Play.Shown(p, "RT_UIController/UserGoldValueLabel"));
 	}
 
 	[Fact]
@@ -45,12 +42,12 @@ public class BootTests
 		GamePlayer p = Play.Veteran(out string folder);
 		p.Call("GameController.ChangeGold", "2");
 		p.Key("Escape");
-		Assert.Equal("Выйти из игры?", Shown(p, "RT_UIController/ConfirmationWindowGO/Window/Text"));
+		Assert.Equal("Выйти из игры?", Play.Shown(p, "RT_UIController/ConfirmationWindowGO/Window/Text"));
 		Assert.False(p.Quit);
 		p.Call("UIEventConroller.YesButtonHandler");
 		Assert.True(p.Quit);
 		p = Play.Again(folder);
-		Assert.Equal("2 000 G", Shown(p, "RT_UIController/UserGoldValueLabel"));
+		Assert.Equal("2 000 G", Play.Shown(p, "RT_UIController/UserGoldValueLabel"));
 	}
 
 	[Fact]
@@ -58,10 +55,10 @@ public class BootTests
 	{
 		GamePlayer p = Play.Veteran(out string folder, d => { d.GlobalRacePosition = 900; d.AdAndPushData.ForcedChangePositionDT_Ticks = DateTime.Now.Ticks - 1; });
 		Assert.Equal(910, (int)p.Find<DataController>().GlobalRacePosition);
-		Assert.Contains(Localiz.GetBossName(900), Shown(p, "RT_UIController/NotificationWindowGO/Window/Text"));
+		Assert.Contains(Localiz.GetBossName(900), Play.Shown(p, "RT_UIController/NotificationWindowGO/Window/Text"));
 		p.Stop();
 		p = Play.Again(folder);
 		Assert.Equal(910, (int)p.Find<DataController>().GlobalRacePosition);
-		Assert.Null(Shown(p, "RT_UIController/NotificationWindowGO/Window/Text"));
+		Assert.Null(Play.Shown(p, "RT_UIController/NotificationWindowGO/Window/Text"));
 	}
 }

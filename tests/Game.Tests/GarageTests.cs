@@ -14,13 +14,6 @@ public class GarageTests
 		return p;
 	}
 
-	// The text an object under RT_UIController shows, or null when it shows none.
-	static string Shown(GamePlayer p, string path)
-	{
-		string head = "RT_UIController/" + path + ": ";
-		return p.Texts().FirstOrDefault(t => t.StartsWith(head))?.Substring(head.Length);
-	}
-
 	static void Semerka(DataController d, float money, float gold)
 	{
 		d.BuyedCars[0].Name = d.CurrentCar = "Semerka";
@@ -58,7 +51,7 @@ public class GarageTests
 		go("MainMenuScreen.OpenSettingsHandler", EUIScreen.Settings);
 		go("RT_UIController.ReturnBackButtonHandler", EUIScreen.MainMenu);
 		p.Key("Escape");
-		Assert.Equal("Выйти из игры?", Shown(p, "ConfirmationWindowGO/Window/Text"));
+		Assert.Equal("Выйти из игры?", Play.Shown(p, "ConfirmationWindowGO/Window/Text"));
 		Play.NoErrors(p);
 	}
 
@@ -68,26 +61,26 @@ public class GarageTests
 		GamePlayer p = Garage(d => { d.CurrentMoney = 60f; d.CurrentGold = 10f; });
 		DataController d = p.Find<DataController>();
 		p.Call("GarageScreen.ChangeCarHandler", "1");
-		Assert.Equal("СЕМЁРКА", Shown(p, "GarageScreen/CarNameLabel"));
-		Assert.Equal("8 000 ₽ ИЛИ 55 G", Shown(p, "GarageScreen/SellButtonLabel"));
+		Assert.Equal("СЕМЁРКА", Play.Shown(p, "GarageScreen/CarNameLabel"));
+		Assert.Equal("8 000 ₽ ИЛИ 55 G", Play.Shown(p, "GarageScreen/SellButtonLabel"));
 
 		p.Call("GarageScreen.TradeInHandler");
-		Assert.NotNull(Shown(p, "ConfirmationWindowGO/Window/Text"));
+		Assert.NotNull(Play.Shown(p, "ConfirmationWindowGO/Window/Text"));
 		p.Call("UIEventConroller.YesButtonHandler");
 		Assert.Equal(new[] { "Semerka" }, d.BuyedCars.Select(c => c.Name));
-		Assert.Equal(52f, (float)d.CurrentMoney, 3);
+		Assert.Equal(52.9f, (float)d.CurrentMoney, 3);
 
 		p.Call("GarageScreen.ChangeCarHandler", "1");
 		p.Call("GarageScreen.BuySellCarHandler");
-		Assert.Equal("20K ₽", Shown(p, "MoneyGoldWindowGO/Window/MoneyButton/Text"));
+		Assert.Equal("20K ₽", Play.Shown(p, "MoneyGoldWindowGO/Window/MoneyButton/Text"));
 		p.Call("RT_UIController.MoneyGoldWindowPublicHandler", "0");
-		Assert.Equal(32f, (float)d.CurrentMoney, 3);
-		Assert.StartsWith("ПРОДАТЬ", Shown(p, "GarageScreen/SellButtonLabel"));
+		Assert.Equal(32.9f, (float)d.CurrentMoney, 3);
+		Assert.StartsWith("ПРОДАТЬ", Play.Shown(p, "GarageScreen/SellButtonLabel"));
 
 		p.Call("GarageScreen.ChangeCarHandler", "1");
 		p.Call("GarageScreen.BuySellCarHandler");
 		p.Call("RT_UIController.MoneyGoldWindowPublicHandler", "0");
-		Assert.Equal("У тебя недостаточно средств для выполнения этого действия.", Shown(p, "IsntEnoughWindowTF/Window/Text"));
+		Assert.Equal("У тебя недостаточно средств для выполнения этого действия.", Play.Shown(p, "IsntEnoughWindowTF/Window/Text"));
 		Assert.Equal(2, d.BuyedCars.Count);
 		p.Call("RT_UIController.IsntEnoughMoneyWindowHandler", "1");
 		p.Call("GarageScreen.BuySellCarHandler");
@@ -96,16 +89,35 @@ public class GarageTests
 
 		for (int i = 0; i < 12; i++) p.Call("GarageScreen.ChangeCarHandler", "1");
 		p.Call("GarageScreen.BuySellCarHandler");
-		Assert.Contains("7 500 G", Shown(p, "ConfirmationWindowGO/Window/Text"));
+		Assert.Contains("7 500 G", Play.Shown(p, "ConfirmationWindowGO/Window/Text"));
 		p.Call("UIEventConroller.YesButtonHandler");
 		Assert.Equal(2.23f, (float)d.CurrentGold, 3);
-		Assert.Equal("Автомобиль успешно приобретён.", Shown(p, "InformationWindowGO/Window/Text"));
+		Assert.Equal("Автомобиль успешно приобретён.", Play.Shown(p, "InformationWindowGO/Window/Text"));
 
 		p.Call("GarageScreen.BuySellCarHandler");
 		p.Call("UIEventConroller.YesButtonHandler");
 		Assert.Equal(new[] { "Semerka", "Desyatka", "Vesta" }, d.BuyedCars.Select(c => c.Name));
-		Assert.Equal(32f + 7.5f * 150f * 0.3f, (float)d.CurrentMoney, 2);
+		Assert.Equal(32.9f + 7.5f * 150f * 0.3f, (float)d.CurrentMoney, 2);
 		Assert.Equal("Vesta", d.CurrentCar);
+		Play.NoErrors(p);
+	}
+
+	[Fact]
+	public void KopeykaHasPricesAndSellingTheCurrentCarKeepsAnOwnedOneAfterARestart()
+	{
+		GamePlayer p = Play.Veteran(out string folder, d => d.BuyedCars.Add(new CarLoadInfo("Semerka", 1f, 0, 0, new int[6], d.BuyedCars[0].VisTunData.Copy())));
+		p.Call("MainMenuScreen.OpenGarageHandler");
+		Assert.Equal("ПРОДАТЬ\\n900 ₽", Play.Shown(p, "GarageScreen/SellButtonLabel"));
+		Assert.Equal("210 ₽\\n1 G", Play.Shown(p, "GarageScreen/UpgradeButton1/Text"));
+		p.Call("GarageScreen.BuySellCarHandler");
+		Assert.Equal("Продать машину за 900 ₽?", Play.Shown(p, "ConfirmationWindowGO/Window/Text"));
+		p.Call("UIEventConroller.YesButtonHandler");
+		Assert.Equal("3 000 ₽ ИЛИ 20 G", Play.Shown(p, "GarageScreen/SellButtonLabel"));
+		p.Stop();
+		p = Play.Again(folder);
+		Assert.Equal("СЕМЁРКА", Play.Shown(p, "MainMenuScreen/CarNameLabel"));
+		Play.Race(p, true);
+		Assert.Equal("beach", Application.loadedLevelName);
 		Play.NoErrors(p);
 	}
 
@@ -120,32 +132,32 @@ public class GarageTests
 		});
 		DataController d = p.Find<DataController>();
 		p.Call("GarageScreen.UpgradeHandler", "1");
-		Assert.Equal("1 360 ₽", Shown(p, "MoneyGoldWindowGO/Window/MoneyButton/Text"));
+		Assert.Equal("1 360 ₽", Play.Shown(p, "MoneyGoldWindowGO/Window/MoneyButton/Text"));
 		p.Call("RT_UIController.MoneyGoldWindowPublicHandler", "0");
 		Assert.Equal(28.64f, (float)d.CurrentMoney, 3);
 		Assert.Equal(6, Car(p, "Semerka").UpgradesLevels[1]);
-		Assert.Equal("105", Shown(p, "GarageScreen/ParametersValues_1"));
-		Assert.Null(Shown(p, "GarageScreen/UpgradeButton1/Text"));
-		Assert.Equal("Апгрейд успешно установлен!", Shown(p, "InformationWindowGO/Window/Text"));
+		Assert.Equal("105", Play.Shown(p, "GarageScreen/ParametersValues_1"));
+		Assert.Null(Play.Shown(p, "GarageScreen/UpgradeButton1/Text"));
+		Assert.Equal("Апгрейд успешно установлен!", Play.Shown(p, "InformationWindowGO/Window/Text"));
 		Assert.True(StoryTaskController.Instance.GetActiveTasks().Single(t => t.Type == StoryTaskTypeE.TuneAnyCarBraking).Completed);
 
 		p.Call("GarageScreen.UpgradeHandler", "0");
 		p.Call("RT_UIController.MoneyGoldWindowPublicHandler", "1");
 		Assert.Equal(1f - 0.011f, (float)d.CurrentGold, 3);
-		Assert.Equal("123", Shown(p, "GarageScreen/ParametersValues_0"));
+		Assert.Equal("123", Play.Shown(p, "GarageScreen/ParametersValues_0"));
 
 		p.Call("GarageScreen.ChangeCarHandler", "-1");
-		Assert.Equal("КОПЕЙКА", Shown(p, "GarageScreen/CarNameLabel"));
+		Assert.Equal("КОПЕЙКА", Play.Shown(p, "GarageScreen/CarNameLabel"));
 		p.Call("GarageScreen.UpgradeHandler", "0");
-		Assert.Equal("Апгрейдить подбитый автомобиль нет смысла - сначала отремонтируйте его!", Shown(p, "InformationWindowGO/Window/Text"));
-		Assert.Null(Shown(p, "MoneyGoldWindowGO/Window/Text"));
+		Assert.Equal("Апгрейдить подбитый автомобиль нет смысла - сначала отремонтируйте его!", Play.Shown(p, "InformationWindowGO/Window/Text"));
+		Assert.Null(Play.Shown(p, "MoneyGoldWindowGO/Window/Text"));
 		Assert.Equal(new[] { 0, 0, 0 }, Car(p, "Kopeyka").UpgradesLevels.Take(3));
 		Play.NoErrors(p);
 	}
 
 	static int RepairSeconds(GamePlayer p)
 	{
-		string s = Shown(p, "GarageScreen/StatePercentLabel");
+		string s = Play.Shown(p, "GarageScreen/StatePercentLabel");
 		Assert.StartsWith("ИДЁТ РЕМОНТ: ", s);
 		TimeSpan t = TimeSpan.ParseExact(s.Substring(13, 5), @"mm\:ss", null);
 		return (int)t.TotalSeconds;
@@ -162,50 +174,51 @@ public class GarageTests
 			d.BuyedCars.Add(new CarLoadInfo("Semerka", 0.8f, 0, 0, new int[6], d.BuyedCars[0].VisTunData.Copy()));
 		});
 		DataController d = p.Find<DataController>();
-		Assert.Equal("Механик 2\nНЕ НАНЯТ", Shown(p, "MechanicsPlates_1/Info").Replace("\\n", "\n"));
-		Assert.Equal("РЕМОНТ", Shown(p, "GarageScreen/RepairNotInWorkBlockGO/RepairButton/Text"));
+		Assert.Equal("Механик 2\nНЕ НАНЯТ", Play.Shown(p, "MechanicsPlates_1/Info").Replace("\\n", "\n"));
+		Assert.Equal("РЕМОНТ", Play.Shown(p, "GarageScreen/RepairNotInWorkBlockGO/RepairButton/Text"));
 		p.Call("GarageScreen.RepairHandler");
 		p.Frames(31);
 		int start = RepairSeconds(p);
 		Assert.InRange(start, 490, 500);
-		Assert.StartsWith("Механик 1\\n<color=#EE8500FF>08:", Shown(p, "MechanicsPlates_0/Info"));
-		Assert.Null(Shown(p, "GarageScreen/RepairNotInWorkBlockGO/RepairButton/Text"));
+		Assert.StartsWith("Механик 1\\n<color=#EE8500FF>08:", Play.Shown(p, "MechanicsPlates_0/Info"));
+		Assert.Null(Play.Shown(p, "GarageScreen/RepairNotInWorkBlockGO/RepairButton/Text"));
 		p.Call("GarageScreen.UpgradeHandler", "0");
-		Assert.StartsWith("Автомобиль нельзя апгрейдить во время ремонта", Shown(p, "InformationWindowGO/Window/Text"));
+		Assert.StartsWith("Автомобиль нельзя апгрейдить во время ремонта", Play.Shown(p, "InformationWindowGO/Window/Text"));
 
 		p.Frames(300);
 		int later = RepairSeconds(p);
 		Assert.InRange(later, start - 11, start - 9);
 		p.Call("GarageScreen.ReduceRepairTimeHandler");
-		Assert.Equal("Оставшееся время ремонта сокращено в 2 раза!", Shown(p, "InformationWindowGO/Window/Text"));
+		Assert.Equal("Оставшееся время ремонта сокращено в 2 раза!", Play.Shown(p, "InformationWindowGO/Window/Text"));
 		p.Frames(31);
 		Assert.InRange(RepairSeconds(p), later / 2 - 3, later / 2 + 1);
 
 		p.Call("GarageScreen.ChangeCarHandler", "1");
 		p.Call("GarageScreen.RepairHandler");
-		Assert.Equal("ВЫБЕРИ МЕХАНИКА", Shown(p, "ChooseMechanicWindow/Title"));
-		Assert.Equal("НАНЯТЬ\\n210 G", Shown(p, "ChooseMechanicWindow/Mechanic1/Button/Text"));
+		Assert.Equal("ВЫБЕРИ МЕХАНИКА", Play.Shown(p, "ChooseMechanicWindow/Title"));
+		Assert.StartsWith("Механик 1\\nКОПЕЙКА\\n", Play.Shown(p, "ChooseMechanicWindow/Mechanic0/Info"));
+		Assert.Equal("НАНЯТЬ\\n210 G", Play.Shown(p, "ChooseMechanicWindow/Mechanic1/Button/Text"));
 		p.Call("ChooseMechanicWindowUI.MechanicHandler", "1");
-		Assert.Equal("Вы действительно хотите нанять механика за 210 G?", Shown(p, "ConfirmationWindowGO/Window/Text"));
+		Assert.Equal("Вы действительно хотите нанять механика за 210 G?", Play.Shown(p, "ConfirmationWindowGO/Window/Text"));
 		p.Call("UIEventConroller.YesButtonHandler");
 		Assert.Equal(3f - 0.21f, (float)d.CurrentGold, 3);
 		p.Call("ChooseMechanicWindowUI.MechanicHandler", "1");
-		Assert.Null(Shown(p, "ChooseMechanicWindow/Title"));
+		Assert.Null(Play.Shown(p, "ChooseMechanicWindow/Title"));
 		p.Frames(31);
-		Assert.StartsWith("Механик 2\\n<color", Shown(p, "MechanicsPlates_1/Info"));
+		Assert.StartsWith("Механик 2\\n<color", Play.Shown(p, "MechanicsPlates_1/Info"));
 
 		p.Call("GarageScreen.SkipRepairHandler");
-		Assert.StartsWith("Вы действительно хотите пропустить ремонт машины за ", Shown(p, "ConfirmationWindowGO/Window/Text"));
+		Assert.StartsWith("Вы действительно хотите пропустить ремонт машины за ", Play.Shown(p, "ConfirmationWindowGO/Window/Text"));
 		p.Call("UIEventConroller.YesButtonHandler");
 		Assert.Equal(1f, Car(p, "Semerka").HealthState);
 		Assert.Equal(2.789f, (float)d.CurrentGold, 3);
-		Assert.Equal("100%", Shown(p, "GarageScreen/StatePercentLabel"));
+		Assert.Equal("100%", Play.Shown(p, "GarageScreen/StatePercentLabel"));
 
 		p.Call("GarageScreen.ChangeCarHandler", "-1");
 		for (int i = 0; i < 100 && Car(p, "Kopeyka").HealthState < 1f; i++) p.Frames(300);
 		Assert.Equal(1f, Car(p, "Kopeyka").HealthState);
-		Assert.Equal("100%", Shown(p, "GarageScreen/StatePercentLabel"));
-		Assert.Equal("Механик 1\\nСВОБОДЕН", Shown(p, "MechanicsPlates_0/Info"));
+		Assert.Equal("100%", Play.Shown(p, "GarageScreen/StatePercentLabel"));
+		Assert.Equal("Механик 1\\nСВОБОДЕН", Play.Shown(p, "MechanicsPlates_0/Info"));
 		Play.NoErrors(p);
 	}
 
@@ -230,7 +243,7 @@ public class GarageTests
 			p.Frames(1);
 			change();
 			Assert.True(changed(cc.GetVisTunData()));
-			Assert.Equal("ОПЛАТИТЬ\\n" + price, Shown(p, buy));
+			Assert.Equal("ОПЛАТИТЬ\\n" + price, Play.Shown(p, buy));
 			p.Call("RT_UIController.ReturnBackButtonHandler");
 			Assert.False(changed(cc.GetVisTunData()));
 		};
@@ -244,12 +257,12 @@ public class GarageTests
 		p.Call("EnterVisTunScreen.ChooseVisTunTypeHandler", "2");
 		Arrow(p, 0);
 		p.Call("VisTunScreen.BuyTunHandler");
-		Assert.Equal("Вы действительно хотите приобрести эту конфигурацию за 5 G?", Shown(p, "ConfirmationWindowGO/Window/Text"));
+		Assert.Equal("Вы действительно хотите приобрести эту конфигурацию за 5 G?", Play.Shown(p, "ConfirmationWindowGO/Window/Text"));
 		p.Call("UIEventConroller.YesButtonHandler");
 		Assert.Equal(0.995f, (float)d.CurrentGold, 3);
 		Assert.Equal(NeonTypeE.Simple, Car(p, "Semerka").VisTunData.NeonType);
 		Assert.Equal(EUIScreen.Garage, p.Find<RT_UIController>().GetCurrentScreenType());
-		Assert.Equal("Конфигурация успешно сохранена!", Shown(p, "InformationWindowGO/Window/Text"));
+		Assert.Equal("Конфигурация успешно сохранена!", Play.Shown(p, "InformationWindowGO/Window/Text"));
 		Play.NoErrors(p);
 	}
 
@@ -271,7 +284,7 @@ public class GarageTests
 		Assert.Equal(6, names().Length);
 
 		p.Call("ShopSectionScreen.ItemHandler", "2");
-		Assert.Equal("Покупка не удалась.", Shown(p, "InformationWindowGO/Window/Text"));
+		Assert.Equal("Покупка не удалась.", Play.Shown(p, "InformationWindowGO/Window/Text"));
 		Assert.Equal(0f, (float)d.CurrentGold);
 		Assert.Equal(0f, (float)d.CurrentMoney);
 		Assert.False(d.Shop.PlayerHasBoughtSmth);

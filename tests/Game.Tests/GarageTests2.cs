@@ -6,11 +6,6 @@ using Xunit;
 
 public class GarageTests2
 {
-	static string Shown(GamePlayer p, string pathEnd)
-	{
-		return p.Texts().Where(t => t.Split(": ")[0].EndsWith(pathEnd)).Select(t => t.Substring(t.IndexOf(": ") + 2)).FirstOrDefault();
-	}
-
 	// As a finished boss race leaves the garage: its data in MiddleSceneData, then the garage loads.
 	static void AfterBossRace(GamePlayer p, bool beaten)
 	{
@@ -29,13 +24,13 @@ public class GarageTests2
 		Assert.True(d.Shop.StarterPackWasOffered);
 		Assert.Equal(900, (int)d.GlobalRacePosition);
 		Assert.Equal((int)UniqueOfferType.AfterFirst100Overtakes, d.Shop.CurrentUniqueOfferID);
-		string timer = Shown(p, "/OfferTimer");
+		string timer = Play.Shown(p, "/OfferTimer");
 		Assert.StartsWith("Осталось", timer);
 		p.Frames(31);
-		Assert.NotEqual(timer, Shown(p, "/OfferTimer"));
+		Assert.NotEqual(timer, Play.Shown(p, "/OfferTimer"));
 
 		p.Call("RT_OffersController.AcceptUniqueOfferWindow");
-		Assert.Equal(Localiz.Dict["PurchaseFailDescription"], Shown(p, "InformationWindowGO/Window/Text"));
+		Assert.Equal(Localiz.Dict["PurchaseFailDescription"], Play.Shown(p, "InformationWindowGO/Window/Text"));
 		Assert.Equal(0f, (float)d.CurrentGold);
 		Assert.False(d.Shop.UniqueOffersHistory[1]);
 		Play.NoErrors(p);
@@ -54,7 +49,7 @@ public class GarageTests2
 		GamePlayer p = Play.Veteran(out _, d => { d.GlobalRacePosition = 810; d.Shop.StarterPackWasOffered = true; });
 		AfterBossRace(p, true);
 		DataController d = p.Find<DataController>();
-		Assert.Contains(Localiz.Structs["Locations"][1], Shown(p, "NotificationWindowGO/Window/Text"));
+		Assert.Contains(Localiz.Structs["Locations"][1], Play.Shown(p, "NotificationWindowGO/Window/Text"));
 		Assert.Equal(-1, d.Shop.CurrentUniqueOfferID);
 		p.Call("RT_UIController.CloseNotificationWindow");
 		Assert.Equal((int)UniqueOfferType.SecondLocationIsAvailable, d.Shop.CurrentUniqueOfferID);
@@ -103,7 +98,7 @@ public class GarageTests2
 		Assert.Equal(3, p.Texts().Count(t => t.Contains("StoryTaskListTF/Task") && t.Contains("/Reward: ")));
 		p.Call("GarageScreen.UpgradeHandler", "1");
 		p.Call("RT_UIController.MoneyGoldWindowPublicHandler", "0");
-		Assert.Equal("ЗАБЕРИ НАГРАДУ!", Shown(p, "StoryTaskListTF/Task1/Reward"));
+		Assert.Equal("ЗАБЕРИ НАГРАДУ!", Play.Shown(p, "StoryTaskListTF/Task1/Reward"));
 		float money = d.CurrentMoney;
 		p.Call("StoryTaskUIController.OpenTaskWindowHandler", "1");
 		p.Call("StoryTaskUIController.TakeRewardHandler");
@@ -113,9 +108,9 @@ public class GarageTests2
 		p.Call("LoadCarsMMController.FinishCarRepair", d.CurrentCar);
 		Assert.True(d.DayTasks[0].Completed);
 		Assert.Equal(0.005f, (float)d.CurrentGold, 4);
-		Assert.StartsWith("НАГРАДА", Shown(p, "Task0/TopText"));
+		Assert.StartsWith("НАГРАДА", Play.Shown(p, "Task0/TopText"));
 		p.Call("DayTasksUIController.CloseHandler");
-		Assert.Null(Shown(p, "Task0/TopText"));
+		Assert.Null(Play.Shown(p, "Task0/TopText"));
 		Play.NoErrors(p);
 
 		d.DayTaskRegenerateTimer = 1;
@@ -141,7 +136,7 @@ public class GarageTests2
 		}
 		Assert.Equal(gold + 0.003f, (float)d.CurrentGold, 5);
 		Assert.Equal(money + 0.3f, (float)d.CurrentMoney, 5);
-		Assert.StartsWith("Награда", Shown(p, "InformationWindowGO/Window/Text"));
+		Assert.StartsWith("Награда", Play.Shown(p, "InformationWindowGO/Window/Text"));
 		Play.NoErrors(p);
 	}
 
@@ -151,13 +146,13 @@ public class GarageTests2
 		GamePlayer p = Play.Veteran(out _, d => d.CurrentGold = 1);
 		DataController d = p.Find<DataController>();
 		p.Call("RT_UIController.OpenScreen", "MoneyRace");
-		Assert.NotNull(Shown(p, "TracksPlates_1/Cost"));
+		Assert.NotNull(Play.Shown(p, "TracksPlates_1/Cost"));
 		p.Call("MoneyRaceScreen.StartRaceHandler", "1");
-		Assert.NotNull(Shown(p, "ConfirmationWindowGO/Window/Text"));
+		Assert.NotNull(Play.Shown(p, "ConfirmationWindowGO/Window/Text"));
 		p.Call("UIEventConroller.YesButtonHandler");
 		Assert.Equal(1, d.ForcedOpenedLocations[1]);
 		Assert.Equal(0.8f, (float)d.CurrentGold, 4);
-		Assert.Null(Shown(p, "TracksPlates_1/Cost"));
+		Assert.Null(Play.Shown(p, "TracksPlates_1/Cost"));
 		Assert.False(p.Go("RT_UIController/MoneyRaceScreen/TracksPlates_1/LockIcon").activeSelf);
 		Play.NoErrors(p);
 	}
@@ -193,7 +188,7 @@ public class GarageTests2
 		p.Call("UIEventConroller.OpenGirlsPanelHandler");
 		p.Call("UIGirlsPanelController.SelectGirl", "2");
 		p.Call("UIGirlsPanelController.SelectGirl", "0");
-		Assert.Equal("КСЮХА", Shown(p, "/NameLabel"));
+		Assert.Equal("КСЮХА", Play.Shown(p, "/NameLabel"));
 		p.Call("UIGirlsPanelController.AcceptCurrentGirlHandler");
 		Assert.Equal(GirlBonusType.PrizeCostPercent, gc.GetCurrentGirlBonus());
 		Assert.Equal(0.1f, gc.GetCurrentGirlBonusValue(), 4);

@@ -10,10 +10,8 @@ public class GrindRaceTests
 	{
 		GamePlayer p = Play.Veteran(out string folder, d => { d.ForcedOpenedLocations[2] = 1; d.CurrentGold = 1f; });
 		float money = p.Find<DataController>().CurrentMoney;
-		p.Call("MainMenuScreen.OpenRaceChooseMenuHandler");
-		p.Call("ChooseRaceTypeScreen.ChooseMoneyRaceHandler");
-		p.Call("MoneyRaceScreen.StartRaceHandler", "2");
-		for (int i = 0; i < 10 && p.Find<RT_RaceController>()?.CarC == null; i++) p.Frames(1);
+		Play.Race(p, false, 2);
+		Assert.Equal("suburb", Application.loadedLevelName);
 		RT_RaceController rc = p.Find<RT_RaceController>();
 		bool x3 = MiddleSceneData.BeforeRaceData.X3BonusActive;
 		string ui = "RaceSceneBlock(Clone)/RaceUI/", done = ui + "EnterExitTaskWindow/Description: ЗАДАНИЕ ВЫПОЛНЕНО!";
@@ -40,7 +38,7 @@ public class GrindRaceTests
 		Assert.Contains(p.Log, l => l.StartsWith("!!! AcceptTask TaskOnTheRoad:"));
 		Assert.Contains(p.Texts(), t => t.EndsWith("MultiplierCalculation: (x1.19 + <color=#00ffc0>0.25</color>)"));
 		p.Release("A"); p.Release("D");
-		for (int i = 0; i < 3000 && Time.timeScale > 0f; i++) p.Frames(1);
+		Play.DriveIntoCrash(p);
 		if (p.Go(ui + "ContinueRaceWindowGO").activeSelf) p.Call("RT_RaceUIController.CRW_CancelOffer");
 		p.Frames(200);
 		AfterRaceInfo ard = MiddleSceneData.AfterRaceData;

@@ -1,6 +1,7 @@
 // Starts the game through the console player's own scene tables, each test in a save folder of its own.
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 using Xunit;
 
@@ -36,6 +37,37 @@ public static class Play
 		p.Find<DataController>().Save();
 		p.Stop();
 		return Again(folder);
+	}
+
+	// The text of the first active Text whose object path ends so, or null when none shows.
+	public static string Shown(GamePlayer p, string pathEnd)
+	{
+		return p.Texts().Where(t => t.Split(": ")[0].EndsWith(pathEnd)).Select(t => t.Substring(t.IndexOf(": ") + 2)).FirstOrDefault();
+	}
+
+	// From the main menu to a boss race or a money race at a location, as the race buttons start them; returns once the player's car stands on the road.
+	public static GamePlayer Race(GamePlayer p, bool boss, int location = 0)
+	{
+		p.Call("MainMenuScreen.OpenRaceChooseMenuHandler");
+		if (boss)
+		{
+			p.Call("ChooseRaceTypeScreen.ChooseStoryRaceHandler");
+			p.Call("StoryRaceScreen.StartStoryRaceHandler");
+		}
+		else
+		{
+			p.Call("ChooseRaceTypeScreen.ChooseMoneyRaceHandler");
+			p.Call("MoneyRaceScreen.StartRaceHandler", location.ToString());
+		}
+		for (int i = 0; i < 10 && p.Find<RT_RaceController>()?.CarC == null; i++) p.Frames(1);
+		return p;
+	}
+
+	// Holding W in one lane until the car runs into traffic.
+	public static void DriveIntoCrash(GamePlayer p)
+	{
+		p.Hold("W");
+		for (int i = 0; i < 3000 && UnityEngine.Time.timeScale > 0f; i++) p.Frames(1);
 	}
 
 	public static void NoErrors(GamePlayer p) { Assert.DoesNotContain(p.Log, l => l.StartsWith("Exception")); }

@@ -5,24 +5,8 @@ using Xunit;
 
 public class RaceTests
 {
-	// From the main menu of a veteran profile to a boss race or a money race at a location, as the race buttons start them.
-	static GamePlayer Race(bool boss, Action<DataController> profile = null, int location = 0)
-	{
-		GamePlayer p = Play.Veteran(out string folder, profile);
-		p.Call("MainMenuScreen.OpenRaceChooseMenuHandler");
-		if (boss)
-		{
-			p.Call("ChooseRaceTypeScreen.ChooseStoryRaceHandler");
-			p.Call("StoryRaceScreen.StartStoryRaceHandler");
-		}
-		else
-		{
-			p.Call("ChooseRaceTypeScreen.ChooseMoneyRaceHandler");
-			p.Call("MoneyRaceScreen.StartRaceHandler", location.ToString());
-		}
-		for (int i = 0; i < 10 && p.Find<RT_RaceController>()?.CarC == null; i++) p.Frames(1);
-		return p;
-	}
+	// From the main menu of a veteran profile to a boss race or a money race on the beach.
+	static GamePlayer Race(bool boss, Action<DataController> profile = null) { return Play.Race(Play.Veteran(out _, profile), boss); }
 
 	static int StepStory(GamePlayer p)
 	{
@@ -53,13 +37,6 @@ public class RaceTests
 		p.Release("A"); p.Release("D");
 	}
 
-	// Holding W in one lane until the car runs into traffic.
-	static void DriveIntoCrash(GamePlayer p)
-	{
-		p.Hold("W");
-		for (int i = 0; i < 3000 && Time.timeScale > 0f; i++) p.Frames(1);
-	}
-
 	[Fact]
 	public void GarageToRaceBuildsTheLocationAndRuns()
 	{
@@ -73,16 +50,6 @@ public class RaceTests
 		Assert.True(p.FindAll<Collider>().Count(k => k.gameObject.tag == "TrafficTrigger") >= 15);
 		Assert.True(rc.CarC.GetZPos() > 40f);
 		Assert.Contains(p.Texts(), t => t.Contains("Rank: Место: <b>1000</b>"));
-
-		p = Race(false, d => d.ForcedOpenedLocations[2] = 1, 2);
-		Assert.Equal("suburb", Application.loadedLevelName);
-		rc = p.Find<RT_RaceController>();
-		Assert.Equal(RaceType.Grind, rc.Mode);
-		Assert.Equal(ELocation.Suburb, rc.Location);
-		p.Hold("W");
-		p.Frames(60);
-		Assert.True(rc.CarC.GetZPos() > 40f);
-		Assert.Contains(p.Texts(), t => t.Contains("ScoreTitle: Счёт:"));
 	}
 
 	[Fact]
@@ -103,7 +70,7 @@ public class RaceTests
 	{
 		GamePlayer p = Race(false, d => d.CurrentGold = 0.012f);
 		float health = MiddleSceneData.BeforeRaceData.CarHealth;
-		DriveIntoCrash(p);
+		Play.DriveIntoCrash(p);
 		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO/CrashTitle: АВАРИЯ!", p.Texts());
 		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowTimer: 9", p.Texts());
 		p.Call("RT_ContinueRaceAnimTimer.ChangeTimer", "8");
@@ -112,13 +79,13 @@ public class RaceTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO").activeSelf);
 
-		DriveIntoCrash(p);
+		Play.DriveIntoCrash(p);
 		Assert.False(p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO/Buttons/VideoAdButton").activeSelf);
 		p.Call("RT_RaceUIController.CRW_ChoseGoldVariant");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(0.01f, MiddleSceneData.AfterRaceData.GoldCosts, 4);
 
-		DriveIntoCrash(p);
+		Play.DriveIntoCrash(p);
 		p.Call("RT_RaceUIController.CRW_ChoseGoldVariant");
 		Assert.True(p.Go("RaceSceneBlock(Clone)/RaceUI/IsntEnoughWindowTF").activeSelf);
 		p.Call("RT_RaceUIController.IsntEnoughMoneyWindowHandler", "0");

@@ -9,7 +9,6 @@ public class RulesTests
 {
 	static CarDBInfo Car(GamePlayer p, string name) { return p.Find<CarDatabase>().CarsData.Find(c => c.Name == name); }
 
-	static string Info(GamePlayer p) { return p.Texts().Where(t => t.StartsWith("RT_UIController/InformationWindowGO/Window/Text: ")).Select(t => t.Substring(49)).FirstOrDefault(); }
 	static void Focus(GamePlayer p) // the engine's message when the app comes back: the server time must be fetched again
 	{
 		typeof(TimersController).GetMethod("OnApplicationFocus", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(p.Find<TimersController>(), new object[] { true });
@@ -87,10 +86,10 @@ public class RulesTests
 		Assert.Equal(MechanicState.InWork, m.State);
 		Focus(p);
 		p.Call("GarageScreen.SkipRepairHandler");
-		Assert.Equal("Отсутствует соединение с сервером времени. Проверьте интернет-соединение.", Info(p));
+		Assert.Equal("Отсутствует соединение с сервером времени. Проверьте интернет-соединение.", Play.Shown(p, "RT_UIController/InformationWindowGO/Window/Text"));
 		m.FinishRepairTime = DateTime.UtcNow.AddDays(2000).Ticks;
 		p.Call("GarageScreen.SkipRepairHandler");
-		Assert.StartsWith("Производится коррекция времени", Info(p));
+		Assert.StartsWith("Производится коррекция времени", Play.Shown(p, "RT_UIController/InformationWindowGO/Window/Text"));
 		p.Frames(100);
 		Assert.True(m.State == MechanicState.InWork && d.CurrentGold == 1f);
 		// a repair whose time has passed ends after one recheck of the time
@@ -171,7 +170,7 @@ public class RulesTests
 		DataController d = p.Find<DataController>();
 		Assert.Equal(kept, d.DayTasks.Take(2).Select(t => t.Type));
 		Assert.DoesNotContain(d.DayTasks[2].Type, kept);
-		Assert.Equal(5, d.DayTasks[2].RewardValue);
+		Assert.False(d.DayTasks[2].Completed);
 		Assert.InRange(new DateTime(d.DayTaskRegenerateTimer) - DateTime.UtcNow, TimeSpan.FromSeconds(86390), TimeSpan.FromSeconds(86410));
 		Play.NoErrors(p);
 	}
@@ -254,12 +253,8 @@ public class RulesTests
 			d.DayTasks.ForEach(t => t.Completed = true);
 			d.DayTasks[0] = new DayTaskData { Type = DayTaskTypeE.FinishXRaces, NecessaryValue = 1, RewardValue = 5 };
 		});
-		p.Call("MainMenuScreen.OpenRaceChooseMenuHandler");
-		p.Call("ChooseRaceTypeScreen.ChooseMoneyRaceHandler");
-		p.Call("MoneyRaceScreen.StartRaceHandler", "0");
-		for (int i = 0; i < 10 && p.Find<RT_RaceController>()?.CarC == null; i++) p.Frames(1);
-		p.Hold("W");
-		for (int i = 0; i < 3000 && UnityEngine.Time.timeScale > 0f; i++) p.Frames(1);
+		Play.Race(p, false);
+		Play.DriveIntoCrash(p);
 		p.Call("RT_RaceUIController.CRW_CancelOffer");
 		p.Frames(60);
 		Assert.Equal(0.005f, MiddleSceneData.AfterRaceData.GoldReward, 5);

@@ -12,8 +12,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { F.SetInt(key, value); }
 		public static float GetFloat(string key, float defaultValue = 0f) { return F.GetFloat(key, defaultValue); }
 		public static void SetFloat(string key, float value) { F.SetFloat(key, value); }
-		public static string GetString(string key, string defaultValue = "") { return F.GetString(key, defaultValue); }
-		public static void SetString(string key, string value) { F.SetString(key, value); }
 		public static void Save() { F.Save(); }
 	}
 
