@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Reflection.Emit;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -78,6 +79,40 @@ public class GamePlayer
 	}
 	public GameObject Go(string path) { return EngineHost.Live().FirstOrDefault(g => g.Path() == path); }
 
+	// The object at a path that the user can reach, active ones first; index counts among objects of the same path.
+	GameObject Reach(string path, int index = 0)
+	{
+		return EngineHost.Live().Where(g => g.Path() == path).OrderBy(g => g.activeInHierarchy ? 0 : 1).ElementAtOrDefault(index) ?? throw new ArgumentException("no object " + path);
+	}
+
+	// A pointer pressed and released on the object at the path: its event triggers' down, up and click entries run.
+	public void Click(string path, int index = 0)
+	{
+		foreach (EventTrigger t in Reach(path, index).GetComponents<EventTrigger>())
+			foreach (EventTriggerType e in new[] { EventTriggerType.PointerDown, EventTriggerType.PointerUp, EventTriggerType.PointerClick }) t.Invoke(e);
+	}
+
+	// A widget set by the user: a slider's value, a toggle's state or a colour picker's "r,g,b"; its change event runs.
+	public void Set(string path, string value)
+	{
+		GameObject g = Reach(path);
+		if (g.GetComponents<Slider>().FirstOrDefault() is Slider s)
+		{
+			s.value = float.Parse(value, CultureInfo.InvariantCulture);
+			s.onValueChanged.Invoke(s.value);
+		}
+		else if (g.GetComponents<Toggle>().FirstOrDefault() is Toggle t)
+		{
+			t.isOn = bool.Parse(value);
+			t.onValueChanged.Invoke(t.isOn);
+		}
+		else
+		{
+			float[] c = value.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+			(g.GetComponents<ColorPicker>().FirstOrDefault() ?? throw new ArgumentException("no slider, toggle or colour picker at " + path)).pickedColor = new Color(c[0], c[1], c[2]);
+		}
+	}
+
 	// A public method of the live component of that type, or a public static one; arguments parsed to the parameter types.
 	public object Call(string typeDotMethod, params string[] args)
 	{
@@ -124,6 +159,12 @@ public class GamePlayer
 					object r = Call(w[1], w.Skip(2).ToArray());
 					if (r != null) answer.Add(r.ToString());
 					break;
+				case "click":
+					int n = 0;
+					bool indexed = w.Length > 2 && int.TryParse(w[w.Length - 1], out n);
+					Click(string.Join(" ", w.Skip(1).Take(w.Length - (indexed ? 2 : 1))), n);
+					break;
+				case "set": Set(string.Join(" ", w.Skip(1).Take(w.Length - 2)), w[w.Length - 1]); break;
 				case "texts": answer.AddRange(Texts()); break;
 				case "scene": answer.Add(Application.loadedLevel + " " + Application.loadedLevelName); break;
 				case "quit": EngineHost.QuitRequested = true; break;

@@ -1,6 +1,7 @@
 // The race scenes' tables and the prefabs they load.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -20,7 +21,8 @@ public static partial class SceneTables
 			new Obj("RBPart2", new Obj("Box").With(Size(0, 200, 0))),
 			new Obj("GlobalReflections"),
 			new Obj("RoadParent", new Obj("Road1", new Obj("ROAD 4 BAZA 1").With(Size(0, 150, 0))), new Obj("Road2", new Obj("ROAD 4 BAZA 1").With(Size(0, 150, 0)))),
-			new Obj("StoryPattern", new Obj("Phone"), new Obj("Real"), new Obj("BackLine").With<UIStoryContinueButtonWrapper>()).Tagged("StoryPattern"),
+			// Found by its tag, so it stays active; its parts open when a story scene is made.
+			new Obj("StoryPattern", new Obj("Phone").Off(), new Obj("Real").Off(), new Obj("BackLine").With<UIStoryContinueButtonWrapper>().Off()).Tagged("StoryPattern"),
 		};
 	}
 
@@ -31,7 +33,9 @@ public static partial class SceneTables
 			["RaceSceneBlock"] = () => new Obj("RaceSceneBlock",
 				new Obj("RaceUI", Closed("FullLoadingWindowGO", "InformationWindowGO", "PP_WindowGO", "IsntEnoughWindowTF", "BossBeatedWindow",
 					"PauseMenu", "EnterExitTaskWindow", "NextObjectNotify"))
-					{ Children = { new Obj("FinalWindow", new Obj("Objects", new Obj("Tasks", new Obj("1"), new Obj("2"), new Obj("3")))).Off(), new Obj("ContinueRaceWindowGO", new Obj("Buttons", new Obj("GoldButton"), new Obj("VideoAdButton"))).Off().With<RT_ContinueRaceAnimTimer>(), new Obj("Nitro", new Obj("NitroFillLine"), new Obj("NitroButton").Tagged("NitroButton")) } }
+					{ Children = { new Obj("FinalWindow", new Obj("Objects", new Obj("Tasks", new Obj("1"), new Obj("2"), new Obj("3")))).Off(), new Obj("ContinueRaceWindowGO", new Obj("Buttons", new Obj("GoldButton"), new Obj("VideoAdButton"))).Off().With<RT_ContinueRaceAnimTimer>()
+						// The clip counts down from 9: a second later 8, and on to 0, which ends the race.
+						.With<Animator>(a => a.clipEvents["ContinueRaceWindow"] = Enumerable.Range(1, 9).Select(t => ((float)t, "ChangeTimer", 9 - t)).ToArray()), new Obj("Nitro", new Obj("NitroFillLine"), new Obj("NitroButton").Tagged("NitroButton")) } }
 					.With<RT_RaceUIController>(u => u.NitroFillLine = SceneBuilder.Go("RaceSceneBlock/RaceUI/Nitro/NitroFillLine").GetComponent<Image>()),
 				new Obj("Road").With<RoadController>().With<PrototypeController>(p => { p.ParamsSliders = new Slider[5]; p.ParamsValues = new Text[5]; }),
 				new Obj("Traffic").With<TrafficController>(),
@@ -52,12 +56,21 @@ public static partial class SceneTables
 			})),
 			["TrafficCarTrigger"] = () => new Obj("TrafficCarTrigger").Tagged("TrafficTrigger").With<BoxCollider>(b => b.isTrigger = true),
 			["TaskTriggerPattern"] = () => new Obj("TaskTriggerPattern", new Obj("Trigger").With<BoxCollider>(b => b.isTrigger = true)),
+			// A lane task's fail triggers, one unit long from their start, that the task stretches over its length: one over both lanes of the
+			// normal direction (keep to the two opposite lanes), two over the outer lanes (keep to the central two).
+			["OppositeTaskFailTrigger4way"] = () => new Obj("OppositeTaskFailTrigger4way", FailTrigger("Sprite1", 3.7f, 7.4f)),
+			["CentralTaskFailTrigger4way"] = () => new Obj("CentralTaskFailTrigger4way", FailTrigger("Sprite1", -5.55f, 3.7f), FailTrigger("Sprite2", 5.55f, 3.7f)),
 			["CheckpointTriggerPattern"] = () => new Obj("CheckpointTriggerPattern").Tagged("CheckpointTrigger").With<BoxCollider>(b => b.isTrigger = true),
 		};
 		foreach (string n in ("Ambulans 1,Ambulans 2,Bus 1,Bus 2,Bus school,Car 1,Car 2,Car 3,Car van,Fire Truck,Taxi 1,Taxi 2,Police 1,Police 2,Police 3,Police 4,Police 5,"
 			+ "Truck 1,Truck 1 trailer,Truck 2,Truck 2 trailer,Truck 3,Truck 3 trailer,Truck 4,Truck 4 trailer,Truck 5,Truck 6").Split(','))
 			d["TrafficPrefabs/" + n] = () => new Obj(n).With(Size(2f, 1.6f, n.Contains("Bus") || n.Contains("Truck") ? 10f : 4.5f));
 		return d;
+	}
+
+	static Obj FailTrigger(string name, float x, float width)
+	{
+		return new Obj(name).Tagged("TaskFailTrigger").With<SpriteRenderer>().With<BoxCollider>(b => { b.isTrigger = true; b.center = new Vector3(x, 0f, 0.5f); b.size = new Vector3(width, 4f, 1f); });
 	}
 
 	// A control scheme with the buttons InputController finds by name.

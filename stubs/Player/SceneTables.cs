@@ -36,12 +36,23 @@ public static partial class SceneTables
 		return prefabs;
 	}
 
-	// A screen of the new UI: a component on the RT_UIController object whose content sits under its own closed root.
-	static Obj Screen<T>(Obj ui, EUIScreen id, EUIScreen parent, Action<T> set = null, params Obj[] content) where T : RT_UIBaseScreen
+	// A screen of the new UI: a component on the RT_UIController object whose content sits under its own closed root, with as many captions as its row of LTableStructs holds.
+	static Obj Screen<T>(Obj ui, EUIScreen id, EUIScreen parent, int captions, Action<T> set = null, params Obj[] content) where T : RT_UIBaseScreen
 	{
 		string root = typeof(T).Name;
 		ui.Children.Add(new Obj(root, content).Off());
-		return ui.With<T>(s => { s.ScreenID = id; s.ParentScreen = parent; s.RootGO = SceneBuilder.Go("RT_UIController/" + root); set?.Invoke(s); });
+		return ui.With<T>(s =>
+		{
+			s.ScreenID = id; s.ParentScreen = parent; s.RootGO = SceneBuilder.Go("RT_UIController/" + root);
+			s.LabelsForLocalize = new UnityEngine.UI.Text[captions];
+			set?.Invoke(s);
+		});
+	}
+
+	// A window's own labels: Text children that it holds, so they close with it.
+	static Obj Labelled(string window, params string[] labels)
+	{
+		return new Obj(window, labels.Select(n => new Obj(n).With<UnityEngine.UI.Text>()).ToArray()).Off();
 	}
 
 	// Windows that the code opens and closes; they start closed.
@@ -57,48 +68,87 @@ public static partial class SceneTables
 	static Obj[] Garage()
 	{
 		var ui = new Obj("RT_UIController", Closed("FullLoadingWindow", "InformationWindowGO", "NotificationWindowGO", "ConfirmationWindowGO",
-			"MoneyGoldWindowGO", "UniqueOfferNotificationGO", "LoadingInternetWindowGO", "BigNeedInternetWindowGO", "IsntEnoughWindowTF", "VKWindowGO", "RateWindowGO", "TaskWindowGO", "ChooseMechanicWindow"))
-			.With<RT_UIController>().With<RT_CameraController>().With<TopPanelMechanicUI>(m => m.MechanicsPlates = new UnityEngine.RectTransform[3])
-			.With<ChooseMechanicWindowUI>(m => m.WindowGO = SceneBuilder.Go("RT_UIController/ChooseMechanicWindow")).With<DayTasksUIController>().With<StoryTaskUIController>();
-		Screen<MainMenuScreen>(ui, EUIScreen.MainMenu, EUIScreen.None);
-		Screen<ChooseRaceTypeScreen>(ui, EUIScreen.ChooseRaceType, EUIScreen.MainMenu);
-		Screen<StoryRaceScreen>(ui, EUIScreen.StoryRace, EUIScreen.ChooseRaceType);
-		Screen<MoneyRaceScreen>(ui, EUIScreen.MoneyRace, EUIScreen.ChooseRaceType, s => s.TracksPlates = new UnityEngine.Transform[5]);
-		// The upgrade and repair labels sit on buttons, which the screen hides by the label's parent or by their repair block.
-		Func<string, UnityEngine.UI.Text> label = b => SceneBuilder.Get<UnityEngine.UI.Text>("RT_UIController/GarageScreen/" + b + "/Text");
+			"MoneyGoldWindowGO", "UniqueOfferNotificationGO", "LoadingInternetWindowGO", "BigNeedInternetWindowGO", "IsntEnoughWindowTF", "VKWindowGO", "TaskWindowGO", "ChooseMechanicWindow")
+			.Append(Labelled("RateWindowGO", "RateWindowTitle", "RateWindowText", "RateWindowCloseButtonText")).ToArray())
+			.With<RT_UIController>(c =>
+			{
+				Func<string, UnityEngine.UI.Text> rate = n => SceneBuilder.Get<UnityEngine.UI.Text>("RT_UIController/RateWindowGO/" + n);
+				c.RateWindowTitle = rate("RateWindowTitle");
+				c.RateWindowText = rate("RateWindowText");
+				c.RateWindowCloseButtonText = rate("RateWindowCloseButtonText");
+			}).With<RT_CameraController>().With<TopPanelMechanicUI>(m => m.MechanicsPlates = new UnityEngine.RectTransform[3])
+			.With<ChooseMechanicWindowUI>(m => m.WindowGO = SceneBuilder.Go("RT_UIController/ChooseMechanicWindow")).With<DayTasksUIController>()
+			.With<StoryTaskUIController>(c => c.StoryTaskListTF = SceneBuilder.Go("RT_UIController/GarageScreen/StoryTaskListTF").transform);
+		Screen<MainMenuScreen>(ui, EUIScreen.MainMenu, EUIScreen.None, 5);
+		Screen<ChooseRaceTypeScreen>(ui, EUIScreen.ChooseRaceType, EUIScreen.MainMenu, 4);
+		Screen<StoryRaceScreen>(ui, EUIScreen.StoryRace, EUIScreen.ChooseRaceType, 11);
+		Screen<MoneyRaceScreen>(ui, EUIScreen.MoneyRace, EUIScreen.ChooseRaceType, 0, s => s.TracksPlates = new UnityEngine.Transform[5]);
+		// The upgrade and repair labels sit on buttons, which the screen hides by the label's parent or by their repair block; the repair blocks and
+		// the state label sit in the repair block, the body-kit labels and arrows in theirs, both hidden for a car not owned.
+		Func<string, UnityEngine.UI.Text> label = b => SceneBuilder.Get<UnityEngine.UI.Text>("RT_UIController/GarageScreen/" + b);
 		Func<string, Obj> button = b => new Obj(b, new Obj("Text").With<UnityEngine.UI.Text>());
-		Screen<GarageScreen>(ui, EUIScreen.Garage, EUIScreen.MainMenu, s =>
+		Screen<GarageScreen>(ui, EUIScreen.Garage, EUIScreen.MainMenu, 11, s =>
 		{
-			s.ChangeCarArrows = new UnityEngine.GameObject[2]; s.ChangeBodykitArrows = new UnityEngine.GameObject[2];
+			s.ChangeCarArrows = new UnityEngine.GameObject[2];
+			s.ChangeBodykitArrows = new[] { SceneBuilder.Go("RT_UIController/GarageScreen/ChangeBodykitBlockGO/ChangeBodykitArrows_0"), SceneBuilder.Go("RT_UIController/GarageScreen/ChangeBodykitBlockGO/ChangeBodykitArrows_1") };
 			s.ParametersValues = new UnityEngine.UI.Text[3]; s.NegativeEffectsLabels = new UnityEngine.UI.Text[3];
-			s.UpgradeButtonLabels = new[] { label("UpgradeButton0"), label("UpgradeButton1"), label("UpgradeButton2") };
-			s.RepairButtonLabel = label("RepairNotInWorkBlockGO/RepairButton");
-			s.SkipRepairButtonLabel = label("RepairInWorkBlockGO/SkipButton");
-			s.ReduceRepairTimeButtonLabel = label("RepairInWorkBlockGO/ReduceButton");
-		}, button("UpgradeButton0"), button("UpgradeButton1"), button("UpgradeButton2"), new Obj("RepairNotInWorkBlockGO", button("RepairButton")),
-			new Obj("RepairInWorkBlockGO", button("SkipButton"), button("ReduceButton")));
-		Screen<ShopMenuScreen>(ui, EUIScreen.Shop, EUIScreen.MainMenu);
-		Screen<ShopSectionScreen>(ui, EUIScreen.ShopSection, EUIScreen.Shop, s => s.PlatesRoots = new UnityEngine.RectTransform[6], new Obj("PlatesRoots_0", new Obj("Plate")));
-		Screen<SettingsScreen>(ui, EUIScreen.Settings, EUIScreen.MainMenu, s => s.ControlModeSprites = new UnityEngine.Sprite[3]);
-		Screen<VisTunScreen>(ui, EUIScreen.VisualTuning, EUIScreen.Garage);
-		Screen<EnterVisTunScreen>(ui, EUIScreen.EnterVisTunScreen, EUIScreen.Garage);
+			s.UpgradeButtonLabels = new[] { label("UpgradeButton0/Text"), label("UpgradeButton1/Text"), label("UpgradeButton2/Text") };
+			s.RepairBlockGO = SceneBuilder.Go("RT_UIController/GarageScreen/RepairBlockGO");
+			s.RepairNotInWorkBlockGO = SceneBuilder.Go("RT_UIController/GarageScreen/RepairBlockGO/RepairNotInWorkBlockGO");
+			s.RepairInWorkBlockGO = SceneBuilder.Go("RT_UIController/GarageScreen/RepairBlockGO/RepairInWorkBlockGO");
+			s.RepairButtonLabel = label("RepairBlockGO/RepairNotInWorkBlockGO/RepairButton/Text");
+			s.SkipRepairButtonLabel = label("RepairBlockGO/RepairInWorkBlockGO/SkipButton/Text");
+			s.ReduceRepairTimeButtonLabel = label("RepairBlockGO/RepairInWorkBlockGO/ReduceButton/Text");
+			s.StatePercentLabel = label("RepairBlockGO/StatePercentLabel");
+			s.CurrentBodyKitLabel = label("ChangeBodykitBlockGO/CurrentBodyKitLabel");
+			s.BuyBodykitButtonLabel = label("ChangeBodykitBlockGO/BuyBodykitButtonLabel");
+		}, button("UpgradeButton0"), button("UpgradeButton1"), button("UpgradeButton2"),
+			new Obj("RepairBlockGO", new Obj("RepairNotInWorkBlockGO", button("RepairButton")), new Obj("RepairInWorkBlockGO", button("SkipButton"), button("ReduceButton")),
+				new Obj("StatePercentLabel").With<UnityEngine.UI.Text>()),
+			new Obj("ChangeBodykitBlockGO", new Obj("CurrentBodyKitLabel").With<UnityEngine.UI.Text>(), new Obj("BuyBodykitButtonLabel").With<UnityEngine.UI.Text>(),
+				new Obj("ChangeBodykitArrows_0"), new Obj("ChangeBodykitArrows_1")),
+			new Obj("StoryTaskListTF"));
+		Screen<ShopMenuScreen>(ui, EUIScreen.Shop, EUIScreen.MainMenu, 8);
+		Screen<ShopSectionScreen>(ui, EUIScreen.ShopSection, EUIScreen.Shop, 0, s => s.PlatesRoots = new UnityEngine.RectTransform[6], new Obj("PlatesRoots_0", new Obj("Plate")));
+		// The graphics and control buttons are marked by the second of the button sprites; the sliders and toggles call the screen's handlers when changed.
+		Screen<SettingsScreen>(ui, EUIScreen.Settings, EUIScreen.MainMenu, 12, s =>
+		{
+			s.ControlModeSprites = new UnityEngine.Sprite[3];
+			s.ButtonStatesSprites = new UnityEngine.Sprite[2];
+			s.GraphicsButtons = new UnityEngine.UI.Image[3];
+			s.ControlButtons = new UnityEngine.UI.Image[3];
+			Func<string, string> at = n => "RT_UIController/SettingsScreen/" + n;
+			SceneBuilder.Get<UnityEngine.UI.Slider>(at("SoundSlider")).onValueChanged.AddListener(v => s.ChangeSoundVolumeHandler());
+			SceneBuilder.Get<UnityEngine.UI.Slider>(at("MusicSlider")).onValueChanged.AddListener(v => s.ChangeMusicVolumeHandler());
+			SceneBuilder.Get<UnityEngine.UI.Toggle>(at("MotionBlurToogle")).onValueChanged.AddListener(v => s.ChangeMBToogleHandler());
+			SceneBuilder.Get<UnityEngine.UI.Toggle>(at("RealtimeReflectionToogle")).onValueChanged.AddListener(v => s.ChangeRRToogleHandler());
+		}, new Obj("SoundSlider").With<UnityEngine.UI.Slider>(), new Obj("MusicSlider").With<UnityEngine.UI.Slider>(),
+			new Obj("MotionBlurToogle").With<UnityEngine.UI.Toggle>(), new Obj("RealtimeReflectionToogle").With<UnityEngine.UI.Toggle>());
+		Screen<VisTunScreen>(ui, EUIScreen.VisualTuning, EUIScreen.Garage, 8);
+		Screen<EnterVisTunScreen>(ui, EUIScreen.EnterVisTunScreen, EUIScreen.Garage, 7);
 		return new[]
 		{
 			new Obj("ExternalController").With<ExternalController>().With<AdController>().With<Purchaser>(),
 			new Obj("TimersController").With<TimersController>().With<CodeStage.AntiCheat.Detectors.TimeCheatingDetector>(),
-			new Obj("GameController", Closed("UniqueOfferWindowGO")).With<GameController>().With<DataController>().With<CarDatabase>().With<GirlsDatabase>()
+			new Obj("GameController", Closed("UniqueOfferWindowGO")).With<GameController>(c => c.CurrentUserLevel = 2).With<DataController>().With<CarDatabase>().With<GirlsDatabase>()
 				.With<StoryDatabase>().With<RaceDatabase>().With<LoadCarsMMController>().With<UIEventConroller>()
 				.With<RT_OffersController>().With<NotificationsController>(),
 			new Obj("Sound").With<RT_MusicController>().With<GarageSoundController>(s => s.UpdradeClips = new UnityEngine.AudioClip[3]),
 			ui,
-			new Obj("UIController", Closed("VKWindowGO", "RateWindowGO", "SmallLoadingWindow", "FullLoadingWindow", "InformationWindow",
-				"ConfirmationWindow", "BigNeedInternetWindowGO", "PP_WindowGO").Concat(Enumerable.Range(0, 6).Select(i => new Obj("GirlsSprites_" + i, new Obj("LockedPanel"))))
+			new Obj("UIController", Closed("VKWindowGO", "RateWindowGO", "ConfirmationWindow", "BigNeedInternetWindowGO", "PP_WindowGO")
+				.Append(Labelled("SmallLoadingWindow", "SLW_Text")).Append(Labelled("FullLoadingWindow", "FLW_Text")).Append(Labelled("InformationWindow", "IW_ContinueLabel")).Concat(Enumerable.Range(0, 6).Select(i => new Obj("GirlsSprites_" + i, new Obj("LockedPanel"))))
 				.Append(new Obj("PriceHolder", new Obj("Price").With<UnityEngine.UI.Text>())).ToArray())
-				.With<UIController>(c => c.Price = SceneBuilder.Get<UnityEngine.UI.Text>("UIController/PriceHolder/Price")).With<UISystemLabels>().With<UIUpgradePanelController>().With<UIPaintPanelController>()
+				.With<UIController>(c => c.Price = SceneBuilder.Get<UnityEngine.UI.Text>("UIController/PriceHolder/Price"))
+				.With<UISystemLabels>(c =>
+				{
+					c.SLW_Text = SceneBuilder.Get<UnityEngine.UI.Text>("UIController/SmallLoadingWindow/SLW_Text");
+					c.FLW_Text = SceneBuilder.Get<UnityEngine.UI.Text>("UIController/FullLoadingWindow/FLW_Text");
+					c.IW_ContinueLabel = SceneBuilder.Get<UnityEngine.UI.Text>("UIController/InformationWindow/IW_ContinueLabel");
+				}).With<UIUpgradePanelController>().With<UIPaintPanelController>()
 				.With<UIGirlsPanelController>(c => c.GirlsSprites = new UnityEngine.UI.Image[6]),
 			Tutorial("TOutlineStartRace", "TOutlineGrindRace", "TOutlineRepair", "TOutlineSkipRepair", "TOutlineUpgrade", "TOutlineChooseMoney",
 				"TOutlineChooseStoryTask", "TOutlineAcceptStoryTask"),
-			new Obj("Main Camera").With<UnityEngine.Camera>(),
+			new Obj("Main Camera").With<UnityEngine.Camera>().With<OrbitalMouseCamera>(),
 			new Obj("ShadowProjector").With<UnityEngine.Projector>(),
 		}.Concat(new[] { "VTC_SS_1", "VTC_SS_2", "VTC_SS_3", "VTC_D_1", "VTC_D_2", "VTC_SP_1", "VTC_SP_2" }.Select(n => new Obj(n))).ToArray();
 	}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's rendering components and assets: renderers, materials, meshes, textures, sprites, cameras, lights, particles.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine.Rendering;
 
@@ -128,9 +129,23 @@ namespace UnityEngine
 
 	public class ParticleEmitter : Component { public bool emit = true; }
 
+	// Plays no motion; the events that a scene table declares for a clip call the methods of this object's scripts at their times, in unscaled time, while enabled.
 	public class Animator : Behaviour
 	{
 		public string state;
-		public void Play(string stateName) { state = stateName; }
+		public Dictionary<string, (float time, string function, int arg)[]> clipEvents = new Dictionary<string, (float, string, int)[]>();
+		float clock;
+
+		public void Play(string stateName) { state = stateName; clock = 0f; }
+
+		internal void Step(float dt)
+		{
+			if (state == null || !clipEvents.TryGetValue(state, out var events)) return;
+			float from = clock;
+			clock += dt;
+			foreach (var e in events)
+				if (e.time > from && e.time <= clock)
+					foreach (MonoBehaviour m in gameObject.components.OfType<MonoBehaviour>().ToList()) EngineHost.Send(m, e.function, e.arg);
+		}
 	}
 }

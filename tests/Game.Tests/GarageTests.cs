@@ -2,7 +2,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 public class GarageTests
@@ -33,8 +32,10 @@ public class GarageTests
 			if (call == "Escape") p.Key(call); else p.Call(call);
 			Assert.Equal(screen, ui.GetCurrentScreenType());
 			string root = "RT_UIController/" + screen + (screen == EUIScreen.Shop ? "MenuScreen/" : "Screen/");
-			if (screen != EUIScreen.Settings) Assert.Contains(p.Texts(), t => t.StartsWith(root));
+			Assert.Contains(p.Texts(), t => t.StartsWith(root + (screen == EUIScreen.MoneyRace ? "" : "LabelsForLocalize_0: ")));
+			Assert.DoesNotContain(p.Texts(), t => t.Contains("Window"));
 		};
+		Assert.Equal(new[] { "ГОНКА", "ГАРАЖ", "МАГАЗИН", "НАСТРОЙКИ", "ЗАДАНИЯ" }, Enumerable.Range(0, 5).Select(i => Play.Shown(p, "MainMenuScreen/LabelsForLocalize_" + i)));
 		go("MainMenuScreen.OpenRaceChooseMenuHandler", EUIScreen.ChooseRaceType);
 		go("ChooseRaceTypeScreen.ChooseStoryRaceHandler", EUIScreen.StoryRace);
 		go("RT_UIController.ReturnBackButtonHandler", EUIScreen.ChooseRaceType);
@@ -63,6 +64,7 @@ public class GarageTests
 		p.Call("GarageScreen.ChangeCarHandler", "1");
 		Assert.Equal("СЕМЁРКА", Play.Shown(p, "GarageScreen/CarNameLabel"));
 		Assert.Equal("8 000 ₽ ИЛИ 55 G", Play.Shown(p, "GarageScreen/SellButtonLabel"));
+		Assert.DoesNotContain(p.Texts(), t => t.Contains("RepairBlockGO") || t.Contains("ChangeBodykitBlockGO"));
 
 		p.Call("GarageScreen.TradeInHandler");
 		Assert.NotNull(Play.Shown(p, "ConfirmationWindowGO/Window/Text"));
@@ -157,7 +159,7 @@ public class GarageTests
 
 	static int RepairSeconds(GamePlayer p)
 	{
-		string s = Play.Shown(p, "GarageScreen/StatePercentLabel");
+		string s = Play.Shown(p, "GarageScreen/RepairBlockGO/StatePercentLabel");
 		Assert.StartsWith("ИДЁТ РЕМОНТ: ", s);
 		TimeSpan t = TimeSpan.ParseExact(s.Substring(13, 5), @"mm\:ss", null);
 		return (int)t.TotalSeconds;
@@ -175,13 +177,13 @@ public class GarageTests
 		});
 		DataController d = p.Find<DataController>();
 		Assert.Equal("Механик 2\nНЕ НАНЯТ", Play.Shown(p, "MechanicsPlates_1/Info").Replace("\\n", "\n"));
-		Assert.Equal("РЕМОНТ", Play.Shown(p, "GarageScreen/RepairNotInWorkBlockGO/RepairButton/Text"));
+		Assert.Equal("РЕМОНТ", Play.Shown(p, "GarageScreen/RepairBlockGO/RepairNotInWorkBlockGO/RepairButton/Text"));
 		p.Call("GarageScreen.RepairHandler");
 		p.Frames(31);
 		int start = RepairSeconds(p);
 		Assert.InRange(start, 490, 500);
 		Assert.StartsWith("Механик 1\\n<color=#EE8500FF>08:", Play.Shown(p, "MechanicsPlates_0/Info"));
-		Assert.Null(Play.Shown(p, "GarageScreen/RepairNotInWorkBlockGO/RepairButton/Text"));
+		Assert.Null(Play.Shown(p, "GarageScreen/RepairBlockGO/RepairNotInWorkBlockGO/RepairButton/Text"));
 		p.Call("GarageScreen.UpgradeHandler", "0");
 		Assert.StartsWith("Автомобиль нельзя апгрейдить во время ремонта", Play.Shown(p, "InformationWindowGO/Window/Text"));
 
@@ -212,20 +214,17 @@ public class GarageTests
 		p.Call("UIEventConroller.YesButtonHandler");
 		Assert.Equal(1f, Car(p, "Semerka").HealthState);
 		Assert.Equal(2.789f, (float)d.CurrentGold, 3);
-		Assert.Equal("100%", Play.Shown(p, "GarageScreen/StatePercentLabel"));
+		Assert.Equal("100%", Play.Shown(p, "GarageScreen/RepairBlockGO/StatePercentLabel"));
 
 		p.Call("GarageScreen.ChangeCarHandler", "-1");
 		for (int i = 0; i < 100 && Car(p, "Kopeyka").HealthState < 1f; i++) p.Frames(300);
 		Assert.Equal(1f, Car(p, "Kopeyka").HealthState);
-		Assert.Equal("100%", Play.Shown(p, "GarageScreen/StatePercentLabel"));
+		Assert.Equal("100%", Play.Shown(p, "GarageScreen/RepairBlockGO/StatePercentLabel"));
 		Assert.Equal("Механик 1\\nСВОБОДЕН", Play.Shown(p, "MechanicsPlates_0/Info"));
 		Play.NoErrors(p);
 	}
 
-	static void Arrow(GamePlayer p, int element)
-	{
-		p.FindAll<EventTrigger>().Where(t => t.gameObject.activeInHierarchy && t.name == "NextButton").ElementAt(element).Invoke(EventTriggerType.PointerClick);
-	}
+	static void Arrow(GamePlayer p, int element) { p.Click("RT_UIController/VisTunScreen/ContainerTF(Clone)/Switcher(Clone)/NextButton", element); }
 
 	[Fact]
 	public void VisualTuningPreviewsEachSectionBuysForGoldAndRestoresWhenLeft()
@@ -235,6 +234,7 @@ public class GarageTests
 		var cc = p.Find<LoadCarsMMController>();
 		p.Call("GarageScreen.OpenVisTunPanelHandler");
 		Assert.Equal(EUIScreen.EnterVisTunScreen, p.Find<RT_UIController>().GetCurrentScreenType());
+		Assert.Equal("ТЮНИНГ", Play.Shown(p, "EnterVisTunScreen/LabelsForLocalize_0"));
 		string buy = "VisTunScreen/ContainerTF(Clone)/BottomButtons/BuyButton/Text";
 		Action<int, Action, Func<CarVisTunData, bool>, string> section = (type, change, changed, price) =>
 		{
@@ -252,7 +252,7 @@ public class GarageTests
 		section(2, () => Arrow(p, 0), v => v.NeonType == NeonTypeE.Simple, "5 G");
 		section(3, () => Arrow(p, 0), v => v.WheelData.DiskID == 22, "5 G");
 		section(4, () => Arrow(p, 0), v => v.SuspDistance > 0.55f, "3 G");
-		section(5, () => p.FindAll<ColorPicker>().First(c => c.gameObject.activeInHierarchy).pickedColor = Color.blue, v => v.BodyColor.Equals(Color.blue), "1 G");
+		section(5, () => p.Set("RT_UIController/VisTunScreen/ContainerTF(Clone)/ColorPicker(Clone)", "0,0,1"), v => v.BodyColor.Equals(Color.blue), "1 G");
 
 		p.Call("EnterVisTunScreen.ChooseVisTunTypeHandler", "2");
 		Arrow(p, 0);
@@ -263,6 +263,8 @@ public class GarageTests
 		Assert.Equal(NeonTypeE.Simple, Car(p, "Semerka").VisTunData.NeonType);
 		Assert.Equal(EUIScreen.Garage, p.Find<RT_UIController>().GetCurrentScreenType());
 		Assert.Equal("Конфигурация успешно сохранена!", Play.Shown(p, "InformationWindowGO/Window/Text"));
+		p.Call("UIEventConroller.PaintButtonHandler");
+		Assert.False(p.Find<OrbitalMouseCamera>().enabled);
 		Play.NoErrors(p);
 	}
 
@@ -283,7 +285,7 @@ public class GarageTests
 		Assert.Equal("150 G +\\n<size=42>20 000 ₽</size>", names()[0]);
 		Assert.Equal(6, names().Length);
 
-		p.Call("ShopSectionScreen.ItemHandler", "2");
+		p.Click("RT_UIController/ShopSectionScreen/PlatesRoots_2/PatternPlate(Clone)");
 		Assert.Equal("Покупка не удалась.", Play.Shown(p, "InformationWindowGO/Window/Text"));
 		Assert.Equal(0f, (float)d.CurrentGold);
 		Assert.Equal(0f, (float)d.CurrentMoney);

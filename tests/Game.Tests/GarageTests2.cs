@@ -64,14 +64,10 @@ public class GarageTests2
 		SettingsScreen s = p.Find<SettingsScreen>();
 		p.Call("SettingsScreen.ChangeGraphicsLevel", "2");
 		p.Call("SettingsScreen.ChangeControlMode", "1");
-		s.SoundSlider.value = 0.25f;
-		p.Call("SettingsScreen.ChangeSoundVolumeHandler");
-		s.MusicSlider.value = 0.5f;
-		p.Call("SettingsScreen.ChangeMusicVolumeHandler");
-		s.MotionBlurToogle.isOn = true;
-		p.Call("SettingsScreen.ChangeMBToogleHandler");
-		s.RealtimeReflectionToogle.isOn = true;
-		p.Call("SettingsScreen.ChangeRRToogleHandler");
+		Assert.Equal(new[] { "ButtonStatesSprites_0", "ButtonStatesSprites_0", "ButtonStatesSprites_1" }, s.GraphicsButtons.Select(b => b.sprite.name));
+		Assert.Equal(new[] { "ButtonStatesSprites_0", "ButtonStatesSprites_1", "ButtonStatesSprites_0" }, s.ControlButtons.Select(b => b.sprite.name));
+		foreach (string[] set in new[] { new[] { "SoundSlider", "0.25" }, new[] { "MusicSlider", "0.5" }, new[] { "MotionBlurToogle", "true" }, new[] { "RealtimeReflectionToogle", "true" } })
+			p.Set("RT_UIController/SettingsScreen/" + set[0], set[1]);
 		p.Call("RT_UIController.ReturnBackButtonHandler");
 		Play.NoErrors(p);
 		p.Stop();
@@ -184,7 +180,6 @@ public class GarageTests2
 	{
 		GamePlayer p = Play.Veteran(out string folder);
 		GameController gc = p.Find<GameController>();
-		gc.CurrentUserLevel = 2; // nothing in the game raises it from 0, and every girl needs level 1 or more
 		p.Call("UIEventConroller.OpenGirlsPanelHandler");
 		p.Call("UIGirlsPanelController.SelectGirl", "2");
 		p.Call("UIGirlsPanelController.SelectGirl", "0");

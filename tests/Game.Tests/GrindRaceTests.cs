@@ -53,4 +53,35 @@ public class GrindRaceTests
 		Assert.Equal(money + reward, (float)data.CurrentMoney, 4);
 		Assert.Equal(ard.ScoreCount, (float)data.GrindRaceRecord);
 	}
+
+	[Fact]
+	public void KeepingToTheCentralLanesHoldsUntilTheCarLeavesThem()
+	{
+		GamePlayer p = Play.Race(Play.Veteran(out _, d => d.CurrentGold = 5f), false);
+		RT_RaceController rc = p.Find<RT_RaceController>();
+		string ui = "RaceSceneBlock(Clone)/RaceUI/", failed = ui + "EnterExitTaskWindow/Description: ЗАДАНИЕ ПРОВАЛЕНО!";
+		int accepted = -1, i = 0;
+		float line = 0f;
+		p.Hold("W");
+		// To each task's trigger along a clear line; once the central lanes are the task, in lane 1 for five seconds, then out to lane 3.
+		for (; i < 4000 && !(accepted >= 0 && p.Texts().Contains(failed)); i++)
+		{
+			if (Time.timeScale == 0f) p.Call(p.Go(ui + "ContinueRaceWindowGO/Buttons/VideoAdButton").activeSelf ? "RT_RaceUIController.CRW_ChoseAdVideoVariant" : "RT_RaceUIController.CRW_ChoseGoldVariant");
+			if (accepted < 0 && p.Texts().Contains(ui + "EnterExitTaskWindow/Title: по центру")) accepted = i;
+			Vector3 c = rc.CarC.CarTF.position;
+			Collider task = p.FindAll<Collider>().FirstOrDefault(k => k.gameObject.activeInHierarchy && k.gameObject.tag == "TaskTrigger" && k.transform.position.z - c.z < 60f);
+			var near = p.FindAll<Collider>().Where(k => k.gameObject.activeInHierarchy && k.gameObject.tag == "TrafficTrigger")
+				.Select(k => k.transform.position).Where(v => v.z - c.z > -6f && v.z - c.z < 40f).ToList();
+			Func<float, bool> free = x => !near.Any(v => Math.Abs(v.x - x) < 1.85f), path = x => !near.Any(v => v.z - c.z < 12f && v.x > Math.Min(x, c.x) - 1.85f && v.x < Math.Max(x, c.x) + 1.85f);
+			if (accepted >= 0) line = i < accepted + 150 ? RoadController.RoadLineXs[1] : RoadController.RoadLineXs[3];
+			else if (task != null) line = task.transform.position.x;
+			else if (!free(line)) line = new[] { 0f, -3.7f, 3.7f }.Where(x => free(x) && path(x)).OrderBy(x => Math.Abs(x - c.x)).DefaultIfEmpty(line).First();
+			p.Release("A"); p.Release("D");
+			if (c.x < line - 0.08f) p.Hold("D"); else if (c.x > line + 0.08f) p.Hold("A");
+			p.Frames(1);
+			Assert.False(accepted >= 0 && i < accepted + 150 && p.Texts().Contains(failed));
+		}
+		Assert.InRange(i - accepted, 150, 300);
+		Assert.InRange(rc.CarC.CarTF.position.x, 2.7f, 6f);
+	}
 }

@@ -73,7 +73,7 @@ public class RaceTests
 		Play.DriveIntoCrash(p);
 		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO/CrashTitle: АВАРИЯ!", p.Texts());
 		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowTimer: 9", p.Texts());
-		p.Call("RT_ContinueRaceAnimTimer.ChangeTimer", "8");
+		p.Frames(31);
 		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowTimer: 8", p.Texts());
 		p.Call("RT_RaceUIController.CRW_ChoseAdVideoVariant");
 		Assert.Equal(1f, Time.timeScale);
@@ -94,8 +94,7 @@ public class RaceTests
 		Assert.True(p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO").activeSelf);
 		Assert.Equal(0f, Time.timeScale);
 
-		p.Call("RT_RaceUIController.CRW_CancelOffer");
-		p.Frames(60);
+		p.Frames(300);
 		Assert.True(p.Go("RaceSceneBlock(Clone)/RaceUI/FinalWindow").activeSelf);
 		Assert.True(p.Find<RT_RaceController>().Crashed);
 		float reward = MiddleSceneData.AfterRaceData.GoldReward;
@@ -110,6 +109,8 @@ public class RaceTests
 	public void PauseContinueRestartAndLeave()
 	{
 		GamePlayer p = Race(false);
+		Assert.True(p.Go("StoryPattern").activeSelf);
+		Assert.DoesNotContain(new[] { "Phone", "Real", "BackLine" }, n => p.Go("StoryPattern/" + n).activeSelf);
 		p.Hold("W");
 		p.Frames(30);
 		p.Key("Escape");

@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using Xunit;
 
 public class TutorialTests
@@ -39,7 +38,7 @@ public class TutorialTests
 			Assert.Contains(p.Texts(), t => t.EndsWith((big ? "BigPanelGO" : "SimplePanelGO") + "/BackLine/Text: " + row.Text));
 			seen.Add(string.Join(" ", new[] { step.ToString() }.Concat(ui.OutlinesGOs.Where(o => o.gameObject.activeSelf).Select(o => o.name)).Append(Application.loadedLevelName)));
 			if (row.Withcontinuebutton == 1)
-				(big ? ui.BigPanelGO.transform.Find("BackLine") : ui.SimplePanelGO.transform.Find("ContinueButton")).GetComponent<EventTrigger>().Invoke(EventTriggerType.PointerClick);
+				p.Click((Application.loadedLevel == 0 ? "" : "RaceSceneBlock(Clone)/") + (big ? "Tutorial/BigPanelGO/BackLine" : "Tutorial/SimplePanelGO/ContinueButton"));
 			else
 				p.Call(Actions[step][0], Actions[step].Skip(1).ToArray());
 		}

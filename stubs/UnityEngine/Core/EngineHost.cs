@@ -95,6 +95,7 @@ namespace UnityEngine
 			int n = behaviours.Count;
 			for (int i = 0; i < n; i++) if (behaviours[i].started && behaviours[i].running) Send(behaviours[i], "Update");
 			StepCoroutines(false);
+			foreach (Animator a in Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animator>()).Where(a => a.enabled).ToList()) a.Step(Step);
 			for (int i = 0; i < n; i++) if (behaviours[i].started && behaviours[i].running) Send(behaviours[i], "LateUpdate");
 			late = true;
 			StepCoroutines(true);

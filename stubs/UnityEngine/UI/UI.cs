@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's UI widgets, which hold what they show (nothing is drawn).
 using UnityEngine.EventSystems;
+using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
@@ -25,11 +26,18 @@ namespace UnityEngine.UI
 
 	public class Selectable : UIBehaviour { }
 	public class Button : Selectable { }
-	public class Toggle : Selectable { public bool isOn; }
+	public class Toggle : Selectable
+	{
+		public class ToggleEvent : UnityEvent<bool> { }
+		public bool isOn;
+		public ToggleEvent onValueChanged = new ToggleEvent();
+	}
 
 	public class Slider : Selectable
 	{
+		public class SliderEvent : UnityEvent<float> { }
 		float v;
 		public float value { get { return v; } set { v = Mathf.Clamp01(value); } }
+		public SliderEvent onValueChanged = new SliderEvent();
 	}
 }
