@@ -33,10 +33,14 @@ public static partial class SceneTables
 			["RaceSceneBlock"] = () => new Obj("RaceSceneBlock",
 				new Obj("RaceUI", Closed("FullLoadingWindowGO", "InformationWindowGO", "PP_WindowGO", "IsntEnoughWindowTF", "BossBeatedWindow",
 					"PauseMenu", "EnterExitTaskWindow", "NextObjectNotify"))
-					{ Children = { new Obj("FinalWindow", new Obj("Objects", new Obj("Tasks", new Obj("1"), new Obj("2"), new Obj("3")))).Off(), new Obj("ContinueRaceWindowGO", new Obj("Buttons", new Obj("GoldButton"), new Obj("VideoAdButton"))).Off().With<RT_ContinueRaceAnimTimer>()
+					{ Children = { new Obj("FinalWindow", new Obj("Objects", new Obj("Tasks", new Obj("1"), new Obj("2"), new Obj("3")))).Off(), new Obj("ContinueRaceWindowGO", new Obj("Buttons", new Obj("GoldButton"), new Obj("VideoAdButton")), new Obj("ContinueRaceWindowTimer").With<Text>()).Off().With<RT_ContinueRaceAnimTimer>()
 						// The clip counts down from 9: a second later 8, and on to 0, which ends the race.
 						.With<Animator>(a => a.clipEvents["ContinueRaceWindow"] = Enumerable.Range(1, 9).Select(t => ((float)t, "ChangeTimer", 9 - t)).ToArray()), new Obj("Nitro", new Obj("NitroFillLine"), new Obj("NitroButton").Tagged("NitroButton")) } }
-					.With<RT_RaceUIController>(u => u.NitroFillLine = SceneBuilder.Go("RaceSceneBlock/RaceUI/Nitro/NitroFillLine").GetComponent<Image>()),
+					.With<RT_RaceUIController>(u =>
+					{
+						u.NitroFillLine = SceneBuilder.Go("RaceSceneBlock/RaceUI/Nitro/NitroFillLine").GetComponent<Image>();
+						u.ContinueRaceWindowTimer = SceneBuilder.Get<Text>("RaceSceneBlock/RaceUI/ContinueRaceWindowGO/ContinueRaceWindowTimer");
+					}),
 				new Obj("Road").With<RoadController>().With<PrototypeController>(p => { p.ParamsSliders = new Slider[5]; p.ParamsValues = new Text[5]; }),
 				new Obj("Traffic").With<TrafficController>(),
 				new Obj("Input", Controls("ControlModesTFs_0"), Controls("ControlModesTFs_1"), Controls("ControlModesTFs_2"))

@@ -72,9 +72,9 @@ public class RaceTests
 		float health = MiddleSceneData.BeforeRaceData.CarHealth;
 		Play.DriveIntoCrash(p);
 		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO/CrashTitle: АВАРИЯ!", p.Texts());
-		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowTimer: 9", p.Texts());
+		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO/ContinueRaceWindowTimer: 9", p.Texts());
 		p.Frames(31);
-		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowTimer: 8", p.Texts());
+		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO/ContinueRaceWindowTimer: 8", p.Texts());
 		p.Call("RT_RaceUIController.CRW_ChoseAdVideoVariant");
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO").activeSelf);
@@ -96,6 +96,7 @@ public class RaceTests
 
 		p.Frames(300);
 		Assert.True(p.Go("RaceSceneBlock(Clone)/RaceUI/FinalWindow").activeSelf);
+		Assert.DoesNotContain(p.Texts(), t => t.Contains("ContinueRaceWindow"));
 		Assert.True(p.Find<RT_RaceController>().Crashed);
 		float reward = MiddleSceneData.AfterRaceData.GoldReward;
 		p.Call("RT_RaceController.ExitToGarageHandler");
