@@ -5,6 +5,25 @@ using Xunit;
 
 public class GrindRaceTests
 {
+	// One frame of driving, a crash continued: to the given line, else into the next task's trigger, else along a line between two lanes that is clear.
+	static float Drive(GamePlayer p, RT_RaceController rc, float line, float? to = null)
+	{
+		if (Time.timeScale == 0f)
+			p.Call(p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO/Buttons/VideoAdButton").activeSelf ? "RT_RaceUIController.CRW_ChoseAdVideoVariant" : "RT_RaceUIController.CRW_ChoseGoldVariant");
+		Vector3 c = rc.CarC.CarTF.position;
+		Collider task = p.FindAll<Collider>().FirstOrDefault(k => k.gameObject.activeInHierarchy && k.gameObject.tag == "TaskTrigger" && k.transform.position.z - c.z < 60f);
+		var near = p.FindAll<Collider>().Where(k => k.gameObject.activeInHierarchy && k.gameObject.tag == "TrafficTrigger")
+			.Select(k => k.transform.position).Where(v => v.z - c.z > -6f && v.z - c.z < 40f).ToList();
+		Func<float, bool> free = x => !near.Any(v => Math.Abs(v.x - x) < 1.85f), path = x => !near.Any(v => v.z - c.z < 12f && v.x > Math.Min(x, c.x) - 1.85f && v.x < Math.Max(x, c.x) + 1.85f);
+		if (to.HasValue) line = to.Value;
+		else if (task != null) line = task.transform.position.x;
+		else if (!free(line)) line = new[] { 0f, -3.7f, 3.7f }.Where(x => free(x) && path(x)).OrderBy(x => Math.Abs(x - c.x)).DefaultIfEmpty(line).First();
+		p.Release("A"); p.Release("D");
+		if (c.x < line - 0.08f) p.Hold("D"); else if (c.x > line + 0.08f) p.Hold("A");
+		p.Frames(1);
+		return line;
+	}
+
 	[Fact]
 	public void MoneyRaceTasksScoreAndPay()
 	{
@@ -18,20 +37,9 @@ public class GrindRaceTests
 		bool failed = false;
 		float line = 0f;
 		p.Hold("W");
-		// Steering into the next task's trigger, else along a line between two lanes that is clear; a crash is continued.
 		for (int i = 0; i < 4000 && !p.Texts().Contains(done); i++)
 		{
-			if (Time.timeScale == 0f) p.Call(p.Go(ui + "ContinueRaceWindowGO/Buttons/VideoAdButton").activeSelf ? "RT_RaceUIController.CRW_ChoseAdVideoVariant" : "RT_RaceUIController.CRW_ChoseGoldVariant");
-			Vector3 c = rc.CarC.CarTF.position;
-			Collider task = p.FindAll<Collider>().FirstOrDefault(k => k.gameObject.activeInHierarchy && k.gameObject.tag == "TaskTrigger" && k.transform.position.z - c.z < 60f);
-			var near = p.FindAll<Collider>().Where(k => k.gameObject.activeInHierarchy && k.gameObject.tag == "TrafficTrigger")
-				.Select(k => k.transform.position).Where(v => v.z - c.z > -6f && v.z - c.z < 40f).ToList();
-			Func<float, bool> free = x => !near.Any(v => Math.Abs(v.x - x) < 1.85f), path = x => !near.Any(v => v.z - c.z < 12f && v.x > Math.Min(x, c.x) - 1.85f && v.x < Math.Max(x, c.x) + 1.85f);
-			if (task != null) line = task.transform.position.x;
-			else if (!free(line)) line = new[] { 0f, -3.7f, 3.7f }.Where(x => free(x) && path(x)).OrderBy(x => Math.Abs(x - c.x)).DefaultIfEmpty(line).First();
-			p.Release("A"); p.Release("D");
-			if (c.x < line - 0.08f) p.Hold("D"); else if (c.x > line + 0.08f) p.Hold("A");
-			p.Frames(1);
+			line = Drive(p, rc, line);
 			failed |= p.Texts().Contains(ui + "EnterExitTaskWindow/Description: ЗАДАНИЕ ПРОВАЛЕНО!");
 		}
 		Assert.True(failed);
@@ -63,22 +71,11 @@ public class GrindRaceTests
 		int accepted = -1, i = 0;
 		float line = 0f;
 		p.Hold("W");
-		// To each task's trigger along a clear line; once the central lanes are the task, in lane 1 for five seconds, then out to lane 3.
+		// Once the central lanes are the task: in lane 1 for five seconds, then out to lane 3.
 		for (; i < 4000 && !(accepted >= 0 && p.Texts().Contains(failed)); i++)
 		{
-			if (Time.timeScale == 0f) p.Call(p.Go(ui + "ContinueRaceWindowGO/Buttons/VideoAdButton").activeSelf ? "RT_RaceUIController.CRW_ChoseAdVideoVariant" : "RT_RaceUIController.CRW_ChoseGoldVariant");
 			if (accepted < 0 && p.Texts().Contains(ui + "EnterExitTaskWindow/Title: по центру")) accepted = i;
-			Vector3 c = rc.CarC.CarTF.position;
-			Collider task = p.FindAll<Collider>().FirstOrDefault(k => k.gameObject.activeInHierarchy && k.gameObject.tag == "TaskTrigger" && k.transform.position.z - c.z < 60f);
-			var near = p.FindAll<Collider>().Where(k => k.gameObject.activeInHierarchy && k.gameObject.tag == "TrafficTrigger")
-				.Select(k => k.transform.position).Where(v => v.z - c.z > -6f && v.z - c.z < 40f).ToList();
-			Func<float, bool> free = x => !near.Any(v => Math.Abs(v.x - x) < 1.85f), path = x => !near.Any(v => v.z - c.z < 12f && v.x > Math.Min(x, c.x) - 1.85f && v.x < Math.Max(x, c.x) + 1.85f);
-			if (accepted >= 0) line = i < accepted + 150 ? RoadController.RoadLineXs[1] : RoadController.RoadLineXs[3];
-			else if (task != null) line = task.transform.position.x;
-			else if (!free(line)) line = new[] { 0f, -3.7f, 3.7f }.Where(x => free(x) && path(x)).OrderBy(x => Math.Abs(x - c.x)).DefaultIfEmpty(line).First();
-			p.Release("A"); p.Release("D");
-			if (c.x < line - 0.08f) p.Hold("D"); else if (c.x > line + 0.08f) p.Hold("A");
-			p.Frames(1);
+			line = Drive(p, rc, line, accepted < 0 ? (float?)null : RoadController.RoadLineXs[i < accepted + 150 ? 1 : 3]);
 			Assert.False(accepted >= 0 && i < accepted + 150 && p.Texts().Contains(failed));
 		}
 		Assert.InRange(i - accepted, 150, 300);
