@@ -9,7 +9,7 @@ public class GrindRaceTests
 	static float Drive(GamePlayer p, RT_RaceController rc, float line, float? to = null)
 	{
 		if (Time.timeScale == 0f)
-			p.Call(p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO/Buttons/VideoAdButton").activeSelf ? "RT_RaceUIController.CRW_ChoseAdVideoVariant" : "RT_RaceUIController.CRW_ChoseGoldVariant");
+			Play.ContinueAfterCrash(p);
 		Vector3 c = rc.CarC.CarTF.position;
 		Collider task = p.FindAll<Collider>().FirstOrDefault(k => k.gameObject.activeInHierarchy && k.gameObject.tag == "TaskTrigger" && k.transform.position.z - c.z < 60f);
 		var near = p.FindAll<Collider>().Where(k => k.gameObject.activeInHierarchy && k.gameObject.tag == "TrafficTrigger")

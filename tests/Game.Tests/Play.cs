@@ -70,6 +70,12 @@ public static class Play
 		for (int i = 0; i < 3000 && UnityEngine.Time.timeScale > 0f; i++) p.Frames(1);
 	}
 
+	// The continue window after a crash answered by the ad where it is offered, else by gold.
+	public static void ContinueAfterCrash(GamePlayer p)
+	{
+		p.Call(p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO/Buttons/VideoAdButton").activeSelf ? "RT_RaceUIController.CRW_ChoseAdVideoVariant" : "RT_RaceUIController.CRW_ChoseGoldVariant");
+	}
+
 	public static void NoErrors(GamePlayer p) { Assert.DoesNotContain(p.Log, l => l.StartsWith("Exception")); }
 
 	// A start with a saved profile whose tutorial is completed: the main menu opens. The first start goes on to the tutorial's race,

@@ -196,7 +196,7 @@ public class RaceTests
 		{
 			DriveLanes(p, 3000, until);
 			if (p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO").activeSelf)
-				p.Call(p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO/Buttons/VideoAdButton").activeSelf ? "RT_RaceUIController.CRW_ChoseAdVideoVariant" : "RT_RaceUIController.CRW_ChoseGoldVariant");
+				Play.ContinueAfterCrash(p);
 		}
 		Assert.Equal(1, most);
 		Assert.Equal(Enumerable.Range(991, 10).Reverse().Select(n => "Место: <b>" + n + "</b>"), ranks);
