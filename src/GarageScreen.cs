@@ -158,7 +158,7 @@ public class GarageScreen : RT_UIBaseScreen
 				ChangeBodykitArrows[0].SetActive(_bodykit_index != 0);
 				ChangeBodykitArrows[1].SetActive(_bodykit_index < _bodykits_count - 1);
 				
-				CurrentBodyKitLabel.name = string.Format(Localiz.Dict["BodyKitLabel"], _bodykit_index).ToUpper();
+				CurrentBodyKitLabel.text = string.Format(Localiz.Dict["BodyKitLabel"], _bodykit_index).ToUpper();
 				BuyBodykitButtonLabel.text = string.Format(Localiz.Dict["CarBuyLabel"], Localiz.Gold(_kit_price));
 			}
 		}

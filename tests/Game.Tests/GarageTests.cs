@@ -111,6 +111,7 @@ public class GarageTests
 		p.Call("MainMenuScreen.OpenGarageHandler");
 		Assert.Equal("ПРОДАТЬ\\n900 ₽", Play.Shown(p, "GarageScreen/SellButtonLabel"));
 		Assert.Equal("210 ₽\\n1 G", Play.Shown(p, "GarageScreen/UpgradeButton1/Text"));
+		Assert.Equal("ОБВЕС 1", Play.Shown(p, "GarageScreen/ChangeBodykitBlockGO/CurrentBodyKitLabel"));
 		p.Call("GarageScreen.BuySellCarHandler");
 		Assert.Equal("Продать машину за 900 ₽?", Play.Shown(p, "ConfirmationWindowGO/Window/Text"));
 		p.Call("UIEventConroller.YesButtonHandler");
