@@ -105,6 +105,7 @@ public class AIT_TrafficLODController : MonoBehaviour {
 
     public void PlayPoliceSound() {
         AudioController.loop = true;
+        AudioController.spatialBlend = 1f;
         // The siren plays at full volume within 30 units and is attenuated out to 200.
         AudioController.minDistance = 30;
         AudioController.maxDistance = 200;

@@ -184,9 +184,11 @@ public class AdController : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         print("Video closed");
     }
 
-    public void onNonSkippableVideoClosed(bool isPreCache)
+    public void onNonSkippableVideoClosed(bool finished)
     {
         print("Video finished");
+        // Rewarded requests are shown as non-skippable videos, so their handler is answered here.
+        onRewardedVideoClosed(finished);
     }
     #endregion
 

@@ -539,10 +539,12 @@ public class GameController : MonoBehaviour
         MechanicsControl.Update();
         
 
+#if UNITY_EDITOR
         if (Input.GetKeyUp(KeyCode.J))
         {
             RT_OffersController.Instance.ActivateUniqueOffer((UniqueOfferType)(_count_offer++));
         }
+#endif
 
         if (Input.GetKeyUp(KeyCode.S))
         {
@@ -578,6 +580,7 @@ public class GameController : MonoBehaviour
             }
         }
 
+#if UNITY_EDITOR
         if (Input.GetKeyUp(KeyCode.Keypad1))
         {
             StoryTaskController.Instance.GetActiveTasks()[0].Completed = true;
@@ -595,5 +598,6 @@ public class GameController : MonoBehaviour
             StoryTaskController.Instance.GetActiveTasks()[2].Completed = true;
             NewUIControl.StoryTaskUI.FillStoryTaskList();
         }
+#endif
     }
 }

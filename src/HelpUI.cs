@@ -130,6 +130,7 @@ public static class HelpUI
             }
 
             RTcam = GameObject.Instantiate(Resources.Load<GameObject>("LoadingScreenCamera"));
+            RTcam.name = "LoadingScreenCamera";
             RTcam.transform.position = Vector3.zero;
 
             string[] ads = Localiz.Structs["Advices"];

@@ -146,7 +146,7 @@ public class InitializeVisualTuning : MonoBehaviour {
             //задние фары остаются только тем, кому игрок видит с любого угла и их дестроим тем,
             //у кого они невидны или хай графика выключена и оставляем минимальную контрольную яркость
             for(int _i = 0; _i < 2; _i++) {
-                if(SettingsController.Data.GraphicsLevel == GraphicsLevelE.High || _ai && !MakePromoMode.Active) {
+                if(SettingsController.Data.GraphicsLevel != GraphicsLevelE.High || _ai && !MakePromoMode.Active) {
                     Destroy(RearFlares[_i]);
                     if(_i == 1) RearFlares = null;
                 }
@@ -955,7 +955,7 @@ public class InitializeVisualTuning : MonoBehaviour {
             _wheel_tr.localEulerAngles = new Vector3(0, 90, 0);
 
 
-            Vector3 _wheel_mesh_size = _instance.GetComponent<MeshFilter>().mesh.bounds.size;
+            Vector3 _wheel_mesh_size = _instance.GetComponent<MeshFilter>().sharedMesh.bounds.size;
             Vector3 _physical_w_scale = new Vector3(DiskPhysicsGauge[CurrentTireType].x, DiskPhysicsGauge[CurrentTireType].y, 0);
 
             _wheel_mesh_size.Scale(_wheel_tr.localScale);

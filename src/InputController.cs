@@ -58,7 +58,7 @@ public class InputController : MonoBehaviour
     private bool UncontrolableMode;
 
     /// <summary>
-    /// Tilt touch index.
+    /// Finger ID of the tilt touch.
     /// </summary>
     private int TiltTouchIndex = -1;
 
@@ -137,7 +137,7 @@ public class InputController : MonoBehaviour
 
         // The start is stored as a fraction of screen width, so a drag is measured the same way at
         // any resolution.
-        StartTiltX = Input.GetTouch(TiltTouchIndex).position.x / Screen.width;
+        StartTiltX = _lowestTouchX / Screen.width;
     }
 
     /// <summary>
@@ -185,9 +185,10 @@ public class InputController : MonoBehaviour
 
                 if (TiltTouchIndex != -1)
                 {
-                    Touch _touch = Input.GetTouch(TiltTouchIndex);
+                    int _touchIndex = System.Array.FindIndex(Input.touches, _t => _t.fingerId == TiltTouchIndex);
+                    Touch _touch = _touchIndex == -1 ? new Touch() : Input.GetTouch(_touchIndex);
 
-                    if (_touch.phase == TouchPhase.Canceled || _touch.phase == TouchPhase.Ended)
+                    if (_touchIndex == -1 || _touch.phase == TouchPhase.Canceled || _touch.phase == TouchPhase.Ended)
                     {
                         UnregisterTiltTouch();
                     }

@@ -790,6 +790,7 @@ public class LoadCarsMMController : MonoBehaviour
     int _internalBodyKitID;
     public void Update()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyUp(KeyCode.C))
         {
 			AddCrashCountToCurrentCar();
@@ -831,6 +832,7 @@ public class LoadCarsMMController : MonoBehaviour
             RepairCarInstant();
             SwitchCar(0, false);
         }
+#endif
     }
     #endregion
 }

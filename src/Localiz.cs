@@ -388,10 +388,10 @@ public static class Localiz
 
     public static string Time(float _time)
     {
-        // Seconds are rounded and minutes floored, so 125.4 gives 2 minutes and 5 seconds, shown
-        // as "02:05".
-        int quantity_sec = Mathf.RoundToInt(_time % 60);
-        int quantity_min = Mathf.FloorToInt(_time / 60);
+        // The time is rounded to whole seconds first, so 125.4 gives 2 minutes and 5 seconds, shown
+        // as "02:05", and 119.6 gives "02:00".
+        int quantity_sec = Mathf.RoundToInt(_time) % 60;
+        int quantity_min = Mathf.RoundToInt(_time) / 60;
         string result = string.Empty;
         // Hours appear only past 60 minutes: 3725 seconds is 62 minutes and shows as "01:02:05",
         // while exactly 3600 shows as "60:00".

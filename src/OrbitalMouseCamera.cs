@@ -30,7 +30,7 @@ public class OrbitalMouseCamera : MonoBehaviour
 			//For Mouse control
 			if(Input.GetAxis("Mouse ScrollWheel") != 0)
 			{
-				distance += Input.GetAxis("Mouse ScrollWheel");
+				distance = Mathf.Clamp(distance + Input.GetAxis("Mouse ScrollWheel"), distanceMin, distanceMax);
 			}
 			if(Input.GetMouseButton(0))
 			{	

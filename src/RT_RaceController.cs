@@ -58,7 +58,7 @@ public class RT_RaceController : MonoBehaviour
 			string text = brd.PromoCarName;
 			List<string> CarsNames = new List<string>();
 			CarsNames.Add(brd.CarDBInfo.Name);
-			if (!string.IsNullOrEmpty(text) && MakePromoMode.Active)
+			if (!string.IsNullOrEmpty(text) && MakePromoMode.Active && !CarsNames.Contains(text))
 			{
 				CarsNames.Add(text);
 			}
@@ -144,6 +144,7 @@ public class RT_RaceController : MonoBehaviour
 			this.RC = UnityEngine.Object.FindObjectOfType<RoadController>();
 			GameObject gameObject = GameObject.Find("TestCar");
 			this.RC.Init(gameObject.transform, this.TC);
+			this.ActiveCarControllers = new List<CarController> { this.RC.CarC };
 			this.TC.Init(this.RC, this, null);
 		}
 		this.UIC = this.RC.UIC;
@@ -481,8 +482,10 @@ public class RT_RaceController : MonoBehaviour
 		float num3 = 0f;
 		float num4 = 0f;
 		int num5 = 0;
+		bool flag = false;
 		if (MiddleSceneData.AfterRaceData != null)
 		{
+			flag = MiddleSceneData.AfterRaceData.BossHasBeenBeated;
 			num = MiddleSceneData.AfterRaceData.MoneyReward;
 			num2 = MiddleSceneData.AfterRaceData.GoldReward;
 			num5 = MiddleSceneData.AfterRaceData.CrashCount;
@@ -496,6 +499,7 @@ public class RT_RaceController : MonoBehaviour
 		ard.GoldReward = num2;
 		ard.CrashCount = num5;
 		ard.PlayerBuyedGoldInRace = num4;
+		ard.BossHasBeenBeated = flag;
 		if (this.Mode == RaceType.Boss)
 		{
 			ard.Crash = this.Crashed;
@@ -506,7 +510,7 @@ public class RT_RaceController : MonoBehaviour
 				ard.MoneyReward += BalanceDB.GetBossBeatMoneyReward(num6);
 				ard.GoldReward += BalanceDB.GetBossBeatGoldReward();
 			}
-			ard.BossHasBeenBeated = this.BossControl.BossHasBeenBeated;
+			ard.BossHasBeenBeated = ard.BossHasBeenBeated || this.BossControl.BossHasBeenBeated;
 		}
 		else
 		{

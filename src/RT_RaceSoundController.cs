@@ -165,6 +165,9 @@ public class RT_RaceSoundController : MonoBehaviour
 
 	public void StopFinalWindowSound()
 	{
+		if (!FinalWindowSourcesInitialized)
+			return;
+
 		FinalWindowSource.Stop();
 		FinalWindowSecondSource.Stop();
 	}

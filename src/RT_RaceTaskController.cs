@@ -308,6 +308,8 @@ public class RaceTaskFollowCheckpoints : RaceTaskData
 	
 	public override bool Finish()
 	{
+		if (NextCheckpointTF != null)
+			UnityEngine.Object.Destroy(NextCheckpointTF.gameObject);
 		NextCheckpointTF = null;
 		
 		UnityEngine.Object.Destroy(CheckpointPattern.gameObject);
@@ -510,7 +512,7 @@ public class RT_RaceTaskController : MonoBehaviour
 	
 	private void DestroyTaskOnTheRoad(bool _skip = true)
 	{
-		UnityEngine.Object.Destroy(CurrentTasksOnRoad[0].TriggerGO);
+		UnityEngine.Object.Destroy(CurrentTasksOnRoad[0].TriggerGO.transform.parent.gameObject);
 		CurrentTasksOnRoad = new List<TaskOnTheRoadData>();
 		if (_skip)
 			GC.FailOrSkipTaskHandler();
@@ -740,6 +742,8 @@ public class RT_RaceTaskController : MonoBehaviour
 		else if (Mode == ETaskMode.DoingTask)
 		{
 			ActiveTask.Update();
+			if (ActiveTask == null)
+				return;
 			
 			int _dist = Mathf.RoundToInt(ActiveTask.FinishZ - _z);
 			if (_dist <= 0 && ActiveTask.Type != ERoadTaskType.FollowCheckpoints)

@@ -441,8 +441,8 @@ public class RT_RaceUIController : MonoBehaviour
                 _nr_tf.localScale = Vector3.one * (1f + (1f - Easings.Interpolate(p, Easings.Functions.BackEaseInOut)) * 0.3f);
             }, 0.1f, 0.2f));
         }
+        int _coutput = 0;
         for (int i = 0; i < FinalWindowTasks.Length; i++) {
-            int _coutput = 0;
             if (_tasks[i].CompletedDuringThisRace && !_tasks[i].Completed) {
                 RectTransform _task_tf = FinalWindowTasks[i];
                 Vector3 _start_scale = _task_tf.localScale;

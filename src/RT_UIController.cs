@@ -275,7 +275,7 @@ public class RT_UIController : MonoBehaviour {
 
     public void VisibleFullLoadingWindow(bool _vis) {
         if (_vis) {
-            Sprite bg = Resources.Load<Sprite>("LoadingBackgrounds\\"  + UnityEngine.Random.RandomRange(1, 9));
+            Sprite bg = Resources.Load<Sprite>("LoadingBackgrounds/"  + UnityEngine.Random.RandomRange(1, 9));
             FullLoadingWindow.transform.Find("Background").GetComponent<Image>().sprite = bg;
             MiddleSceneData.LoadBackground = bg;
 

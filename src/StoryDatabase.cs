@@ -183,7 +183,7 @@ public class StoryDatabase : MonoBehaviour
             PhonePhoto.sprite = _sprite;
             PhoneOnlineLabel.text = Localiz.Dict["StoryOnline"];
 
-            PhoneChNameLabel.text = Localiz.GetStoryCharacterName(_char_name.Replace(" ", "\n")).ToUpper();
+            PhoneChNameLabel.text = Localiz.GetStoryCharacterName(_char_name).Replace(" ", "\n").ToUpper();
         }
         else                // таки вживую
         {

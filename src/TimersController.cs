@@ -81,7 +81,7 @@ public class TimersController : MonoBehaviour
         {
             if (TutorC.IsActive())
             {
-                UTCRealtime = System.DateTime.Now;
+                UTCRealtime = System.DateTime.UtcNow;
             }
             else
             {
@@ -103,7 +103,7 @@ public class TimersController : MonoBehaviour
         {
             if (TutorC.IsActive())
             {
-                UTCRealtime = System.DateTime.Now;
+                UTCRealtime = System.DateTime.UtcNow;
             }
             else
             {

@@ -479,7 +479,7 @@ public class TrafficController : MonoBehaviour {
         if (_obstacle_is_present || _player_close) {
             List<float> _distances_to_close_obs_on_side_line = new List<float>();
             for (int i = 0; i < _side_lines.Count; i++) {
-                _distances_to_close_obs_on_side_line.Add(-1);
+                _distances_to_close_obs_on_side_line.Add(float.MaxValue);
                 for (int j = 0; j < _obstacles.Count; j++) {
                     Obstacle _cur = _obstacles[j];
                     if (_cur.LineID == _side_lines[i]) {//obstacle in side line
@@ -875,8 +875,8 @@ public class TrafficController : MonoBehaviour {
     }
 
     IEnumerator DoInNextFrame(Action _act) {
-        _act();
         yield return null;
+        _act();
         yield return new WaitForSeconds(0.02f);
         yield return null;
     }

@@ -18,7 +18,7 @@ public class TrailerCameraTrigger : MonoBehaviour
 		if (Input.GetKeyUp (KeyCode.R))
 		AnimTimer = 1f;            
 		
-		if (AnimTimer >= 0f)
+		if (AnimTimer > 0f)
 		{
 		transform.position += -transform.forward * Time.deltaTime * 3f;
 		AnimTimer -= Time.deltaTime;

@@ -533,7 +533,7 @@ public class UIController : MonoBehaviour
       {
          // The int overload excludes the upper bound, so one of the backgrounds named 1 to 8 is
          // loaded.
-         Sprite _loadbg = Resources.Load("LoadingBackgrounds\\" + UnityEngine.Random.RandomRange(1, 9).ToString(), typeof(Sprite)) as Sprite;
+         Sprite _loadbg = Resources.Load("LoadingBackgrounds/" + UnityEngine.Random.RandomRange(1, 9).ToString(), typeof(Sprite)) as Sprite;
          // The children are found by the names Background and AdviceLabel, so renaming them in the
          // scene breaks this lookup.
          FullLoadingWindow.transform.Find("Background").GetComponent<Image>().sprite = _loadbg;

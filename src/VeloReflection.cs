@@ -87,6 +87,9 @@ public class VeloReflection : MonoBehaviour
 			CubemapTexture = new RenderTexture(CubemapSize, CubemapSize, 16);
 			CubemapTexture.isCubemap = true;
 			CubemapTexture.hideFlags = HideFlags.HideAndDontSave;
+			// A texture made again after OnDisable is bound here, as Start binds the first one.
+			if (RenderCubeAvailable == 1)
+				((Renderer)gameObject.GetComponent<MeshRenderer>()).material.SetTexture("_Cube", CubemapTexture);
 		}
 		// render
 
@@ -104,7 +107,8 @@ public class VeloReflection : MonoBehaviour
 
 	void OnDisable()
 	{
-		DestroyImmediate(CubemapCamera);
+		if (CubemapCamera)
+			DestroyImmediate(CubemapCamera.gameObject);
 		DestroyImmediate(CubemapTexture);
 	}
 }

@@ -67,10 +67,6 @@ namespace AppodealAds.Unity.Api
 					nonSkippable.onNonSkippableVideoFinished();
 					nonSkippable.onNonSkippableVideoClosed(true);
 				}
-				// The game waits for its rewards on the rewarded listener after showing a non-skippable video.
-				rewarded?.onRewardedVideoShown();
-				rewarded?.onRewardedVideoFinished(1, "");
-				rewarded?.onRewardedVideoClosed(true);
 			}
 		}
 

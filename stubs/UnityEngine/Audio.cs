@@ -6,7 +6,7 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f, dopplerLevel = 1f, minDistance = 1f, maxDistance = 500f;
+		public float volume = 1f, pitch = 1f, dopplerLevel = 1f, minDistance = 1f, maxDistance = 500f, spatialBlend;
 		public bool loop, playOnAwake = true;
 		public AudioRolloffMode rolloffMode;
 		public bool isPlaying { get; private set; }

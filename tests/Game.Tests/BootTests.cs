@@ -28,6 +28,8 @@ public class BootTests
 		Assert.Contains(p.Log, l => l.StartsWith("Notification Notification48Hours"));
 		Assert.Equal("12.5K ₽", Play.Shown(p, "RT_UIController/UserMoneyValueLabel"));
 		Assert.Equal("3 000 G", Play.Shown(p, "RT_UIController/UserGoldValueLabel"));
+		p.Call("UIEventConroller.StartRaceHandler");
+		Assert.NotNull(p.Go("UIController/FullLoadingWindow/Background").GetComponent<UnityEngine.UI.Image>().sprite);
 		p.Call("GameController.ChangeMoney", "7.5");
 		p.Key("S");
 		p.Stop();

@@ -70,15 +70,20 @@ public class GrindRaceTests
 		string ui = "RaceSceneBlock(Clone)/RaceUI/", failed = ui + "EnterExitTaskWindow/Description: ЗАДАНИЕ ПРОВАЛЕНО!";
 		int accepted = -1, i = 0;
 		float line = 0f;
+		bool timed = false;
 		p.Hold("W");
-		// Once the central lanes are the task: in lane 1 for five seconds, then out to lane 3.
+		// A timed task is braked through until it runs out; once the central lanes are the task: in lane 1 for five seconds, then out to lane 3.
 		for (; i < 4000 && !(accepted >= 0 && p.Texts().Contains(failed)); i++)
 		{
+			if (!timed && p.Texts().Contains(ui + "EnterExitTaskWindow/Title: на время")) { timed = true; p.Release("W"); p.Hold("S"); }
+			if (timed && p.Texts().Contains(failed)) { p.Release("S"); p.Hold("W"); }
 			if (accepted < 0 && p.Texts().Contains(ui + "EnterExitTaskWindow/Title: по центру")) accepted = i;
 			line = Drive(p, rc, line, accepted < 0 ? (float?)null : RoadController.RoadLineXs[i < accepted + 150 ? 1 : 3]);
 			Assert.False(accepted >= 0 && i < accepted + 150 && p.Texts().Contains(failed));
 		}
+		Assert.True(timed);
 		Assert.InRange(i - accepted, 150, 300);
+		Play.NoErrors(p);
 		Assert.InRange(rc.CarC.CarTF.position.x, 2.7f, 6f);
 	}
 }

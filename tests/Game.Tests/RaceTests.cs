@@ -207,6 +207,19 @@ public class RaceTests
 		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/FinalWindow/Objects/Result: ПОЗДРАВЛЯЕМ!", p.Texts());
 		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/FinalWindow/Objects/Advice: Твоя награда: 10 G и 1 500 ₽", p.Texts());
 		Assert.True(p.Go("RaceSceneBlock(Clone)/RaceUI/FinalWindow/Objects/GarageButton").activeSelf);
+		// The race restarted and the boss beaten again pays once.
+		p.Call("RT_RaceController.RestartHandler");
+		p.Frames(5);
+		Func<bool> ended = () => p.Go("StoryPattern/BackLine").activeSelf || p.Go("RaceSceneBlock(Clone)/RaceUI/FinalWindow").activeSelf;
+		for (int i = 0; i < 4 && !ended(); i++)
+		{
+			DriveLanes(p, 3000, ended);
+			if (p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO").activeSelf)
+				Play.ContinueAfterCrash(p);
+		}
+		if (p.Go("StoryPattern/BackLine").activeSelf) StepStory(p);
+		p.Frames(240);
+		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/FinalWindow/Objects/Result: ПОЗДРАВЛЯЕМ!", p.Texts());
 		p.Call("RT_RaceController.ExitToGarageHandler");
 		p.Frames(4);
 		DataController data = p.Find<DataController>();

@@ -20,7 +20,8 @@ namespace UnityEngine
 
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			path = path.Replace('\\', '/');
+			// Resource paths take forward slashes only; on a device a backslash path finds nothing.
+			if (path.Contains('\\')) return null;
 			string name = path.Substring(path.LastIndexOf('/') + 1);
 			Type t = systemTypeInstance;
 			if (t == typeof(Object))
