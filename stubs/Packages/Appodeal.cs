@@ -37,7 +37,6 @@ namespace AppodealAds.Unity.Api
 		public const int INTERSTITIAL = 1, BANNER = 4, BANNER_BOTTOM = 8, NON_SKIPPABLE_VIDEO = 256;
 
 		static IInterstitialAdListener interstitial;
-		static IRewardedVideoAdListener rewarded;
 		// IBannerAdListener and INonSkippableVideoAdListener are the game's own (src), so their members are bound by name.
 		static dynamic banner, nonSkippable;
 
@@ -45,7 +44,7 @@ namespace AppodealAds.Unity.Api
 		public static void initialize(string appKey, int adTypes) { Debug.Log("Appodeal: initialize " + adTypes); }
 		public static void onResume() { }
 		public static void setInterstitialCallbacks(IInterstitialAdListener listener) { interstitial = listener; }
-		public static void setRewardedVideoCallbacks(IRewardedVideoAdListener listener) { rewarded = listener; }
+		public static void setRewardedVideoCallbacks(IRewardedVideoAdListener listener) { }
 		public static void setBannerCallbacks(object listener) { banner = listener; }
 		public static void setNonSkippableVideoCallbacks(object listener) { nonSkippable = listener; }
 		public static bool isLoaded(int adTypes) { return true; }
