@@ -52,7 +52,7 @@ namespace UnityEngine
 	{
 		Mesh m;
 		public Mesh mesh { get { return m ?? (m = new Mesh()); } set { m = value; } }
-		public Mesh sharedMesh { get { return mesh; } set { m = value; } }
+		public Mesh sharedMesh { get { return mesh; } }
 	}
 
 	public class Texture : Object

@@ -192,12 +192,17 @@ public class RaceTests
 			ranks.Add(p.Go("RaceSceneBlock(Clone)/RaceUI/BossRaceInformationPanel/Rank").GetComponent<UnityEngine.UI.Text>().text);
 			return p.Go("StoryPattern").activeSelf;
 		};
-		for (int i = 0; i < 4 && !until(); i++)
+		// Driven in lanes, a crash continued, until the race is won.
+		void Win(Func<bool> won)
 		{
-			DriveLanes(p, 3000, until);
-			if (p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO").activeSelf)
-				Play.ContinueAfterCrash(p);
+			for (int i = 0; i < 4 && !won(); i++)
+			{
+				DriveLanes(p, 3000, won);
+				if (p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO").activeSelf)
+					Play.ContinueAfterCrash(p);
+			}
 		}
+		Win(until);
 		Assert.Equal(1, most);
 		Assert.Equal(Enumerable.Range(991, 10).Reverse().Select(n => "Место: <b>" + n + "</b>"), ranks);
 		Assert.Contains(p.Log, l => l.StartsWith("IncreaseDensityDiffLevel 6 "));
@@ -210,13 +215,7 @@ public class RaceTests
 		// The race restarted and the boss beaten again pays once.
 		p.Call("RT_RaceController.RestartHandler");
 		p.Frames(5);
-		Func<bool> ended = () => p.Go("StoryPattern/BackLine").activeSelf || p.Go("RaceSceneBlock(Clone)/RaceUI/FinalWindow").activeSelf;
-		for (int i = 0; i < 4 && !ended(); i++)
-		{
-			DriveLanes(p, 3000, ended);
-			if (p.Go("RaceSceneBlock(Clone)/RaceUI/ContinueRaceWindowGO").activeSelf)
-				Play.ContinueAfterCrash(p);
-		}
+		Win(() => p.Go("StoryPattern/BackLine").activeSelf || p.Go("RaceSceneBlock(Clone)/RaceUI/FinalWindow").activeSelf);
 		if (p.Go("StoryPattern/BackLine").activeSelf) StepStory(p);
 		p.Frames(240);
 		Assert.Contains("RaceSceneBlock(Clone)/RaceUI/FinalWindow/Objects/Result: ПОЗДРАВЛЯЕМ!", p.Texts());
