@@ -136,7 +136,7 @@ public class GameController : MonoBehaviour
 
                     if (_ard.BossHasBeenBeated)
                     {
-                        Data.GlobalRacePosition = (ObscuredInt)Data.GlobalRacePosition - 10;
+                        Data.GlobalRacePosition = Data.GlobalRacePosition - 10;
                         int _loc_sell = -1;
 
                         if (Data.GlobalRacePosition >= 900)
@@ -244,12 +244,12 @@ public class GameController : MonoBehaviour
                 Debug.Log("---TryCurrentBossBeat" + Data.AdAndPushData.TryCurrentBossBeatCount);
             }
 
-            long _dt_to_update_crate_chance = Data.AdAndPushData.ForcedChangePositionDT_Ticks;
-            if (_dt_to_update_crate_chance != 0)
+            long _dt_to_change_position = Data.AdAndPushData.ForcedChangePositionDT_Ticks;
+            if (_dt_to_change_position != 0)
             {
-                if(_dt_to_update_crate_chance < DateTime.Now.Ticks && Data.GlobalRacePosition < 1000)
+                if(_dt_to_change_position < DateTime.Now.Ticks && Data.GlobalRacePosition < 1000)
                 {
-                    Data.GlobalRacePosition = (ObscuredInt)Data.GlobalRacePosition + 10;
+                    Data.GlobalRacePosition = Data.GlobalRacePosition + 10;
                     string _text = string.Format(Localiz.Native("Привет! Тебя так долго не было! За это время {0} обогнал тебя! Возвращайся в игру регулярно, чтобы не допустить такого в дальнейшем!"), Localiz.GetBossName((int)Data.GlobalRacePosition - 10));
                     NewUIControl.OpenNotificationWindow(_text);
                     Data.AdAndPushData.ForcedChangePositionDT_Ticks = 0;
@@ -286,7 +286,7 @@ public class GameController : MonoBehaviour
                     _is_race_rate_win_open = true;
                     NewUIControl.OpenRateWindow();
 
-                    _data.RacesToRateWindow = (int)DataController.RACES_TO_RATE_WINDOW_SKIP;
+                    _data.RacesToRateWindow = DataController.RACES_TO_RATE_WINDOW_SKIP;
                 }
             }
 
@@ -297,7 +297,7 @@ public class GameController : MonoBehaviour
                 if (_data.RacesToVKWindow <= 0 && !_is_race_rate_win_open)
                 {
                     NewUIControl.OpenVKWindow();
-                    _data.RacesToVKWindow = (int)DataController.RACES_TO_VK_WINDOW_SKIP;
+                    _data.RacesToVKWindow = DataController.RACES_TO_VK_WINDOW_SKIP;
                 }
             }
 

@@ -124,7 +124,7 @@ public class TimersController : MonoBehaviour
             return 0;
         }
 
-        return (int)Mathf.RoundToInt((float)_diff.TotalSeconds);
+        return Mathf.RoundToInt((float)_diff.TotalSeconds);
     }
 
     public void CheckInternet(Action<bool> _handler)
