@@ -111,21 +111,21 @@ public class RaceDatabase : MonoBehaviour
                 _boss_data.Distance = _player_info[2];
 
                 CarDBInfo _db_info = null;
-                int go = 500;
-                bool __cars_count; 
+                int _tries_left = 500;
+                bool _car_used_twice; 
                 bool _prev_car_the_same;
                 do
                 {
                     _db_info = _selected_cars_list[Random.RandomRange(0, _selected_cars_list.Count)];
-                    __cars_count = _enemies.FindAll(_b => _b.CarData.Name == _db_info.Name).Count > 1 && !(_selected_cars_list.Count < 5);
+                    _car_used_twice = _enemies.FindAll(_b => _b.CarData.Name == _db_info.Name).Count > 1 && !(_selected_cars_list.Count < 5);
                     _prev_car_the_same = _enemies.Count > 0 && _enemies[_enemies.Count - 1].CarData.Name == _db_info.Name;
-                    go--;
-                    if (go < 0)
+                    _tries_left--;
+                    if (_tries_left < 0)
                     {
                         Debug.LogError("too big iterations count");
                         break;
                     }
-                    if (!__cars_count && !_prev_car_the_same)
+                    if (!_car_used_twice && !_prev_car_the_same)
                     {
                         break;
                     }
@@ -151,8 +151,8 @@ public class RaceDatabase : MonoBehaviour
                 AnalyticsController.Instance.SendEvent("PS_FirstGrindRace", true);
             }
 
-            float _id = GameControl.CarsLoader.GetCurrentCarParameters()[0];
-            GrindRaceDistancesData _data = BalanceDB.CalculateGrinRaceInformation(Mathf.RoundToInt(_id));
+            float _speed = GameControl.CarsLoader.GetCurrentCarParameters()[0];
+            GrindRaceDistancesData _data = BalanceDB.CalculateGrinRaceInformation(Mathf.RoundToInt(_speed));
             _balance_data = new GrindRaceBalanceData(_data);
         }
         
