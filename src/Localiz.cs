@@ -194,8 +194,7 @@ public static class Localiz
     public static LStoryTasksData[] GetStoryTasksList()
     {
         var table_tasks = (LStoryTasks)Resources.Load(CurrentLanguage + "/LStoryTasks", typeof(LStoryTasks));
-        var data = table_tasks.dataArray;
-        return data;
+        return table_tasks.dataArray;
     }
 
     public static string GetEnemyName(int _place)
@@ -272,8 +271,7 @@ public static class Localiz
         // Character names are stored in Dict under a "CH_" prefix, and a name absent from the
         // table makes the indexer throw.
         var id = "CH_" + _ch_name;
-        var name = Dict[id];
-        return name;
+        return Dict[id];
     }
 
     public static bool IsExistStorySceneForThisRace(int _race_id, bool _before)
@@ -281,8 +279,7 @@ public static class Localiz
         // IndexOf == 0 is a prefix test, so for race 5 a key beginning "5_BEFORE" matches but one
         // beginning "15_BEFORE" does not, because there the match sits at index 1.
         var index = new List<string>(StoryData.Keys).FindIndex(_s => _s.IndexOf(_race_id.ToString() + "_" + (_before?"BEFORE":"AFTER")) == 0);
-        var result = index != -1;
-        return result;
+        return index != -1;
     }
 
     public static LTableTutorialData GetTutorialStepInfo(TStepE _step)
@@ -314,8 +311,7 @@ public static class Localiz
             var key = pair.Key;
             if (key.IndexOf(_race_id.ToString() + "_" + (_before ? "BEFORE" : "AFTER")) == 0)
             {
-                var val = pair.Value;
-                result.Add(key, new List<string>(val));
+                result.Add(key, new List<string>(pair.Value));
             }
         }
         return result;
@@ -413,8 +409,7 @@ public static class Localiz
         var rp = _rp / 1000f;
         // Divides by a thousand and places the one-decimal value between the literal R and K of
         // the custom format, so 1500 becomes "R1.5K".
-        var value = rp.ToString("R0.0K");
-        return value;
+        return rp.ToString("R0.0K");
     }
 
     public static string Distance(float _distance)
