@@ -166,8 +166,7 @@ public static class BalanceDB
     /// </summary>
     public static float ConvertGoldToMoney(float gold)
     {
-        float res = gold * 150f;
-        return res;
+        return gold * 150f;
     }
 
     /// <summary>
@@ -500,11 +499,11 @@ public static class BalanceDB
 
         for (int i = 0; i < 3; ++i)
         {
-            int res = _upgrades_level[i];
+            int upgrade_level = _upgrades_level[i];
 
             par[i] = cur_base_level_pars[i];
 
-            for (int j = 0; j < res; ++j)
+            for (int j = 0; j < upgrade_level; ++j)
             {
                 if(i == 0)
                 {                    
@@ -553,10 +552,10 @@ public static class BalanceDB
         }
 
         BalanceRepairData repair_data = RepairTable[nearest_item_id];
-        int low1 = repair_data.Crashlow10;
-        int medium1 = repair_data.Crashmedium15_25;
-        int hard1 = repair_data.Crashhard25_50;
-        int total1 = repair_data.Crashtotal_75;
+        int low_time = repair_data.Crashlow10;
+        int medium_time = repair_data.Crashmedium15_25;
+        int hard_time = repair_data.Crashhard25_50;
+        int total_time = repair_data.Crashtotal_75;
 
         float crashes_count = CalculateCrashCount(_db_info, _health_state);
         int low = _db_info.BalanceData.Crashlow10;
@@ -573,19 +572,19 @@ public static class BalanceDB
         }
         else if (crashes_count >= low && crashes_count < medium)
         {            
-            job_time = low1 + (medium1 - low1) * ((crashes_count - low) / (float)(medium - low));
+            job_time = low_time + (medium_time - low_time) * ((crashes_count - low) / (float)(medium - low));
         }
         else if (crashes_count >= medium && crashes_count < hard)
         {            
-            job_time = medium1 + (hard1 - medium1) * ((crashes_count - medium) / (float)(hard - medium));
+            job_time = medium_time + (hard_time - medium_time) * ((crashes_count - medium) / (float)(hard - medium));
         }
         else if (crashes_count >= hard && crashes_count < total)
         {                        
-            job_time = hard1 + (total1 - hard1) * ((crashes_count - hard) / (float)(total - hard));
+            job_time = hard_time + (total_time - hard_time) * ((crashes_count - hard) / (float)(total - hard));
         }
         else//total                    
         {                       
-            job_time = total1;
+            job_time = total_time;
         }
 
         return job_time;
@@ -595,8 +594,7 @@ public static class BalanceDB
     public static float CalculateCarScore(int[] _upgrades_level, CarDBInfo _db_info, float _health_state)
     {
         float[] par = CalculateCarParametersWithNA(_upgrades_level, _db_info, _health_state);
-        float res = par[0] + par[1] * 0.1f + par[2] * 0.1f;
-        return res;
+        return par[0] + par[1] * 0.1f + par[2] * 0.1f;
     }
 
     //посчитать данные о рыжем
