@@ -404,13 +404,13 @@ public class UIController : MonoBehaviour
       CloseWindows();
       ConfirmationWindow.SetActiveRecursively(true);
 
-      string _text_text = _localized ? Localiz.Dict[_text] : _text;
+      string _window_text = _localized ? Localiz.Dict[_text] : _text;
 
       if (_param != 0)
-          _text_text = string.Format(_text_text, Localiz.Money(_param));
+          _window_text = string.Format(_window_text, Localiz.Money(_param));
 
       CW_Title.text = Localiz.Dict[_title];
-      CW_Text.text = _text_text;
+      CW_Text.text = _window_text;
 
       CW_ButtonsLabels[0].text = Localiz.Structs[_buttons][0];
       CW_ButtonsLabels[1].text = Localiz.Structs[_buttons][1];
@@ -557,9 +557,7 @@ public class UIController : MonoBehaviour
 
    public Color GetPaintSlidersValues()
    {
-      Color _new_color = Color.white;
-
-      return _new_color;
+      return Color.white;
    }
 
    public void SetPaintSlidersValues(Color _color)
@@ -662,15 +660,15 @@ public class UIController : MonoBehaviour
    {
       if (RateWindowRedirectTimer > 0.0f)
       {
-         int _number = Mathf.FloorToInt(RateWindowRedirectTimer);
+         int _seconds_before = Mathf.FloorToInt(RateWindowRedirectTimer);
          RateWindowRedirectTimer -= Time.deltaTime;
-         int _number2 = Mathf.FloorToInt(RateWindowRedirectTimer);
+         int _seconds_after = Mathf.FloorToInt(RateWindowRedirectTimer);
 
-         if (_number != _number2)
+         if (_seconds_before != _seconds_after)
          {
-            if (_number2 != 0)
+            if (_seconds_after != 0)
             {
-               RateWindowText.text = string.Format(Localiz.Dict["RateWindowRedirectText"], _number2);
+               RateWindowText.text = string.Format(Localiz.Dict["RateWindowRedirectText"], _seconds_after);
             }
             else
             {
