@@ -73,7 +73,7 @@ public class TopPanelMechanicUI : MonoBehaviour {
 			string curBButtonText = Localiz.Native(buttonLabels[(int)state]);
 			float goldToPay = 0f;
 			// find amount of gold
-			if ((int)state == 0) {	// if mechanic not found
+			if (state == MechanicState.None) {	// if mechanic not found
 				goldToPay = BalanceDB.GetHireMechanicPrice();
 			}
 			else if (state == MechanicState.InWork) {
