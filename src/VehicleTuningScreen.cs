@@ -61,12 +61,12 @@ public class VTUI_Switcher : VTUI_Element
         {
             Arrows[i].Find("Text").gameObject.GetComponent<Text>().text = _arrow_names[i];
 
-            int _targ_i = i == 0 ? -1 : 1;
+            int _dir = i == 0 ? -1 : 1;
 
             //Вешаем обработчик нажатия
             EventTrigger.Entry _entry = new EventTrigger.Entry();
             _entry.eventID = EventTriggerType.PointerClick;
-            _entry.callback.AddListener( (eventData) => { ArrowHandler(_targ_i); });
+            _entry.callback.AddListener( (eventData) => { ArrowHandler(_dir); });
             Arrows[i].gameObject.GetComponent<EventTrigger>().triggers.Add(_entry);
             
         }
@@ -220,17 +220,17 @@ public class VTUI_SectionStruct
             _values.Add(Elements[i].GetValue());
         }
 
-        bool _visible = true;
+        bool _all_default = true;
         for (int i = 0; i < _values.Count; i++)
         {
             if (_values[i] != DefaultValues[i])
             {
-                _visible = false;
+                _all_default = false;
                 break;
             }
         }
 
-        if (_visible)//Равны, установлены уже данные параметрі машинки.
+        if (_all_default)//Равны, установлены уже данные параметрі машинки.
         {
             VisibleBuyButton(false);
 
