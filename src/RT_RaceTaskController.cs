@@ -214,8 +214,7 @@ public class RaceTaskAverageSpeed : RaceTaskData
 			_sum += RecordedSpeed[i];
 		}
 
-		float _avg = _sum / RecordedSpeed.Count;
-		return _avg;
+		return _sum / RecordedSpeed.Count;
 	}
 
 	public override bool Finish()
@@ -262,7 +261,7 @@ public class RaceTaskFollowCheckpoints : RaceTaskData
 		float _zpos = LastCheckpointZ + CheckpointStep;
 		LastCheckpointZ = _zpos;
 
-		NextCheckpointTF = ((GameObject)GameObject.Instantiate(CheckpointPattern)).transform;
+		NextCheckpointTF = GameObject.Instantiate(CheckpointPattern).transform;
 		NextCheckpointTF.position = new Vector3(_xpos, _ypos, _zpos);
 		NextCheckpointTF.gameObject.SetActiveRecursively(true);
 	}
@@ -412,7 +411,7 @@ public class RT_RaceTaskController : MonoBehaviour
 		BalanceData = _balance_data;
 
 		Mode = ETaskMode.Wandering;
-		TaskTriggerPattern = (GameObject)UnityEngine.Object.Instantiate((GameObject)Resources.Load("TaskTriggerPattern", typeof(GameObject)));
+		TaskTriggerPattern = UnityEngine.Object.Instantiate((GameObject)Resources.Load("TaskTriggerPattern", typeof(GameObject)));
 		TaskTriggerPattern.SetActive(false);
 
 		TaskTriggerPattern.transform.position = Vector3.zero;
@@ -553,8 +552,8 @@ public class RT_RaceTaskController : MonoBehaviour
 			}
 			case ERoadTaskType.OvertakeSomeCars: 
 			{
-				int _c = UnityEngine.Random.RandomRange(BalanceData.Data.Minovertakescount, BalanceData.Data.Maxovertakescount + 1);
-				ActiveTask = new RaceTaskOvertake(_data, _length, _c); 
+				int _overtakes_count = UnityEngine.Random.RandomRange(BalanceData.Data.Minovertakescount, BalanceData.Data.Maxovertakescount + 1);
+				ActiveTask = new RaceTaskOvertake(_data, _length, _overtakes_count); 
 				break;
 			}
 			default: ActiveTask = new RaceTaskData(_data, _length); break;
