@@ -80,21 +80,21 @@ public class InitializeVisualTuning : MonoBehaviour {
         InitializeWheels(Application.loadedLevel > 0);
 
         for(int _i = 0; _i < 4; _i++) {
-            Transform _new = RecursiveFindTransform("wheels_kit0" + (_i + 1));
-            WKits[_i] = _new != null;
+            Transform _kit_wheels = RecursiveFindTransform("wheels_kit0" + (_i + 1));
+            WKits[_i] = _kit_wheels != null;
             WheelsPosition[_i] = SWheelsTransform.GetChild(_i).localPosition;
         }
         Transform _car_body = CarGO.transform.Find("Body");
-        Transform[] _chaсiks;
+        Transform[] _unneeded_objs;
         if(Application.loadedLevel > 0) {
-            _chaсiks = new Transform[] { CarGO.transform.Find("Suspensions"), CarGO.transform.Find("Audio"), CarGO.transform.Find("WheelColliders"), _car_body.Find("driver"), _car_body.Find("FrontElements") }; //список урных объектов
+            _unneeded_objs = new Transform[] { CarGO.transform.Find("Suspensions"), CarGO.transform.Find("Audio"), CarGO.transform.Find("WheelColliders"), _car_body.Find("driver"), _car_body.Find("FrontElements") }; //список урных объектов
         }
         else {
-            _chaсiks = new Transform[] { CarGO.transform.Find("Audio"), _car_body.Find("driver") }; //список урных объектов
+            _unneeded_objs = new Transform[] { CarGO.transform.Find("Audio"), _car_body.Find("driver") }; //список урных объектов
         }
-        for(int _i = 0; _i < _chaсiks.Length; _i++) {
-            if(_chaсiks[_i] != null)
-                Destroy(_chaсiks[_i].gameObject);
+        for(int _i = 0; _i < _unneeded_objs.Length; _i++) {
+            if(_unneeded_objs[_i] != null)
+                Destroy(_unneeded_objs[_i].gameObject);
         }
     }
     /// <summary>
@@ -162,7 +162,7 @@ public class InitializeVisualTuning : MonoBehaviour {
     }
 
     public void InitializeShadow() {
-		ShadowProjectorGO = (GameObject)Instantiate((GameObject)Resources.Load("FX/ShadowProjector", typeof(GameObject)));
+		ShadowProjectorGO = Instantiate((GameObject)Resources.Load("FX/ShadowProjector", typeof(GameObject)));
         Transform _sp_tr = ShadowProjectorGO.transform;
 		_sp_tr.parent = transform;
         _sp_tr.localPosition = new Vector3(0, 1, 0);
@@ -170,7 +170,7 @@ public class InitializeVisualTuning : MonoBehaviour {
     }
 
     public void InitializeFrontLights() {
-        GameObject _light_pr = (GameObject)Instantiate((GameObject)Resources.Load("FX/LightProjector", typeof(GameObject)));
+        GameObject _light_pr = Instantiate((GameObject)Resources.Load("FX/LightProjector", typeof(GameObject)));
         Transform _lp_tr = _light_pr.transform;
         _lp_tr.parent = transform;
         _lp_tr.localPosition = new Vector3(0, 1, 7);
@@ -234,7 +234,7 @@ public class InitializeVisualTuning : MonoBehaviour {
         for(int _i = 0; _i < ExhaustsPositions.Length; _i++) {
             Transform _exhaust = ExhaustsParent.GetChild(_i);
             ExhaustsPositions[_i] = _exhaust.localPosition;
-            GameObject _tec_exh_part = (GameObject)Instantiate(_std_pp);
+            GameObject _tec_exh_part = Instantiate(_std_pp);
             _tec_exh_part.transform.parent = ExhaustsParent;
             _tec_exh_part.transform.localPosition = ExhaustsPositions[_i];
             _tec_exh_part.transform.localRotation = _exhaust.localRotation;
@@ -464,9 +464,7 @@ public class InitializeVisualTuning : MonoBehaviour {
 
         Transform _shadow_tr = CurrentShadow;
         if(CurrentShadow == null) {
-            CurrentShadow = _shadow_tr = (
-                (GameObject)Instantiate((GameObject)Resources.Load(_res_path + "PlayerCarShadowPlane", typeof(GameObject)))
-            ).transform;
+            CurrentShadow = _shadow_tr = Instantiate((GameObject)Resources.Load(_res_path + "PlayerCarShadowPlane", typeof(GameObject))).transform;
             _shadow_tr.gameObject.name = "PlayerCarShadowPlane";
             _shadow_tr.parent = TF;
             Vector3 _shadow_scale = new Vector3(0.92f, 1f, 0.92f);
@@ -524,10 +522,10 @@ public class InitializeVisualTuning : MonoBehaviour {
         System.Func<string, Texture> _load_shadow_tx = new System.Func<string, Texture>((string _name) => {
             return (Texture)Resources.Load(_res_path + CarName + "/" + _name, typeof(Texture));
         });
-        Texture _load_tx = _load_shadow_tx(_tx_var);
-        if (_load_tx == null)
-            _load_tx = _load_shadow_tx(_normal_tx);
-        ((Renderer)_shadow_tr.gameObject.GetComponent<MeshRenderer>()).material.SetTexture("_MainTex", _load_tx);
+        Texture _shadow_tx = _load_shadow_tx(_tx_var);
+        if (_shadow_tx == null)
+            _shadow_tx = _load_shadow_tx(_normal_tx);
+        _shadow_tr.gameObject.GetComponent<MeshRenderer>().material.SetTexture("_MainTex", _shadow_tx);
     }
 
     void InstallUserSuspensions(float _susp_distance, SuspensionLimits _limits) {
@@ -859,10 +857,10 @@ public class InitializeVisualTuning : MonoBehaviour {
 
     void SetBodyColor(Color _color) {
         Transform _curr_body = GetCurrentBody().transform;
-        Transform[] _transposes = new Transform[] { _curr_body, _curr_body.parent.Find("base") };
-        for(int _i = 0; _i < _transposes.Length; _i++) {
-            if(_transposes[_i] != null) {
-                _transposes[_i].gameObject.GetComponent<MeshRenderer>().material.color = _color;
+        Transform[] _body_parts = new Transform[] { _curr_body, _curr_body.parent.Find("base") };
+        for(int _i = 0; _i < _body_parts.Length; _i++) {
+            if(_body_parts[_i] != null) {
+                _body_parts[_i].gameObject.GetComponent<MeshRenderer>().material.color = _color;
             }
         }
     }
@@ -879,10 +877,10 @@ public class InitializeVisualTuning : MonoBehaviour {
 
     public void SwitchFrontFlares()
     {
-        bool _val = FrontFlares[0].brightness != 0;
+        bool _flares_on = FrontFlares[0].brightness != 0;
         for (int _i = 0; _i < FrontFlares.Length; _i++)
         {
-            FrontFlares[_i].brightness = _val ? 0 : 0.55f;
+            FrontFlares[_i].brightness = _flares_on ? 0 : 0.55f;
         }
     }
 
