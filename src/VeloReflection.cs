@@ -24,17 +24,17 @@ public class VeloReflection : MonoBehaviour
 
 	void Start()
 	{
-		bool recreated = UpdateCubemap(63);
+		bool rendered = UpdateCubemap(63);
 		int renderLevel = 2;
 		if (renderLevel > 1)
 		{
 			// Reflections turn on only when the first render of all six faces reports success.
-			RenderCubeAvailable = recreated ? 1 : -1;
+			RenderCubeAvailable = rendered ? 1 : -1;
 		}
 		else
 			RenderCubeAvailable = -1;
 		if(RenderCubeAvailable == 1) {
-			((Renderer)gameObject.GetComponent<MeshRenderer>()).material.SetTexture("_Cube", CubemapTexture);
+			gameObject.GetComponent<MeshRenderer>().material.SetTexture("_Cube", CubemapTexture);
 		}
 	}
 
@@ -89,14 +89,12 @@ public class VeloReflection : MonoBehaviour
 			CubemapTexture.hideFlags = HideFlags.HideAndDontSave;
 			// A texture made again after OnDisable is bound here, as Start binds the first one.
 			if (RenderCubeAvailable == 1)
-				((Renderer)gameObject.GetComponent<MeshRenderer>()).material.SetTexture("_Cube", CubemapTexture);
+				gameObject.GetComponent<MeshRenderer>().material.SetTexture("_Cube", CubemapTexture);
 		}
 		// render
 
 		CubemapCamera.transform.position = transform.position;
-		bool recreated = CubemapCamera.RenderToCubemap(CubemapTexture, faceMask);
-
-		return recreated;
+		return CubemapCamera.RenderToCubemap(CubemapTexture, faceMask);
 	}
 
 	void StartRace() {
