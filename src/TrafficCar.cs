@@ -60,7 +60,7 @@ public class TrafficCar  {
 		float tmp_road_ypos = RoadController.RoadYpos;
 		float[] tmp_road_lines = RoadController.RoadLineXs;
 		TF.eulerAngles = new Vector3 (0, _normal_direction ? 0f : 180f, 0);
-		TF.position = new Vector3 (tmp_road_lines [_line], -7.4f, _z_poz);
+		TF.position = new Vector3 (tmp_road_lines [_line], tmp_road_ypos, _z_poz);
 	}
 
 
@@ -151,11 +151,11 @@ public class TrafficCar  {
 		pos += TF.forward * tmp_speed * Time.deltaTime;
 		if (WhileChangingLane) {
 			AnimationCurve curve = TrafficController.Instance.ChangeLineAngleCurve;
-			float val = Mathf.Abs ((pos.x - WhileChangingLStartX) / (WhileChangingLFinishX - WhileChangingLStartX));
-			if (val > 0.5f && LineID != WhileChangingLFinishLane) {
+			float progress = Mathf.Abs ((pos.x - WhileChangingLStartX) / (WhileChangingLFinishX - WhileChangingLStartX));
+			if (progress > 0.5f && LineID != WhileChangingLFinishLane) {
 				LineID = WhileChangingLFinishLane;
 			}
-			float val_curve = curve.Evaluate (val) * ChangingLaneSpeed;
+			float val_curve = curve.Evaluate (progress) * ChangingLaneSpeed;
 			float add_top = val_curve * 3.5f * (WhileChangingLTurnLightsSide ? -1f : 1f);
 
 			pos.x = Mathf.MoveTowards (pos.x, WhileChangingLFinishX, Mathf.Max ( val_curve, 1f ) * Time.deltaTime);

@@ -28,9 +28,9 @@ public class TrafficGroup {
 		float tmp_full_count = (float)CarsByLength;
 		float average_divider = 0f;
 		for (int n = 0; n < 3; n++) {
-			float val = Random.RandomRange (0f, 1.2f);
-			if (val > average_divider) {
-				average_divider = val;
+			float random_divider = Random.RandomRange (0f, 1.2f);
+			if (random_divider > average_divider) {
+				average_divider = random_divider;
 			}
 		}
 		int all_count = 0;
@@ -42,9 +42,9 @@ public class TrafficGroup {
 		float[] coefs = new float[LinesCount];
 		float summ = 0f;
 		for (int n = 0; n < LinesCount; n ++) {
-			float tmp_val = Random.RandomRange(0f, 1f);
-			coefs[n] = tmp_val;
-			summ += tmp_val;
+			float tmp_coef = Random.RandomRange(0f, 1f);
+			coefs[n] = tmp_coef;
+			summ += tmp_coef;
 		}
 		float summ_per_one = 1f / summ;
 		string show_cof = string.Empty;
@@ -72,15 +72,15 @@ public class TrafficGroup {
 			float car_pos_z = _start_z;
 			for (int g = 0; g < curr_line_count; g ++) {
 				float process_dist = Random.RandomRange(0f, car_dist);
-				TrafficCar tf = new TrafficCar (Lines[n], NormalDirection, car_pos_z + process_dist, 
+				TrafficCar car = new TrafficCar (Lines[n], NormalDirection, car_pos_z + process_dist, 
 					big_size_counter < 2, // big size car counter
 					this
 				);
-				if ( tf.Prefab.BigSize) {
+				if ( car.Prefab.BigSize) {
 					big_size_counter ++;
 				}
 				car_pos_z += empty_space + car_dist;
-				Cars.Add (tf);
+				Cars.Add (car);
 			}
 		}
 	}
@@ -88,9 +88,9 @@ public class TrafficGroup {
 	public float GetClosestZPosition () {
 		float res = -1f;
 		for (int i = 0; i < Cars.Count; i ++) {
-			float tmp = Cars[i].GetZPos();
-			if (res == -1f || tmp < res ) {
-				res = tmp;
+			float car_z = Cars[i].GetZPos();
+			if (res == -1f || car_z < res ) {
+				res = car_z;
 			}
 		}
 		return res;
@@ -99,9 +99,9 @@ public class TrafficGroup {
 	public float GetFarthestZPosition () {
 		float res = -1f;
 		for (int i = 0; i < Cars.Count; i ++) {
-			float tmp = Cars[i].GetZPos();
-			if (res == -1f || tmp > res ) {
-				res = tmp;
+			float car_z = Cars[i].GetZPos();
+			if (res == -1f || car_z > res ) {
+				res = car_z;
 			}
 		}
 		return Mathf.Max(res, MinFatherestZ); ;
