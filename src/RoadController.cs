@@ -199,15 +199,15 @@ public class RoadController : MonoBehaviour {
 			}
 		}
 
-		Vector3 v = RoadEtalon.localPosition;
-		v.z = CurrentRoadPartStartZ + CurrentRoadPartLength + roadLength / 2f;
-		tf.localPosition = v;
+		Vector3 roadPos = RoadEtalon.localPosition;
+		roadPos.z = CurrentRoadPartStartZ + CurrentRoadPartLength + roadLength / 2f;
+		tf.localPosition = roadPos;
 
 		PreviousRoadPartTF = CurrentRoadPartTF;
 		PreviousRoadPartMaxZ = CurrentRoadPartStartZ + CurrentRoadPartLength;
 
 		CurrentRoadPartLength = roadLength;
-		CurrentRoadPartStartZ = v.z - roadLength / 2f;
+		CurrentRoadPartStartZ = roadPos.z - roadLength / 2f;
 		CurrentRoadPartTF = tf;
 
 		Debug.Log("CurrentRoadPartLength " + CurrentRoadPartLength);
@@ -221,8 +221,7 @@ public class RoadController : MonoBehaviour {
 	#region renderering
 	//Update method
 	public void Update() {
-		Vector3 v = CarTF.position;
-		TaskC.UpdateCarPosition(v.z);
+		TaskC.UpdateCarPosition(CarTF.position.z);
 
 		if (GlobalReflectionsBox != null && !FreezeGlobalReflectionBox) {
 			Vector3 cv = GlobalReflectionsBox.transform.position;
@@ -241,11 +240,11 @@ public class RoadController : MonoBehaviour {
 			return;
 		}
 
-		Vector3 v = CarTF.position;
+		Vector3 carPos = CarTF.position;
 		Vector3 CP = CameraTF.position;
 		float cz = CP.z;
 		if (CameraCrashEffectSpeedMS == 0f) {
-			CP.z = v.z - CAR_CAMERA_OFFSET;
+			CP.z = carPos.z - CAR_CAMERA_OFFSET;
 		}
 		else if (CameraCrashEffectSpeedMS > 0f) {
 			if (CameraCrashEffectTimer > 0f) {
@@ -268,7 +267,7 @@ public class RoadController : MonoBehaviour {
 		}
 		
 		float firstZ = RB_Parts[FarthestRBIndex].transform.position.z;
-		if (v.z > firstZ + rbPartLength * 0.5f) {
+		if (carPos.z > firstZ + rbPartLength * 0.5f) {
 			int lastIndex = 1 - FarthestRBIndex;
 			
 			Vector3 lv = RB_Parts[lastIndex].position;
@@ -284,7 +283,7 @@ public class RoadController : MonoBehaviour {
 			GC.CustomLateUpdate();
 		}
         
-		if (PreviousRoadPartTF != null && v.z > PreviousRoadPartMaxZ + 20f) {
+		if (PreviousRoadPartTF != null && carPos.z > PreviousRoadPartMaxZ + 20f) {
 			PreviousRoadPartTF.gameObject.SetActive(false);
 			PreviousRoadPartTF = null;
 			PreviousRoadPartMaxZ = 0f;
