@@ -88,8 +88,7 @@ public class BossGenerator
      
     public float GetNextBossDistance()
     {
-        float distance = CurrentBoss.CurrentZ - RC.CarTF.position.z;
-        return distance;
+        return CurrentBoss.CurrentZ - RC.CarTF.position.z;
     }
 
     public List<CarController> GetActiveBossObstacles()
