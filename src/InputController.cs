@@ -60,7 +60,7 @@ public class InputController : MonoBehaviour
     /// <summary>
     /// Finger ID of the tilt touch.
     /// </summary>
-    private int TiltTouchIndex = -1;
+    private int TiltTouchFingerId = -1;
 
     /// <summary>
     /// Init the specified _mode.
@@ -71,16 +71,16 @@ public class InputController : MonoBehaviour
         // Set mode
         Mode = _mode;
 
-        // _t ends up as the selected scheme's transform; if the mode's index is outside
+        // _schemeTF ends up as the selected scheme's transform; if the mode's index is outside
         // ControlModesTFs it stays null and the Find calls below fail.
-        Transform _t = null;
+        Transform _schemeTF = null;
 
         // Enable only selected control scheme
         for (int i = 0; i < ControlModesTFs.Length; i++)
         {
             ControlModesTFs[i].gameObject.SetActive(i == (int)_mode);
 
-            if (i == (int)_mode) _t = ControlModesTFs[i];
+            if (i == (int)_mode) _schemeTF = ControlModesTFs[i];
         }
 
         // Get controll elements based on control scheme
@@ -89,8 +89,8 @@ public class InputController : MonoBehaviour
             // Only the arrow-button scheme has steering buttons to look up; the other schemes
             // steer from the drag touch or acceleration in Update.
             case ControlModeE.Default:
-                TouchLeftArrow = _t.Find("LeftEventWrapper").gameObject.GetComponent<UIButton>();
-                TouchRightArrow = _t.Find("RightEventWrapper").gameObject.GetComponent<UIButton>();
+                TouchLeftArrow = _schemeTF.Find("LeftEventWrapper").gameObject.GetComponent<UIButton>();
+                TouchRightArrow = _schemeTF.Find("RightEventWrapper").gameObject.GetComponent<UIButton>();
                 break;
 
             default:
@@ -98,7 +98,7 @@ public class InputController : MonoBehaviour
         }
 
         // Get brake button
-        BrakesButtons = new UIButton[] { _t.Find("BrakeBottom").gameObject.GetComponent<UIButton>() };
+        BrakesButtons = new UIButton[] { _schemeTF.Find("BrakeBottom").gameObject.GetComponent<UIButton>() };
     }
 
     /// <summary>
@@ -120,7 +120,7 @@ public class InputController : MonoBehaviour
         // -1 marks that no touch has been seen yet; the loop then keeps the touch with the
         // smallest screen x, so the leftmost finger becomes the steering touch.
         float _lowestTouchX = -1;
-        int _lowestTouch = -1;
+        int _lowestTouchFingerId = -1;
 
         for (int i = 0; i < Input.touches.Length; i++)
         {
@@ -130,10 +130,10 @@ public class InputController : MonoBehaviour
             }
 
             _lowestTouchX = Input.touches[i].position.x;
-            _lowestTouch = Input.touches[i].fingerId;
+            _lowestTouchFingerId = Input.touches[i].fingerId;
         }
 
-        TiltTouchIndex = _lowestTouch;
+        TiltTouchFingerId = _lowestTouchFingerId;
 
         // The start is stored as a fraction of screen width, so a drag is measured the same way at
         // any resolution.
@@ -145,7 +145,7 @@ public class InputController : MonoBehaviour
     /// </summary>
     public void UnregisterTiltTouch()
     {
-        TiltTouchIndex = -1;
+        TiltTouchFingerId = -1;
     }
 
     /// <summary>
@@ -183,9 +183,9 @@ public class InputController : MonoBehaviour
 
             case ControlModeE.Analog:
 
-                if (TiltTouchIndex != -1)
+                if (TiltTouchFingerId != -1)
                 {
-                    int _touchIndex = System.Array.FindIndex(Input.touches, _t => _t.fingerId == TiltTouchIndex);
+                    int _touchIndex = System.Array.FindIndex(Input.touches, _t => _t.fingerId == TiltTouchFingerId);
                     Touch _touch = _touchIndex == -1 ? new Touch() : Input.GetTouch(_touchIndex);
 
                     if (_touchIndex == -1 || _touch.phase == TouchPhase.Canceled || _touch.phase == TouchPhase.Ended)
@@ -263,14 +263,14 @@ public class InputController : MonoBehaviour
     /// <returns>The steer.</returns>
     public float GetSteer()
     {
-        float _a = Mathf.Abs(CurrentXAxis);
-        if (_a > 1) _a = 1;
+        float _absSteer = Mathf.Abs(CurrentXAxis);
+        if (_absSteer > 1) _absSteer = 1;
 
         // In tilt mode small readings are dropped: for example, acceleration 0.005 gives 0.015,
         // which is below 0.025 and becomes 0.
-        if (Mode == ControlModeE.Tilt && _a < 0.025f) _a = 0;
+        if (Mode == ControlModeE.Tilt && _absSteer < 0.025f) _absSteer = 0;
         
-        return _a * Mathf.Sign(CurrentXAxis);
+        return _absSteer * Mathf.Sign(CurrentXAxis);
     }
 
     /// <summary>

@@ -46,8 +46,8 @@ public class TrafficPrefab
         BigSize = _big_size;
         // A single stop texture means no turn signals.
         IsTurnLightsExist = _emissions_texs.Length > 1;
-        MeshRender = TF.gameObject.GetComponent<MeshRenderer>() as MeshRenderer;
-        ShadowRend = TF.Find("shadow").GetComponent<MeshRenderer>() as MeshRenderer;
+        MeshRender = TF.gameObject.GetComponent<MeshRenderer>();
+        ShadowRend = TF.Find("shadow").GetComponent<MeshRenderer>();
         EmissionsTexs = _emissions_texs;
         // Matches case-sensitive substrings of the name, so "FireTruck" and "CityBus" both
         // qualify.
