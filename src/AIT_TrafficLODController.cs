@@ -184,8 +184,8 @@ public class AIT_TrafficLODController : MonoBehaviour {
     void VisibleTurnLights(bool _state) {
         for (int i = 0; i < 3; i++) {
             // Only the side chosen by the last EnableTurnsLightsFlicker call is toggled.
-            Transform container = TurnsFlickerLeft ? LeftTurnsLights[i] : RightTurnsLights[i];
-            container.gameObject.active = _state;
+            Transform turnLight = TurnsFlickerLeft ? LeftTurnsLights[i] : RightTurnsLights[i];
+            turnLight.gameObject.active = _state;
         }
     }
 
