@@ -47,53 +47,52 @@ public class RT_RaceController : MonoBehaviour
 		this.SD.Init();
 		this.PerfomanceC = base.gameObject.GetComponent<RTPerfomanceAnalyzer>();
 		this.PerfomanceC.Init(this);
-		InputController inputController_ = UnityEngine.Object.FindObjectOfType<InputController>();
-		inputController_.Init(SettingsController.Data.ControlMode);
+		UnityEngine.Object.FindObjectOfType<InputController>().Init(SettingsController.Data.ControlMode);
 		if (RT_LoadingRaceController.NormalScene)
 		{
 			BeforeRaceInfo brd = MiddleSceneData.BeforeRaceData;
 			this.Mode = brd.BalanceData.Type;
 			GameObject.Find("Main Camera").GetComponent<Camera>().backgroundColor = GameObject.Find("DebugCamera").GetComponent<Camera>().backgroundColor;
 			GameObject.Find("DebugCamera").SetActive(false);
-			string text = brd.PromoCarName;
+			string promoCarName = brd.PromoCarName;
 			List<string> CarsNames = new List<string>();
 			CarsNames.Add(brd.CarDBInfo.Name);
-			if (!string.IsNullOrEmpty(text) && MakePromoMode.Active && !CarsNames.Contains(text))
+			if (!string.IsNullOrEmpty(promoCarName) && MakePromoMode.Active && !CarsNames.Contains(promoCarName))
 			{
-				CarsNames.Add(text);
+				CarsNames.Add(promoCarName);
 			}
 			if (brd.BalanceData.Type == RaceType.Boss)
 			{
-				BossRaceBalanceData value = (BossRaceBalanceData)brd.BalanceData;
-				for (int i = 0; i < value.BossList.Count; i++)
+				BossRaceBalanceData bossRBD = (BossRaceBalanceData)brd.BalanceData;
+				for (int i = 0; i < bossRBD.BossList.Count; i++)
 				{
-					string text2 = value.BossList[i].CarData.Name;
-					if (!CarsNames.Contains(text2))
+					string bossCarName = bossRBD.BossList[i].CarData.Name;
+					if (!CarsNames.Contains(bossCarName))
 					{
-						CarsNames.Add(text2);
+						CarsNames.Add(bossCarName);
 					}
 				}
 			}
 			this.LoadCarPrefabs(CarsNames.ToArray());
-			if (!string.IsNullOrEmpty(text) && MakePromoMode.Active)
+			if (!string.IsNullOrEmpty(promoCarName) && MakePromoMode.Active)
 			{
-				var cc_ = LoadCar(text);
-				cc_.Init(0f, 1, brd.CarDBInfo, brd.PromoCarVTD, brd.CurrentParams[0], 50f, 50f, 50f, " ", null);
+				var promoCarC = LoadCar(promoCarName);
+				promoCarC.Init(0f, 1, brd.CarDBInfo, brd.PromoCarVTD, brd.CurrentParams[0], 50f, 50f, 50f, " ", null);
 			}
 			if (brd.BalanceData.Type == RaceType.Boss)
 			{
-				var value2 = (BossRaceBalanceData)brd.BalanceData;
-				int num = value2.RaceID - 10;
+				var bossRBD = (BossRaceBalanceData)brd.BalanceData;
+				int storyRaceId = bossRBD.RaceID - 10;
 				if (TutorC.IsActive() && TutorC.IsATStage(TStageE.LearningInStoryRace))
 				{
 					TutorC.InitializeScene();
 				}
-				if (num == 990 && TutorC.IsActive())
+				if (storyRaceId == 990 && TutorC.IsActive())
 				{
 					InternalPause();
 					if (!brd.RaceIsReloaded)
 					{
-						SD.MakeStoryScene(num, true,
+						SD.MakeStoryScene(storyRaceId, true,
 						() => {
 							TutorC.OpenStep(TStepE.S1_ControlStep0, null);
 						});
@@ -103,10 +102,10 @@ public class RT_RaceController : MonoBehaviour
 						TutorC.OpenStep(TStepE.S1_ControlStep0, null);
 					}
 				}
-				else if (!brd.RaceIsReloaded && SD.IsExistStorySceneForThisRace(num, true))
+				else if (!brd.RaceIsReloaded && SD.IsExistStorySceneForThisRace(storyRaceId, true))
 				{
 					InternalPause();
-					SD.MakeStoryScene(num, true,
+					SD.MakeStoryScene(storyRaceId, true,
 					() => {
 						InternalContinue();
 					});
@@ -125,8 +124,8 @@ public class RT_RaceController : MonoBehaviour
 			{
 				BossRaceBalanceData bossRBD = (BossRaceBalanceData)brd.BalanceData;
 				this.BossControl = new BossGenerator(bossRBD.RaceID, bossRBD.BossList, bossRBD.TryCount + brd.ReloadedCount, this.RC);
-				int num2 = bossRBD.RaceID - 10;
-				this.UIC.InitializeNextBossInfo(HelpUI.GetBossPhoto(num2), Localiz.GetBossName(num2));
+				int bossId = bossRBD.RaceID - 10;
+				this.UIC.InitializeNextBossInfo(HelpUI.GetBossPhoto(bossId), Localiz.GetBossName(bossId));
 				UpdateBossRankPosition(bossRBD.RaceID, 9);
 				this.NitroControl = new NitroController(this);
 			}
@@ -142,8 +141,7 @@ public class RT_RaceController : MonoBehaviour
 			this.Mode = RaceType.Grind;
 			this.ScoreControl = new RT_RaceScoreController();
 			this.RC = UnityEngine.Object.FindObjectOfType<RoadController>();
-			GameObject gameObject = GameObject.Find("TestCar");
-			this.RC.Init(gameObject.transform, this.TC);
+			this.RC.Init(GameObject.Find("TestCar").transform, this.TC);
 			this.ActiveCarControllers = new List<CarController> { this.RC.CarC };
 			this.TC.Init(this.RC, this, null);
 		}
@@ -159,7 +157,7 @@ public class RT_RaceController : MonoBehaviour
 			TrafficController.Instance.ContinueCrashScene();
 			return;
 		}
-		bool flag = ExternalController.Instance.AdControl.CheckRewardedVideo() && this.CRW_CrashCount == 1;
+		bool adPossible = ExternalController.Instance.AdControl.CheckRewardedVideo() && this.CRW_CrashCount == 1;
 		float tmpGoldCount = 0.005f;
 		if (CRW_CrashCount == 2)
 			tmpGoldCount = 0.01f;
@@ -168,7 +166,7 @@ public class RT_RaceController : MonoBehaviour
 		this.CRW_CurrentGoldCount = tmpGoldCount;
 		this.CarC.SoundControl.SetPauseStateToAllAudioSources(true, false);
 		Time.timeScale = 0f;
-		this.UIC.OpenContinueRaceWindow(flag, tmpGoldCount);
+		this.UIC.OpenContinueRaceWindow(adPossible, tmpGoldCount);
 	}
 	public void ChooseCRWHandler(int _variant)
 	{
@@ -290,11 +288,11 @@ public class RT_RaceController : MonoBehaviour
 	}
 	private void IdentifyLocation()
 	{
-		string text = Application.loadedLevelName;
+		string levelName = Application.loadedLevelName;
 		for (int i = 0; i < 5; i++)
 		{
-			string text2 = ((ELocation)i).ToString().ToLower();
-			if (text.Contains(text2))
+			string locationName = ((ELocation)i).ToString().ToLower();
+			if (levelName.Contains(locationName))
 			{
 				this.Location = (ELocation)i;
 				break;
@@ -366,11 +364,11 @@ public class RT_RaceController : MonoBehaviour
 	{
 		CarC.EnableRecoveringAfterCrashMode();
 		TrafficController.Instance.ClearWhileChrashingState();
-		int num = TrafficController.Instance.FindFreeLine(CarC.GetZPos(), false);
-		if (num > -1)
+		int freeLine = TrafficController.Instance.FindFreeLine(CarC.GetZPos(), false);
+		if (freeLine > -1)
 		{
 			Vector3 position = CarC.CarTF.position;
-			position.x = RoadController.RoadLineXs[num];
+			position.x = RoadController.RoadLineXs[freeLine];
 			CarC.CarTF.position = position;
 		}
 	}
@@ -407,37 +405,37 @@ public class RT_RaceController : MonoBehaviour
 		AfterRaceInfo _ard = MiddleSceneData.AfterRaceData;
 		if (Mode == RaceType.Boss)
 		{
-			string[] array;
-			Func<float, string> _delegate;
+			string[] labels;
+			Func<float, string> _reward_func;
 			if (_crash)
 			{
-				array = new string[]
+				labels = new string[]
 				{
 					Localiz.Native("АВАРИЯ :("),
 					Localiz.Native("Ты возвращаешься на позицию с которой начал гонку."),
 					Localiz.Native("Попробуй ещё раз!")
 				};
-				_delegate = null;
+				_reward_func = null;
 			}
 			else
 			{
-				array = new string[]
+				labels = new string[]
 				{
 					Localiz.Native("ПОЗДРАВЛЯЕМ!"),
 					Localiz.Native("Теперь ты закрепился на новом месте в Гонке мира."),
 					string.Empty
 				};
-				_delegate = delegate (float _p)
+				_reward_func = delegate (float _p)
 				{
 					float tmpBossBeatGoldReward = BalanceDB.GetBossBeatGoldReward();
 					float tmpBossBeatMoneyReward = _ard.MoneyReward;
 					float p_m = Easings.CircularEaseOut(_p);
-					float num2 = tmpBossBeatGoldReward * p_m;
-					float num3 = tmpBossBeatMoneyReward * p_m;
-					return Localiz.Native("Твоя награда: " + Localiz.Gold(num2) + " и " + Localiz.Money(num3, false));
+					float shownGold = tmpBossBeatGoldReward * p_m;
+					float shownMoney = tmpBossBeatMoneyReward * p_m;
+					return Localiz.Native("Твоя награда: " + Localiz.Gold(shownGold) + " и " + Localiz.Money(shownMoney, false));
 				};
 			}
-			this.UIC.ShowFinalBossWindow(!_crash, array, _delegate, _crash);
+			this.UIC.ShowFinalBossWindow(!_crash, labels, _reward_func, _crash);
 		}
 		else
 		{
@@ -450,64 +448,64 @@ public class RT_RaceController : MonoBehaviour
 			UIC.ShowFinalBossWindow(true, new string[]{ Localiz.Native("АВАРИЯ :("), Localiz.Native("Гонка окончена."), string.Empty},
 			(_p) => {
 				float _money_reward = BalanceDB.ConvertScoreToMoney(_score);
-				float money_reward = _money_reward * Easings.CircularEaseOut(_p);
-				int score_ = Mathf.RoundToInt(_score * Easings.CircularEaseOut(_p));
-				string text = string.Format(Localiz.Native("Твоя награда: {0}очк. = {1}"), score_, Localiz.Money(money_reward, false));
+				float shownMoney = _money_reward * Easings.CircularEaseOut(_p);
+				int shownScore = Mathf.RoundToInt(_score * Easings.CircularEaseOut(_p));
+				string rewardText = string.Format(Localiz.Native("Твоя награда: {0}очк. = {1}"), shownScore, Localiz.Money(shownMoney, false));
 				if (Location != ELocation.Beach)
 				{
-					money_reward *= BalanceDB.GetLocationMultiplier(Location);
-					text = string.Concat(new object[]
+					shownMoney *= BalanceDB.GetLocationMultiplier(Location);
+					rewardText = string.Concat(new object[]
 					{
-						text,
+						rewardText,
 						" x ",
 						BalanceDB.GetLocationMultiplier(Location),
 						" = ",
-						Localiz.Money(money_reward, false)
+						Localiz.Money(shownMoney, false)
 					});
 				}
 				if (_x3bonus)
 				{
-					money_reward *= 3f;
-					text = text + Localiz.Native("\n x X3 бонус за первую гонку в день = ") + Localiz.Money(money_reward, false);
+					shownMoney *= 3f;
+					rewardText = rewardText + Localiz.Native("\n x X3 бонус за первую гонку в день = ") + Localiz.Money(shownMoney, false);
 				}
-				return text;
+				return rewardText;
 			}, true);
 			int race_id_ = Mathf.RoundToInt(MiddleSceneData.BeforeRaceData.CurrentParams[0]);
 		}
 	}
 	private void FillAfterRaceInfoAndCheckDayTasks()
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		float num4 = 0f;
-		int num5 = 0;
-		bool flag = false;
+		float moneyReward = 0f;
+		float goldReward = 0f;
+		float goldCosts = 0f;
+		float buyedGoldInRace = 0f;
+		int crashCount = 0;
+		bool bossHasBeenBeated = false;
 		if (MiddleSceneData.AfterRaceData != null)
 		{
-			flag = MiddleSceneData.AfterRaceData.BossHasBeenBeated;
-			num = MiddleSceneData.AfterRaceData.MoneyReward;
-			num2 = MiddleSceneData.AfterRaceData.GoldReward;
-			num5 = MiddleSceneData.AfterRaceData.CrashCount;
-			num3 = MiddleSceneData.AfterRaceData.GoldCosts;
-			num4 = MiddleSceneData.AfterRaceData.PlayerBuyedGoldInRace;
+			bossHasBeenBeated = MiddleSceneData.AfterRaceData.BossHasBeenBeated;
+			moneyReward = MiddleSceneData.AfterRaceData.MoneyReward;
+			goldReward = MiddleSceneData.AfterRaceData.GoldReward;
+			crashCount = MiddleSceneData.AfterRaceData.CrashCount;
+			goldCosts = MiddleSceneData.AfterRaceData.GoldCosts;
+			buyedGoldInRace = MiddleSceneData.AfterRaceData.PlayerBuyedGoldInRace;
 		}
 		BeforeRaceInfo beforeRaceInfo = MiddleSceneData.BeforeRaceData;
 		AfterRaceInfo ard = new AfterRaceInfo();
-		ard.GoldCosts = num3;
-		ard.MoneyReward = num;
-		ard.GoldReward = num2;
-		ard.CrashCount = num5;
-		ard.PlayerBuyedGoldInRace = num4;
-		ard.BossHasBeenBeated = flag;
+		ard.GoldCosts = goldCosts;
+		ard.MoneyReward = moneyReward;
+		ard.GoldReward = goldReward;
+		ard.CrashCount = crashCount;
+		ard.PlayerBuyedGoldInRace = buyedGoldInRace;
+		ard.BossHasBeenBeated = bossHasBeenBeated;
 		if (this.Mode == RaceType.Boss)
 		{
 			ard.Crash = this.Crashed;
 			ard.LastRaceCrashCount++;
 			if (!ard.BossHasBeenBeated && this.BossControl.BossHasBeenBeated)
 			{
-				int num6 = ((BossRaceBalanceData)beforeRaceInfo.BalanceData).RaceID;
-				ard.MoneyReward += BalanceDB.GetBossBeatMoneyReward(num6);
+				int raceId = ((BossRaceBalanceData)beforeRaceInfo.BalanceData).RaceID;
+				ard.MoneyReward += BalanceDB.GetBossBeatMoneyReward(raceId);
 				ard.GoldReward += BalanceDB.GetBossBeatGoldReward();
 			}
 			ard.BossHasBeenBeated = ard.BossHasBeenBeated || this.BossControl.BossHasBeenBeated;
@@ -518,20 +516,20 @@ public class RT_RaceController : MonoBehaviour
 			ard.Crash = this.Crashed;
 			ard.LastRaceCrashCount++;
 			ard.ScoreCount = currentScore;
-			float num7 = BalanceDB.ConvertScoreToMoney(currentScore) * (MiddleSceneData.BeforeRaceData.X3BonusActive ? 3f : 1f) * BalanceDB.GetLocationMultiplier(Location);
-			ard.MoneyReward += num7;
-			float num8 = beforeRaceInfo.AdditionalCrashCounter + (float)currentScore;
-			if (num8 > 15000f)
+			float scoreMoneyReward = BalanceDB.ConvertScoreToMoney(currentScore) * (MiddleSceneData.BeforeRaceData.X3BonusActive ? 3f : 1f) * BalanceDB.GetLocationMultiplier(Location);
+			ard.MoneyReward += scoreMoneyReward;
+			float additionalCrashCounter = beforeRaceInfo.AdditionalCrashCounter + (float)currentScore;
+			if (additionalCrashCounter > 15000f)
 			{
 				ard.LastRaceCrashCount++;
-				num8 = 0f;
+				additionalCrashCounter = 0f;
 			}
-			beforeRaceInfo.AdditionalCrashCounter = num8;
+			beforeRaceInfo.AdditionalCrashCounter = additionalCrashCounter;
 		}
 		ard.CrashCount += ard.LastRaceCrashCount;
 		if (!TutorC.IsActive())
 		{
-			int num9 = 0;
+			int totalTasksReward = 0;
 			List<DayTaskData> activeDayTasks = DayTasksController.Instance.GetActiveDayTasks();
 			for (int i = 0; i < activeDayTasks.Count; i++)
 			{
@@ -543,8 +541,8 @@ public class RT_RaceController : MonoBehaviour
 						case DayTaskTypeE.BeatGrindRaceRecord:
 							if (Mode == RaceType.Grind)
 							{
-								int currentScore2 = ScoreControl.GetCurrentScore();
-								if (currentScore2 > beforeRaceInfo.GrindRaceRecord)
+								int currentScore = ScoreControl.GetCurrentScore();
+								if (currentScore > beforeRaceInfo.GrindRaceRecord)
 								{
 									dayTaskData.CurrentValue++;
 								}
@@ -584,13 +582,13 @@ public class RT_RaceController : MonoBehaviour
 					if (dayTaskData.CurrentValue >= dayTaskData.NecessaryValue)
 					{
 						dayTaskData.CompletedDuringThisRace = true;
-						num9 += dayTaskData.RewardValue;
+						totalTasksReward += dayTaskData.RewardValue;
 					}
 				}
 			}
-			Debug.Log("_total_tasks_reward " + num9);
-			Debug.Log("_total_tasks_reward " + (float)num9 / 1000f);
-			ard.GoldReward += (float)num9 / 1000f;
+			Debug.Log("_total_tasks_reward " + totalTasksReward);
+			Debug.Log("_total_tasks_reward " + (float)totalTasksReward / 1000f);
+			ard.GoldReward += (float)totalTasksReward / 1000f;
 			if (StoryTaskController.Instance.IsAnyActiveRaceTasksExists())
 			{
 				List<StoryTaskData> activeTasks = StoryTaskController.Instance.GetActiveTasks();
@@ -636,8 +634,8 @@ public class RT_RaceController : MonoBehaviour
 							case StoryTaskTypeE.ReachPoints:
 								if (this.Mode == RaceType.Grind && this.ScoreControl != null)
 								{
-									int currentScore3 = this.ScoreControl.GetCurrentScore();
-									if (storyTaskData.TaskValue <= currentScore3)
+									int currentScore = this.ScoreControl.GetCurrentScore();
+									if (storyTaskData.TaskValue <= currentScore)
 									{
 										storyTaskData.Completed = true;
 									}
@@ -656,28 +654,28 @@ public class RT_RaceController : MonoBehaviour
 	}
 	public void UpdateRaceInformation()
 	{
-		int num = Mathf.RoundToInt(CarC.GetCurrentSpeedKMHWithNitroBoost());
-		if (num > MaxSpeedInRace)
+		int speedKMH = Mathf.RoundToInt(CarC.GetCurrentSpeedKMHWithNitroBoost());
+		if (speedKMH > MaxSpeedInRace)
 		{
-			MaxSpeedInRace = num;
+			MaxSpeedInRace = speedKMH;
 		}
 		if (Mode == RaceType.Grind)
 		{
 			string[] scoreAndMultipliersInfo = ScoreControl.GetScoreAndMultipliersInfo();
-			List<string> list = new List<string>(2);
-			List<string> list2 = new List<string>(2);
-			list.Add(Localiz.Native("Счёт:"));
-			list.Add(string.Format(scoreAndMultipliersInfo[0], Localiz.Native("{0:### ###} очк.")));
-			list2.Add(Localiz.Native("Множитель:"));
-			list2.Add("x" + scoreAndMultipliersInfo[1]);
-			list2.Add("(x" + scoreAndMultipliersInfo[2] + " + <color=#00ffc0>" + scoreAndMultipliersInfo[3] + "</color>)");
+			List<string> scoreLabels = new List<string>(2);
+			List<string> multiLabels = new List<string>(2);
+			scoreLabels.Add(Localiz.Native("Счёт:"));
+			scoreLabels.Add(string.Format(scoreAndMultipliersInfo[0], Localiz.Native("{0:### ###} очк.")));
+			multiLabels.Add(Localiz.Native("Множитель:"));
+			multiLabels.Add("x" + scoreAndMultipliersInfo[1]);
+			multiLabels.Add("(x" + scoreAndMultipliersInfo[2] + " + <color=#00ffc0>" + scoreAndMultipliersInfo[3] + "</color>)");
 			List<string>[] taskInformation = this.TC.GetTaskInformation();
-			this.UIC.UpdateMoneyRaceInformation(taskInformation[0].ToArray(), taskInformation[1].ToArray(), list.ToArray(), list2.ToArray());
-			this.UIC.UpdateCarBlockInfo(true, CarC.GetUIPivotPosition(), "x" + scoreAndMultipliersInfo[1], num);
+			this.UIC.UpdateMoneyRaceInformation(taskInformation[0].ToArray(), taskInformation[1].ToArray(), scoreLabels.ToArray(), multiLabels.ToArray());
+			this.UIC.UpdateCarBlockInfo(true, CarC.GetUIPivotPosition(), "x" + scoreAndMultipliersInfo[1], speedKMH);
 		}
 		else
 		{
-			this.UIC.UpdateCarBlockInfo(false, CarC.GetUIPivotPosition(), this.BossControl.GetCurrentPlace().ToString(), num);
+			this.UIC.UpdateCarBlockInfo(false, CarC.GetUIPivotPosition(), this.BossControl.GetCurrentPlace().ToString(), speedKMH);
 			if (this.NitroControl != null)
 			{
 				this.UIC.UpdateNitroFillLineState(this.NitroControl.GetCurrentPercentValue());
@@ -723,17 +721,17 @@ public class RT_RaceController : MonoBehaviour
 			return;
 		}
 		OvertakesInRaceCount++;
-		float num = 0f;
+		float reward = 0f;
 		RT_RaceSoundController.Instance.PlayWind();
 		if (ScoreControl != null)
 		{
-			num = ScoreControl.OvertakeHandler();
+			reward = ScoreControl.OvertakeHandler();
 		}
 		if (NitroControl != null)
 		{
 			NitroControl.AddNitro(75f);
 		}
-		RC.CarC.ShowOvertakeMarker(_left, num);
+		RC.CarC.ShowOvertakeMarker(_left, reward);
 	}
 	public void CompleteTaskHandler()
 	{
@@ -770,12 +768,12 @@ public class RT_RaceController : MonoBehaviour
 			ScoreControl.Update(RC.CarTF.position.z);
 			GrindRaceIncreaseDensityTimer += Time.deltaTime;
 			int currentScore = ScoreControl.GetCurrentScore();
-			float t = 20f;
+			float increaseDensityPeriod = 20f;
 			if (currentScore > 10000)
 			{
-				t = 15f;
+				increaseDensityPeriod = 15f;
 			}
-			if (GrindRaceIncreaseDensityTimer >= t)
+			if (GrindRaceIncreaseDensityTimer >= increaseDensityPeriod)
 			{
 				TrafficController.Instance.IncreaseDensityDiffLevel();
 				GrindRaceIncreaseDensityTimer = 0f;
@@ -903,12 +901,12 @@ public class RT_RaceController : MonoBehaviour
 		if (ActiveCarControllers == null)
 			ActiveCarControllers = new List<CarController>();
 
-		Transform transform = ((GameObject)UnityEngine.Object.Instantiate(this.LoadedCarPrefabs[_name])).transform;
-		Transform transform2 = ((GameObject)UnityEngine.Object.Instantiate(this.RaceSceneCarBlockPatternGO)).transform;
-		transform2.gameObject.name = "RaceSceneCarBlock";
-		transform2.parent = transform;
-		transform2.localPosition = Vector3.zero;
-		var carControler = transform2.Find("CarController").gameObject.GetComponent<CarController>();
+		Transform carTF = ((GameObject)UnityEngine.Object.Instantiate(this.LoadedCarPrefabs[_name])).transform;
+		Transform carBlockTF = ((GameObject)UnityEngine.Object.Instantiate(this.RaceSceneCarBlockPatternGO)).transform;
+		carBlockTF.gameObject.name = "RaceSceneCarBlock";
+		carBlockTF.parent = carTF;
+		carBlockTF.localPosition = Vector3.zero;
+		var carControler = carBlockTF.Find("CarController").gameObject.GetComponent<CarController>();
 
 		ActiveCarControllers.Add(carControler);
 		return carControler;
