@@ -160,12 +160,12 @@ public class TrafficController : MonoBehaviour {
 
         {
             float _user_max_speed = Instance.GetUserMaxKMHSpeed();
-            float _speek = Mathf.Min(1, _user_max_speed / 400) * 1.8f;
-            Debug.Log("_user_max_speed & speeek " + _user_max_speed + " " + _speek);
-            float _speed_K = 40;
-            float _speed_K2 = 85 * _speek * 1.15f;
-            TrafficCarMinKMHSpeed = Mathf.Max(30, _speed_K * _speek);
-            TrafficCarMaxKMHSpeed = Mathf.Max(50, _speed_K2);
+            float _user_speed_k = Mathf.Min(1, _user_max_speed / 400) * 1.8f;
+            Debug.Log("_user_max_speed & speeek " + _user_max_speed + " " + _user_speed_k);
+            float _min_speed_K = 40;
+            float _max_speed = 85 * _user_speed_k * 1.15f;
+            TrafficCarMinKMHSpeed = Mathf.Max(30, _min_speed_K * _user_speed_k);
+            TrafficCarMaxKMHSpeed = Mathf.Max(50, _max_speed);
             Debug.Log("TrafficCarMinKMHSpeed " + TrafficCarMinKMHSpeed);
             Debug.Log("TrafficCarMaxKMHSpeed " + TrafficCarMaxKMHSpeed);
         }
@@ -174,15 +174,15 @@ public class TrafficController : MonoBehaviour {
         , "Truck 1", "Truck 1 trailer", "Truck 2", "Truck 2 trailer", "Truck 3", "Truck 3 trailer", "Truck 4", "Truck 4 trailer", "Truck 5", "Truck 6" };
 
 
-        Dictionary<string, int> _car_trafic_one = new Dictionary<string, int>();
-        _car_trafic_one.Add("Truck 4 trailer", 1);
-        _car_trafic_one.Add("Truck 2", 1);
-        _car_trafic_one.Add("Truck 2 trailer", 2);
-        _car_trafic_one.Add("Truck 6", 2);
-        _car_trafic_one.Add("Fire Truck", 1);
-        _car_trafic_one.Add("Police 1", 1);
-        _car_trafic_one.Add("Truck 1 trailer", 1);
-        _car_trafic_one.Add("Car van", 1);
+        Dictionary<string, int> _car_skip_counts = new Dictionary<string, int>();
+        _car_skip_counts.Add("Truck 4 trailer", 1);
+        _car_skip_counts.Add("Truck 2", 1);
+        _car_skip_counts.Add("Truck 2 trailer", 2);
+        _car_skip_counts.Add("Truck 6", 2);
+        _car_skip_counts.Add("Fire Truck", 1);
+        _car_skip_counts.Add("Police 1", 1);
+        _car_skip_counts.Add("Truck 1 trailer", 1);
+        _car_skip_counts.Add("Car van", 1);
 
         TrafficCarShadowPattern = Instantiate<GameObject>((GameObject)Resources.Load("TrafficCarShadowAndLights/TrafficCarShadowPlane", typeof(GameObject)));
         TrafficCarOutlinePattern = Instantiate<GameObject>((GameObject)Resources.Load("TrafficCarOutline", typeof(GameObject)));
@@ -207,9 +207,9 @@ public class TrafficController : MonoBehaviour {
                 _police = _car_name.Contains("Police");
                 _bus_or_trailer = _car_name.Contains("trailer");
                 bool _in_cfg = false;
-                if (_car_trafic_one.ContainsKey(_car_name)) {
-                    _in_cfg = _car_trafic_one[_car_name] > 0;
-                    _car_trafic_one[_car_name]--;
+                if (_car_skip_counts.ContainsKey(_car_name)) {
+                    _in_cfg = _car_skip_counts[_car_name] > 0;
+                    _car_skip_counts[_car_name]--;
                 }
                 _skip = _loaded_cars.Contains(_car_name) || (_bus_or_trailer && _bus_or_trailer_count > 2) || (_police && _police_count > 3) || _in_cfg;
                 if (_iteration_count++ > 100) {
@@ -355,25 +355,24 @@ public class TrafficController : MonoBehaviour {
         _otc.gameObject.GetComponent<BoxCollider>().center = new Vector3(0, _height / 2, _overtake_z_offset / 2 / SHADOW_NORMALIZED_SIZE) * _global_scale;
 
         _shadow.transform.parent = _pf;
-        Vector3 _x = GC.ShadowOffset;
-        _shadow.transform.localPosition = _x * _global_scale;
-        float _lenh_ = 9.15f;
+        _shadow.transform.localPosition = GC.ShadowOffset * _global_scale;
+        float _shadow_length = 9.15f;
         if (_name.Contains("Bus") || _name.Contains("bus")) {
             if (_name.Contains("Bus 2")) {
-                _lenh_ = 16.4f;
+                _shadow_length = 16.4f;
             } else {
-                _lenh_ = 14.85f;
+                _shadow_length = 14.85f;
             }
         } else if (_name.Contains("Truck 1 trailer")) {
-            _lenh_ = 18f;
+            _shadow_length = 18f;
         } else if (_name.Contains("Truck")) {
             if (_name.Contains("trailer")) {
-                _lenh_ = 23.6f;
+                _shadow_length = 23.6f;
             } else {
-                _lenh_ = 13.85f;
+                _shadow_length = 13.85f;
             }
         }
-        float _light_K = _lenh_ * 0.1f;
+        float _light_K = _shadow_length * 0.1f;
         _shadow.transform.localScale = new Vector3(_light_K, 1, _light_K) * _global_scale;
 
         string _path_prefix = "TrafficCarShadowAndLights/" + _name + "/";
@@ -389,9 +388,9 @@ public class TrafficController : MonoBehaviour {
         }
         List<Texture> _light_frames = new List<Texture>();
         _light_frames.Add((Texture)Resources.Load(_path_prefix + "Stop", typeof(Texture)));//On
-        Texture _tobj = (Texture)Resources.Load(_path_prefix + "Left", typeof(Texture));
-        if (_tobj != null) {
-            _light_frames.Add(_tobj);
+        Texture _left_tex = (Texture)Resources.Load(_path_prefix + "Left", typeof(Texture));
+        if (_left_tex != null) {
+            _light_frames.Add(_left_tex);
             _light_frames.Add((Texture)Resources.Load(_path_prefix + "Right", typeof(Texture)));
         }
 
@@ -485,13 +484,13 @@ public class TrafficController : MonoBehaviour {
                     if (_cur.LineID == _side_lines[i]) {//obstacle in side line
                         float start = _cur.ZPoz - _cur.Length / 2 - 5;
                         float end = _cur.ZPoz + _cur.Length / 2 + 7;
-                        float _distance = start - _ai_pos.z;//>0 in front
-                        float _distance2 = end - _ai_pos.z;//>0 in front
-                        if ((_ai_pos.z < end && _ai_pos.z > start) || (_distance > 0 && _distance < _min_z_distance_to_line) || _distance2 < 0 && _distance2 > -6) {
+                        float _start_distance = start - _ai_pos.z;//>0 in front
+                        float _end_distance = end - _ai_pos.z;//>0 in front
+                        if ((_ai_pos.z < end && _ai_pos.z > start) || (_start_distance > 0 && _start_distance < _min_z_distance_to_line) || _end_distance < 0 && _end_distance > -6) {
                             _distances_to_close_obs_on_side_line[i] = 0;
                             break;
-                        } else if (_distance > 0) {
-                            _distances_to_close_obs_on_side_line[i] = _distance;
+                        } else if (_start_distance > 0) {
+                            _distances_to_close_obs_on_side_line[i] = _start_distance;
                         }
                     }
                 }
@@ -526,11 +525,11 @@ public class TrafficController : MonoBehaviour {
     public void CreateNewTrafficGroup(bool _normal_direction) {
         List<int> _lines = new List<int>();
         int _start_line = _normal_direction ? TotalLinesCount - NDLinesCount : 0;
-        int _lines_cout = _normal_direction ? TotalLinesCount : TotalLinesCount - NDLinesCount;
-        for (int i = _start_line; i < _lines_cout; i++) {
+        int _end_line = _normal_direction ? TotalLinesCount : TotalLinesCount - NDLinesCount;
+        for (int i = _start_line; i < _end_line; i++) {
             _lines.Add(i);
         }
-        int _lines_count = _lines_cout - _start_line;
+        int _lines_count = _end_line - _start_line;
         float _offset = CameraTF.position.z + CameraDepth + 50;
         TrafficGroup _tg = new TrafficGroup(_lines.ToArray(), _normal_direction, CurrentCarsByTGLength, _offset);
         ActiveGroups.Add(_tg);
@@ -615,13 +614,13 @@ public class TrafficController : MonoBehaviour {
             if (_ai && CarC.GetLineID() == _new_line && Mathf.Abs(CarC.GetZPos() - _z) - 2.5f < 10) {
                 continue;
             }
-            bool _is_corrent = true;
+            bool _is_free = true;
             for (int j = 0; j < ActiveCars.Count; j++) {
                 TrafficCar _car = ActiveCars[j];
                 if (_car.LineID == _new_line && Mathf.Abs(_car.GetZPos() - _z) - _car.Length / 2 < 10)
-                    _is_corrent = false;
+                    _is_free = false;
             }
-            if (_is_corrent) {
+            if (_is_free) {
                 return _new_line;
             }
         }
@@ -722,16 +721,16 @@ public class TrafficController : MonoBehaviour {
                 if (_car.TargetSpeed == _car.Speed) {
                     List<Obstacle> _obstacles = new List<Obstacle>();
                     for (int j = 0; j < ActiveCars.Count; j++) {
-                        TrafficCar _car2 = ActiveCars[j];
-                        if (_car2 == null || _car2.TF == null) {
+                        TrafficCar _other_car = ActiveCars[j];
+                        if (_other_car == null || _other_car.TF == null) {
                             continue;
                         }
-                        int _line2 = _car2.LineID;
-                        if (_line2 == _car.LineID && i != j) {
-                            float _z_poz2 = _car2.GetZPos();
-                            if (IsLineCounterFlow(_line2) && _z_poz2 > _z_poz || !IsLineCounterFlow(_line2) && _z_poz2 < _z_poz) {
-                                if (_car2.TargetSpeed < _car.TargetSpeed) {
-                                    _obstacles.Add(new Obstacle(_line2, _car2.Length, _z_poz2, _car2.Speed));
+                        int _other_line = _other_car.LineID;
+                        if (_other_line == _car.LineID && i != j) {
+                            float _other_z_poz = _other_car.GetZPos();
+                            if (IsLineCounterFlow(_other_line) && _other_z_poz > _z_poz || !IsLineCounterFlow(_other_line) && _other_z_poz < _z_poz) {
+                                if (_other_car.TargetSpeed < _car.TargetSpeed) {
+                                    _obstacles.Add(new Obstacle(_other_line, _other_car.Length, _other_z_poz, _other_car.Speed));
                                 }
                             }
                         }
@@ -754,10 +753,10 @@ public class TrafficController : MonoBehaviour {
 
                     for (int j = 0; j < _obstacles.Count; j++) {
                         Obstacle _cur = _obstacles[j];
-                        int _line2 = _cur.LineID;
-                        if (_line2 == _car.LineID) {
-                            float _z_poz2 = _cur.ZPoz;
-                            float _dist = Mathf.Abs(_z_poz2 - _z_poz) - _cur.Length / 2 - _car.Length / 2;
+                        int _obs_line = _cur.LineID;
+                        if (_obs_line == _car.LineID) {
+                            float _obs_z_poz = _cur.ZPoz;
+                            float _dist = Mathf.Abs(_obs_z_poz - _z_poz) - _cur.Length / 2 - _car.Length / 2;
                             if (_dist < 25) {
                                 _car.StartBrakeTo(_cur.Speed - 2);
                             }
@@ -784,14 +783,14 @@ public class TrafficController : MonoBehaviour {
     public void FindDeadEnd() {
         float _pos_z = GetCameraFatherestZ();
         TrafficCar _car = null;
-        float _f_distance = -1;
+        float _closest_z = -1;
         for (int j = 0; j < ActiveCars.Count; j++) {
             TrafficCar _tc = ActiveCars[j];
             float _z_poz = _tc.GetZPos();
             bool _appropriate_car = _z_poz > _pos_z + 40 && _z_poz < _pos_z + 80;
             if (_appropriate_car && _tc.LineID > 0 && _tc.LineID < 3) {
-                if (_f_distance == -1 || _z_poz < _f_distance) {
-                    _f_distance = _z_poz;
+                if (_closest_z == -1 || _z_poz < _closest_z) {
+                    _closest_z = _z_poz;
                     _car = _tc;
                 }
             }
@@ -832,8 +831,8 @@ public class TrafficController : MonoBehaviour {
                             _z_poz += (_tc.TF.forward * _tc.TargetSpeed * _time).z;
                             if (_appropriate_car) {
                                 float _dist = Mathf.Abs(_car_z - _z_poz) - _car.Length / 2 - _tc.Length / 2;
-                                bool _dist_curr = (_car_z < _z_poz && _car.TargetSpeed > _tc.TargetSpeed) || (_car_z > _z_poz && _tc.TargetSpeed > _car.TargetSpeed);
-                                if (_dist < 20 && _dist_curr) {
+                                bool _approaching = (_car_z < _z_poz && _car.TargetSpeed > _tc.TargetSpeed) || (_car_z > _z_poz && _tc.TargetSpeed > _car.TargetSpeed);
+                                if (_dist < 20 && _approaching) {
                                     if (_tc.TargetSpeed > _car.TargetSpeed) {
                                         _moved_line = _tc.LineID;
                                         _move_from_z = _tc.GetZPos() - 5;
