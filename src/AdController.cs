@@ -79,7 +79,7 @@ public class AdController : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         Debug.Log("!! AD VisibleGarageBanner");
 
         if (_visible)
-            Appodeal.showBannerView(Appodeal.BANNER_BOTTOM, 0 - 3, "banner_view");
+            Appodeal.showBannerView(Appodeal.BANNER_BOTTOM, -3, "banner_view");
         else
             Appodeal.hideBannerView();
 
@@ -222,8 +222,7 @@ public class AdController : MonoBehaviour, IInterstitialAdListener, INonSkippabl
         if (Application.platform == RuntimePlatform.WindowsEditor)
             return true;
 
-        bool isLoaded = Appodeal.isLoaded(Appodeal.NON_SKIPPABLE_VIDEO);
-        return isLoaded;
+        return Appodeal.isLoaded(Appodeal.NON_SKIPPABLE_VIDEO);
     }
 
     public void ShowRewardedVideo(Action<bool> _handler)

@@ -191,8 +191,7 @@ public class DefWheelData
 	{
 		// Arguments follow the constructor's order (radius, tyre type, disk ID), not the field
 		// order.
-		DefWheelData _new_wheel_data = new DefWheelData(WheelRadius, TyreType, DiskID);
-		return _new_wheel_data;
+		return new DefWheelData(WheelRadius, TyreType, DiskID);
 	}
 
 }

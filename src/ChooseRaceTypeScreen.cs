@@ -64,7 +64,7 @@ public class ChooseRaceTypeScreen : RT_UIBaseScreen {
 						}
 						else {
 							// if time is not 0, meaning x3 was active, or just didnt start yet
-							toText = Localiz.Native("БОНУС <color=#77d200>X3</color>\nЧЕРЕЗ " + Mathf.CeilToInt((float)(secsToEnd / 3600f)) + "ч.");
+							toText = Localiz.Native("БОНУС <color=#77d200>X3</color>\nЧЕРЕЗ " + Mathf.CeilToInt(secsToEnd / 3600f) + "ч.");
 						}
 					}
 					else
