@@ -291,25 +291,24 @@ public class LoadCarsMMController : MonoBehaviour
 
     public float CalculateDamageByOneCrash()
     {
-        float dmg = BalanceDB.CalculateDamageByOneCrash(CurrentCarDBData) * 1.02f;
-        return dmg;
+        return BalanceDB.CalculateDamageByOneCrash(CurrentCarDBData) * 1.02f;
     }
 
     public void AddCrashCountToCurrentCar(int _count = 1)
     {
-        float new_hs = CalculateDamageByOneCrash() * _count;
+        float damage = CalculateDamageByOneCrash() * _count;
 
-        float make_broke = CurrentCarGameData.HealthState - new_hs;
-        if (make_broke <= 0.25f)
+        float new_hs = CurrentCarGameData.HealthState - damage;
+        if (new_hs <= 0.25f)
         {
-            make_broke = 0.25f;
+            new_hs = 0.25f;
         }
 
-        CurrentCarGameData.HealthState = make_broke;
+        CurrentCarGameData.HealthState = new_hs;
         GameControl.CarsDB.BuyedCars.Find((_c) => { return _c.DB_Info.Name == CurrentCarDBData.Name; }).HealthState
-            = make_broke;
+            = new_hs;
         GameControl.Data.BuyedCars.Find((_c) => { return _c.Name == CurrentCarDBData.Name; }).HealthState
-            = make_broke;
+            = new_hs;
     }
 
     public void TutorDamageCar()
@@ -323,11 +322,11 @@ public class LoadCarsMMController : MonoBehaviour
 
     void RepairCarInstant()
     {
-        float make_broke = 1;
+        float full_hs = 1;
         GameControl.CarsDB.BuyedCars.Find((_c) => { return _c.DB_Info.Name == CurrentCarDBData.Name; }).HealthState
-            = make_broke;
+            = full_hs;
         GameControl.Data.BuyedCars.Find((_c) => { return _c.Name == CurrentCarDBData.Name; }).HealthState
-            = make_broke;
+            = full_hs;
     }
 
     public float GetCurrentCarBasePrice()

@@ -162,7 +162,7 @@ public class MechanicsController
         for (int i = 0; i < MechanicsData.Count; ++i)
             if (MechanicsData[i].RepairingCar == _car_name)
             {
-                bool _value = MechanicsData[i].ReduceRepairTime();
+                bool _reduced = MechanicsData[i].ReduceRepairTime();
 
                 GC.StartCoroutine(GC.DelaySmth(() =>
                 {
@@ -170,7 +170,7 @@ public class MechanicsController
                         NotificationsController.Instance.UpdateAllNotifications();
                 }, 4));
 
-                return _value;
+                return _reduced;
             }
 
 
