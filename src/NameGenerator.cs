@@ -90,18 +90,18 @@ public class NameGenerator : MonoBehaviour {
 
         for (int i = 0; i < Range; i++)
         {
-            string r1;
-            string r2;
-            string Left;
+            string _name;
+            string _sirname;
+            string _full_name;
             int counter = 0;
             while(true)
             {
-                r1 = names[UnityEngine.Random.RandomRange(0, names.Length)];
-                r2 = sirnames[UnityEngine.Random.RandomRange(0, sirnames.Length)];
+                _name = names[UnityEngine.Random.RandomRange(0, names.Length)];
+                _sirname = sirnames[UnityEngine.Random.RandomRange(0, sirnames.Length)];
 
-                Left = r1 + " " + r2;
+                _full_name = _name + " " + _sirname;
 
-                if (NewNames.Contains(Left) == false && (_temp_name != r1) && (_temp_sirname != r2))
+                if (NewNames.Contains(_full_name) == false && (_temp_name != _name) && (_temp_sirname != _sirname))
                     break;
 
                 counter++;
@@ -109,15 +109,15 @@ public class NameGenerator : MonoBehaviour {
                     break;
             }
 
-            _temp_name = r1;
-            _temp_sirname = r2;
+            _temp_name = _name;
+            _temp_sirname = _sirname;
 
             if (counter >= 1500)
-                Debug.LogError("duplicate " + Left);
+                Debug.LogError("duplicate " + _full_name);
 
-            NewNames.Add(Left);
+            NewNames.Add(_full_name);
 
-            _result += Left + "\n";
+            _result += _full_name + "\n";
         }
 
         Debug.Log(_result);
