@@ -306,11 +306,11 @@ public class CarController : MonoBehaviour {
         CarController _cc = _opponent_go.transform.Find("RaceSceneCarBlock").Find("CarController").gameObject.GetComponent<CarController>();
         RT_RaceSoundController.Instance.PlayHit();
         _cc.EnableRecoveringAfterCrashMode();
-        int _byline = TrafficController.Instance.FindFreeLine(_cc.GetZPos(), true);
-        if(_byline > -1)
+        int _free_line = TrafficController.Instance.FindFreeLine(_cc.GetZPos(), true);
+        if(_free_line > -1)
         {
             Vector3 _change_lineposition = _cc.CarTF.position;
-            _change_lineposition.x = RoadController.RoadLineXs[_byline];
+            _change_lineposition.x = RoadController.RoadLineXs[_free_line];
             _cc.CarTF.position = _change_lineposition;
         }
         
@@ -1001,20 +1001,20 @@ public class CarController : MonoBehaviour {
 
         if(VisTunControl != null && !AI)
         {
-            float[] _glass_xs = RoadController.RoadLineXs;
+            float[] _line_xs = RoadController.RoadLineXs;
             float _xpos = CarTF.position.x;
-            int _diff = 0;
-            if(Mathf.Abs(_xpos) < _glass_xs[2]/3f)
+            int _pos_type = 0;
+            if(Mathf.Abs(_xpos) < _line_xs[2]/3f)
             {
-                _diff = 0;
+                _pos_type = 0;
             }
             else
             {
-                _diff = _xpos < 0f ? -1 : 1;
+                _pos_type = _xpos < 0f ? -1 : 1;
             }
 
             bool _show_back_wheels = Mathf.Abs(CurrentTireSteerAngle) > 3f;
-            VisTunControl.ShowHideWheels(_diff, _show_back_wheels);
+            VisTunControl.ShowHideWheels(_pos_type, _show_back_wheels);
         }
 
         UpdateRecoveringAfterCrashMode();
@@ -1033,11 +1033,11 @@ public class CarController : MonoBehaviour {
         int _line_id = -1;
         for(int i = 0; i < _line_xs.Length; i++)
         {
-            float _val = Mathf.Abs(_xpos - _line_xs[i]);
-            if(_min_diff == -1f || _val < _min_diff)
+            float _dist = Mathf.Abs(_xpos - _line_xs[i]);
+            if(_min_diff == -1f || _dist < _min_diff)
             {
                 _line_id = i;
-                _min_diff = _val;
+                _min_diff = _dist;
             }
         }
 
@@ -1052,8 +1052,7 @@ public class CarController : MonoBehaviour {
     public float GetCurrentSpeedKMHWithNitroBoost()
     {
         float _nitro_boost = Mathf.Max(MAX_SPEED*0.15f, CurrentSpeed*0.3f);
-        float _cspd = CurrentSpeed + _nitro_boost*NitroAchieveBoostTimer;
-        return _cspd;
+        return CurrentSpeed + _nitro_boost*NitroAchieveBoostTimer;
     }
 
     public float GetCurrentSpeedMSWithNitroBoost()

@@ -159,13 +159,13 @@ public class FlareController : MonoBehaviour
 
       CarFlare cf;
       Transform t;
-      bool flag;
+      bool forceLit;
 
       for (int i = 0; i < FlaresCount; i++)
       {
         cf = Flares[i];
         t = cf.TF;
-        flag = false;
+        forceLit = false;
         if (t != null && cf.LensControl != null)
         {
           float lensStartRot = cf.StartRotY;
@@ -188,7 +188,7 @@ public class FlareController : MonoBehaviour
             fadeAngle = cf.Front ? _def_fr_efa : _def_bk_efa;
           }
 
-          if (arc > fadeAngle && !flag) //отключить фару, если угол больше мертвой зоны
+          if (arc > fadeAngle && !forceLit) //отключить фару, если угол больше мертвой зоны
           {
             t.gameObject.active = false;         
           }
@@ -214,7 +214,7 @@ public class FlareController : MonoBehaviour
                 coefX = 0;
             }
 
-            if (arc <= fadeAngle || flag)
+            if (arc <= fadeAngle || forceLit)
             {              
               lightness = (1.0f - arc / fadeAngle) * (edge ? 1 : 3);
 
@@ -224,7 +224,7 @@ public class FlareController : MonoBehaviour
               if (lightness > cf.Brightness)
                 lightness = cf.Brightness;
 
-              if (flag)
+              if (forceLit)
               {
                 lightness = cf.Brightness;
                 t.gameObject.active = true;
