@@ -21,8 +21,8 @@ public class RT_MusicController : MonoBehaviour {
 	string[] Tracks;
 	float Timer;
 	float CurrentTrackDuration;
-	float TempVolume;
 	float TargetVolume;
+	float CurrentVolume;
 
 	public DelegateVoidNoParams PlayHandler;
 
@@ -55,8 +55,8 @@ public class RT_MusicController : MonoBehaviour {
         AudioS.dopplerLevel = 0f;
         AudioS.rolloffMode = AudioRolloffMode.Custom;
         AudioS.maxDistance = 5000f;
-        TargetVolume = 0f;
-        TempVolume = 0.5f;
+        CurrentVolume = 0f;
+        TargetVolume = 0.5f;
 
 		InitializeFiles();
     }
@@ -69,9 +69,9 @@ public class RT_MusicController : MonoBehaviour {
 	}
 
 	public void SetForcedVolumeQuickly(float _volume) {
-		TargetVolume = TempVolume = _volume;
+		CurrentVolume = TargetVolume = _volume;
 		AudioS.volume = _volume;
-		if (TargetVolume == 0f) {
+		if (CurrentVolume == 0f) {
 			NullVolumeLevel();
 		}
 		else if (AudioS.clip != null && !AudioS.enabled) {
@@ -81,8 +81,8 @@ public class RT_MusicController : MonoBehaviour {
 	}
 
 	public void SetMusicVolume(float _volume, float _time = 0f) {
-		TempVolume = _volume;
-		if (TargetVolume == TempVolume && TempVolume == 0f) {
+		TargetVolume = _volume;
+		if (CurrentVolume == TargetVolume && TargetVolume == 0f) {
 			NullVolumeLevel();
 		}
 	}
@@ -177,7 +177,7 @@ public class RT_MusicController : MonoBehaviour {
 			return;
 		}
 
-		if (TargetVolume != 0f) {
+		if (CurrentVolume != 0f) {
 			Timer += Time.deltaTime;
 		}
 
@@ -193,17 +193,17 @@ public class RT_MusicController : MonoBehaviour {
             }
 		}
 
-		if (TargetVolume != TempVolume) {
-			float sign = Mathf.Sign(TempVolume - TargetVolume);
+		if (CurrentVolume != TargetVolume) {
+			float sign = Mathf.Sign(TargetVolume - CurrentVolume);
 
-			TargetVolume += sign * 0.8f * Time.deltaTime;
-			if (Mathf.Sign(TempVolume - TargetVolume) != sign) {
-				TargetVolume = TempVolume;
+			CurrentVolume += sign * 0.8f * Time.deltaTime;
+			if (Mathf.Sign(TargetVolume - CurrentVolume) != sign) {
+				CurrentVolume = TargetVolume;
 			}
 
-			AudioS.volume = TargetVolume;
+			AudioS.volume = CurrentVolume;
 
-			if (TargetVolume == 0f) {
+			if (CurrentVolume == 0f) {
 				NullVolumeLevel();
 			}
 			else if (AudioS.clip != null && !AudioS.enabled) {
