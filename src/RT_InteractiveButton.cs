@@ -8,7 +8,7 @@ public class RT_InteractiveButton : MonoBehaviour
 
     void Start()
     {
-        Button _s = gameObject.AddComponent<Button>();
+        gameObject.AddComponent<Button>();
 
         EventTrigger.Entry _trigger_entry = new EventTrigger.Entry();
         _trigger_entry.eventID = EventTriggerType.PointerClick;

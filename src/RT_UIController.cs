@@ -279,10 +279,10 @@ public class RT_UIController : MonoBehaviour {
             FullLoadingWindow.transform.Find("Background").GetComponent<Image>().sprite = bg;
             MiddleSceneData.LoadBackground = bg;
 
-            string[] ads = Localiz.Structs["Advices"];
-            int _advice_num = UnityEngine.Random.RandomRange(0, ads.Length);
-            if(_advice_num != 0) _advice_num = UnityEngine.Random.RandomRange(0, ads.Length);
-            MiddleSceneData.Advice = Localiz.Native("СОВЕТ: ") + ads[_advice_num];
+            string[] advices = Localiz.Structs["Advices"];
+            int _advice_num = UnityEngine.Random.RandomRange(0, advices.Length);
+            if(_advice_num != 0) _advice_num = UnityEngine.Random.RandomRange(0, advices.Length);
+            MiddleSceneData.Advice = Localiz.Native("СОВЕТ: ") + advices[_advice_num];
             FullLoadingWindow.transform.Find("AdviceLabel").GetComponent<Text>().text = MiddleSceneData.Advice;
         }
         FullLoadingWindow.SetActiveRecursively(_vis);
@@ -348,12 +348,12 @@ public class RT_UIController : MonoBehaviour {
 
     public void Update(){
         if (RateWindowRedirectTimer > 0) {
-            int _int0 = Mathf.FloorToInt(RateWindowRedirectTimer);
+            int _seconds_before = Mathf.FloorToInt(RateWindowRedirectTimer);
             RateWindowRedirectTimer -= Time.deltaTime;
-            int _int1 = Mathf.FloorToInt(RateWindowRedirectTimer);
-            if (_int0 != _int1) {
-                if (_int1 != 0) {
-                    RateWindowText.text = string.Format(Localiz.Dict["RateWindowRedirectText"], _int1);
+            int _seconds_left = Mathf.FloorToInt(RateWindowRedirectTimer);
+            if (_seconds_before != _seconds_left) {
+                if (_seconds_left != 0) {
+                    RateWindowText.text = string.Format(Localiz.Dict["RateWindowRedirectText"], _seconds_left);
                 }
                 else {
                     Application.OpenURL("market://details?id=YOUR_APP_ID");
