@@ -32,8 +32,7 @@ public class AnalyticsController : MonoBehaviour {
         // An empty saved string gives an empty list rather than one blank entry.
         if (!string.IsNullOrEmpty(sEvents))
         {
-            string[] segm = sEvents.Split(',');
-            SendedEvents = new List<string>(segm);
+            SendedEvents = new List<string>(sEvents.Split(','));
         }
     }
 

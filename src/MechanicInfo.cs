@@ -74,19 +74,19 @@ public class MechanicInfo
     /// </summary>
     public bool ReduceRepairTime()
     {
-        int CurrentTime = TimersController.Instance.GetDiffInSeconds(FinishRepairTime);
+        int RemainingTime = TimersController.Instance.GetDiffInSeconds(FinishRepairTime);
 
-        if (CurrentTime == -1 || CurrentTime == -2)
+        if (RemainingTime == -1 || RemainingTime == -2)
             return false;
 
-        if (CurrentTime < 60 * 4)
+        if (RemainingTime < 60 * 4)
         {
             FinishRepair();
             return true;
         }
         else
         {
-            FinishRepairTime -= 10000000L * (CurrentTime / 2);
+            FinishRepairTime -= TimeSpan.TicksPerSecond * (RemainingTime / 2);
             return false;
         }
     }
