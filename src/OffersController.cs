@@ -84,8 +84,7 @@ public class RT_OffersController : MonoBehaviour
 
         Text _offer_title = _top.Find("OfferTitleLabel").gameObject.GetComponent<Text>();
         Text _offer_name = _top.Find("OfferName").gameObject.GetComponent<Text>();
-        Text _offer_timer = _top.Find("OfferTimer").gameObject.GetComponent<Text>();
-        ActiveOfferWindowTimer = _offer_timer;
+        ActiveOfferWindowTimer = _top.Find("OfferTimer").gameObject.GetComponent<Text>();
 
         Text _offer_price_l = _price_block.Find("PriceLabel").gameObject.GetComponent<Text>();
         Text _offer_price_v = _price_block.Find("PriceValue").gameObject.GetComponent<Text>();
@@ -231,9 +230,7 @@ public class RT_OffersController : MonoBehaviour
     {
         TimeSpan _time_span = DateTime.Now - (new DateTime(2000, 1, 1));
 
-        int _time = (int)_time_span.TotalSeconds;
-
-        return _time;
+        return (int)_time_span.TotalSeconds;
     }
 
     void UpdateTimers()
