@@ -400,11 +400,9 @@ public class VisTunScreen : RT_UIBaseScreen
     {
         CarVisTunData _vd = CC.GetVisTunData();
 
-        int _npt = (int)_vd.NeonType;
-
         int[] _default_values = new int[]
         {
-            _npt, 0
+            (int)_vd.NeonType, 0
         };
 
         int[] _cur_values = _default_values;
@@ -468,11 +466,10 @@ public class VisTunScreen : RT_UIBaseScreen
         List<string> _susp_range = new List<string>();
 
         float _susp_min = _vd.SuspLimits.MinDistance;
-        // Despite its name, this holds the span between the limits, not the maximum. Dividing it
-        // by 10 gives the step for the 11 labels.
-        float _susp_max = _vd.SuspLimits.MaxDistance - _susp_min;
+        // The span between the limits. Dividing it by 10 gives the step for the 11 labels.
+        float _susp_span = _vd.SuspLimits.MaxDistance - _susp_min;
 
-        int _min_parts = 10;
+        int _parts_count = 10;
 
         int _cur_id = -1;
         float _last_diff = -1f;
@@ -480,10 +477,10 @@ public class VisTunScreen : RT_UIBaseScreen
 
         // Labels show (min + step * i) * 100 rounded to centimetres. For example, limits 0.1 and
         // 0.3 give a step of 0.02, and i = 5 gives "20см".
-        float _si = _susp_max / _min_parts;
-        for (int i = 0; i < _min_parts + 1; i++)
+        float _step = _susp_span / _parts_count;
+        for (int i = 0; i < _parts_count + 1; i++)
         {
-            float _part = _susp_min + _si * i;
+            float _part = _susp_min + _step * i;
             float _range = (i * 0.1f);
 
             // SuspDistance is treated as a 0 to 1 fraction and compared with i * 0.1 to find the
@@ -495,8 +492,8 @@ public class VisTunScreen : RT_UIBaseScreen
                 _last_diff = Mathf.Abs(_range - _cur_part);
             }
 
-            string _perc = (Mathf.RoundToInt(_part * 100f)).ToString() + Localiz.Native("см");
-            _susp_range.Add(_perc);
+            string _label = (Mathf.RoundToInt(_part * 100f)).ToString() + Localiz.Native("см");
+            _susp_range.Add(_label);
         }
 
         int[] _default_values = new int[]
@@ -561,22 +558,20 @@ public class VisTunScreen : RT_UIBaseScreen
             _cl = 1f;
         }
 
-        List<string> _susp_range = new List<string>();
+        List<string> _length_range = new List<string>();
 
-        float _susp_min = 0.7f;
-        float _susp_max = 1.3f;
+        float _length_min = 0.7f;
 
         int _cur_id = -1;
         float _last_diff = -1f;
         float _cur_part = _cl;
 
-        int _min_parts = 6;
-        float _si = _susp_max / _min_parts;
+        int _parts_count = 6;
         // Seven options from 70% to 130% in steps of 10%. The nearest one to the stored length
         // becomes the default. For example, a length of 1 selects index 3, labelled "100%".
-        for (int i = 0; i < _min_parts + 1; i++)
+        for (int i = 0; i < _parts_count + 1; i++)
         {
-            float _range = _susp_min + (i * 0.1f);
+            float _range = _length_min + (i * 0.1f);
 
             if (_last_diff == -1f || Mathf.Abs(_range - _cur_part) < _last_diff)
             {
@@ -585,7 +580,7 @@ public class VisTunScreen : RT_UIBaseScreen
             }
 
             string _perc = (Mathf.RoundToInt(_range * 100)).ToString() + "%";
-            _susp_range.Add(_perc);
+            _length_range.Add(_perc);
         }
 
         List<string> _sets = new List<string>();
@@ -658,7 +653,7 @@ public class VisTunScreen : RT_UIBaseScreen
                 {
                     new VTUI_Switcher(Localiz.Native("Набор:"), _sets.ToArray(), _cur_values[0]),
                     new VTUI_Switcher(Localiz.Native("Модель:"), _models[_cur_values[0]], _cur_values[1]),
-                    new VTUI_Switcher(Localiz.Native("Длина:"), _susp_range.ToArray(), _cur_values[2]),
+                    new VTUI_Switcher(Localiz.Native("Длина:"), _length_range.ToArray(), _cur_values[2]),
                 }, SpoilersCamerasSet, _default_values, _handler, _reload);
 
             _reload = true;
@@ -695,7 +690,7 @@ public class VisTunScreen : RT_UIBaseScreen
             int _id;
             // Converts the length index back to a factor. For example, index 3 gives 0.7 + 0.3 =
             // 1.0.
-            float _hl = 0.7f + _values[2] * 0.1f;
+            float _length = 0.7f + _values[2] * 0.1f;
             if (_values[1] > 0)
             {
                 _id = SpoilersDB[_values[0]].SpList[_values[1] - 1].ResId;
@@ -706,7 +701,7 @@ public class VisTunScreen : RT_UIBaseScreen
             }
 
             _vd.SpoilerID = _id;
-            _vd.SpoilerLength = _hl;
+            _vd.SpoilerLength = _length;
             // Height is always reset to 1 whenever a spoiler choice is applied.
             _vd.SpoilerHeight = 1f;
 
