@@ -105,9 +105,9 @@ public class StoryRaceScreen : RT_UIBaseScreen
         }
     }
 
-    public void FillCarDamageAndCompareCR(float _damage, DamageTypeE _damage_type, float _cur_cr, float _recomend_cr)
+    public void FillCarDamageAndCompareCR(float _health, DamageTypeE _damage_type, float _cur_cr, float _recomend_cr)
     {
-        int _out_damage = Mathf.RoundToInt(_damage * 100);
+        int _out_health = Mathf.RoundToInt(_health * 100);
         int _out_cur_cr = Mathf.RoundToInt(_cur_cr);
         int _out_recommend_cr = Mathf.RoundToInt(_recomend_cr);
         int _dif = _out_cur_cr - _out_recommend_cr;
@@ -139,8 +139,8 @@ public class StoryRaceScreen : RT_UIBaseScreen
         HelpUI.FillScoreBlock(_out_cur_cr, UserCarScoreBlock, _sr_difficult);
         HelpUI.FillScoreBlock(_out_recommend_cr, RecommendedScoreBlock, EStoryRaceDifficult.Easy);
 
-        CarPercentageDamageLine.fillAmount = _damage;
-        CarPercentageDamageLabel.text = _out_damage.ToString() + "%";
+        CarPercentageDamageLine.fillAmount = _health;
+        CarPercentageDamageLabel.text = _out_health.ToString() + "%";
         CarPercentageDamageLine.color = (Color)HelpUI.GetCarHealthColor(_damage_type);
 
         if (_sr_difficult == EStoryRaceDifficult.Easy || _sr_difficult == EStoryRaceDifficult.Normal)
