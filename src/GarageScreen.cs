@@ -341,8 +341,8 @@ public class GarageScreen : RT_UIBaseScreen
 				
 				if(_day_count >= 7)
 				{
-					int _last_hour = Mathf.CeilToInt((float)(new System.DateTime((long)_day_end) - System.DateTime.Now).TotalHours);
-					UIC.OpenInformationWindow(string.Format(Localiz.Native("Превышен суточный лимит ускорения ремонта (6 раз). Попробуйте через {0}ч."), _last_hour), true);
+					int _hours_left = Mathf.CeilToInt((float)(new System.DateTime((long)_day_end) - System.DateTime.Now).TotalHours);
+					UIC.OpenInformationWindow(string.Format(Localiz.Native("Превышен суточный лимит ускорения ремонта (6 раз). Попробуйте через {0}ч."), _hours_left), true);
 					return;
 				}
 				
