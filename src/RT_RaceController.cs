@@ -879,7 +879,6 @@ public class RT_RaceController : MonoBehaviour
 		Time.timeScale = 1f;
 		MiddleSceneData.BeforeRaceData.RaceIsReloaded = true;
 		MiddleSceneData.BeforeRaceData.ReloadedCount++;
-		MiddleSceneData.NextScene = MiddleSceneData.NextScene;
 		HelpUI.ShowLoadingScreen();
 		ExternalController.Instance.AdControl.ShowRaceAd();
 		Application.LoadLevel(1);
