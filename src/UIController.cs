@@ -662,13 +662,13 @@ public class UIController : MonoBehaviour
       {
          int _seconds_before = Mathf.FloorToInt(RateWindowRedirectTimer);
          RateWindowRedirectTimer -= Time.deltaTime;
-         int _seconds_after = Mathf.FloorToInt(RateWindowRedirectTimer);
+         int _seconds_left = Mathf.FloorToInt(RateWindowRedirectTimer);
 
-         if (_seconds_before != _seconds_after)
+         if (_seconds_before != _seconds_left)
          {
-            if (_seconds_after != 0)
+            if (_seconds_left != 0)
             {
-               RateWindowText.text = string.Format(Localiz.Dict["RateWindowRedirectText"], _seconds_after);
+               RateWindowText.text = string.Format(Localiz.Dict["RateWindowRedirectText"], _seconds_left);
             }
             else
             {
